@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class AlarmBell : MonoBehaviour
+{
+	ParticleSystem alarmParticleSystem;
+	Animator animator;
+	// Use this for initialization
+	void Start ()
+	{
+		animator = GetComponent<Animator> ();
+		// StartPlayback holds the Animator in playback mode, so the bell stays still until
+		// StopPlayback lets it run.
+		animator.StartPlayback ();
+		alarmParticleSystem = GetComponentInChildren<ParticleSystem> ();
+		EventDispatcher<Transform>.AddReceiver (TransformListener);
+	}
+
+	public void TransformListener (Transform target, int context)
+	{
+		if (context == 9) {
+			alarmParticleSystem.Play ();
+			animator.StopPlayback ();
+
+		} 
+		else if (context == 3) {
+			animator.StartPlayback ();
+			alarmParticleSystem.Stop ();
+		}
+	}
+}

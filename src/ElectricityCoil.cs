@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class ElectricityCoil : MonoBehaviour
+{
+	public ElectricityActivatedObject[] electricityObjects;
+
+	/// <summary>
+	/// Runs every physics step the contact lasts, so each object applies its effect repeatedly.
+	/// </summary>
+	private void OnTriggerStay(Collider other)
+	{
+		if (electricityObjects == null)
+		{
+			return;
+		}
+		ElectricityActivatedObject[] array = electricityObjects;
+		foreach (ElectricityActivatedObject electricityActivatedObject in array)
+		{
+			electricityActivatedObject.Run(other.transform);
+		}
+	}
+}

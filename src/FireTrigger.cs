@@ -1,0 +1,80 @@
+using UnityEngine;
+
+/// <summary>
+/// Fire ability trigger. It burns Burnable objects it touches and moves the fire effect onto its
+/// own x and y while active.
+/// </summary>
+public class FireTrigger : MonoBehaviour {
+	public Rigidbody blurgRigid;
+	public FireController fireController;
+	public BlurgAnimation blurgAnimation;
+	private bool isActive = false;
+
+	private SphereCollider fireCollider;
+	private bool launched = false;
+	
+	private float fireColliderRadius;
+
+	void Start () {
+		fireController.Init();
+		fireCollider = GetComponent<SphereCollider>();
+        fireCollider.enabled = false;
+        fireColliderRadius = fireCollider.radius;
+		
+		EventDispatcher<int>.AddReceiver(new EventListener<int>(AbilityChanged));
+	}
+	
+	void Update () {
+		if (isActive) {
+			Vector3 pos = transform.position;
+			// Keeps the effect's own z and copies only x and y from this trigger.
+			pos.z = fireController.transform.position.z;
+			fireController.transform.position = pos;
+		}
+	}
+	
+	void OnTriggerEnter(Collider other) {
+		if (isActive) {
+			Burnable burnObj = other.GetComponent(typeof(Burnable)) as Burnable;
+			if (burnObj != null) {
+				burnObj.Burn(blurgRigid);
+			}
+		}
+	}
+	
+	public void Reset () {
+		fireController.StopFire();
+		fireCollider.enabled = false;
+		// Radius goes back to the value read in Start.
+		fireCollider.radius = fireColliderRadius;
+		isActive = false;
+	}
+		
+	private void AbilityChanged (int newAbility, int context) {
+		if (context == Contexts.SetAbility) {
+	        if (newAbility == RedController.ABILITY_TYPE_FIRE) {
+				// If fire is the first ability after the starting one, this posts the same launch
+				// events and base speed as PlayerControl.Launch.
+				if (!launched) {
+					EventDispatcher<Transform>.Post(transform.parent, 9);
+					EventDispatcher<Transform>.Post(transform.parent, 3);
+					MovementForceAdjust.currentSpeed = PlayerProfile.baseSpeed;
+					
+					launched = true;
+				}
+				fireController.StartFire();
+                fireCollider.enabled = true;
+				isActive = true;
+            } else if (newAbility != RedController.ABILITY_TYPE_STARTING) {
+            	launched = true;
+			}
+       	} else if ((context == Contexts.RemoveAbility && newAbility == RedController.ABILITY_TYPE_FIRE) || context == 26) {
+			fireController.StopFire();
+            fireCollider.enabled = false;
+			fireCollider.radius = fireColliderRadius;
+			isActive = false;
+        } else if (context == 5) {
+        	launched = false;
+        }
+    }
+}

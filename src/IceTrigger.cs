@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Bumps living enemies while the ice ability is active. Otherwise the collider stays disabled.
+/// </summary>
+public class IceTrigger : MonoBehaviour {
+    public SoundManager soundManager;
+    public Rigidbody blurgRigid;
+    private bool isActive = false;
+    
+    private Collider iceCollider;
+    
+    void Start () {
+        iceCollider = GetComponent<Collider>();
+        iceCollider.enabled = false;
+		EventDispatcher<int>.AddReceiver(new EventListener<int>(AbilityChanged));
+	}
+	
+	void OnTriggerEnter(Collider other) {
+		if (isActive) {
+			AIBehaviour enemy = other.GetComponent(typeof(AIBehaviour)) as AIBehaviour;
+            if (enemy != null && enemy.alive) {
+                Vector3 bouncePosition = transform.position;
+                HitSplashManager.activeInstance.Deploy(bouncePosition);
+                soundManager.PlayHit();
+				enemy.Hit(0, bouncePosition, true, WoolHitType.Bump);
+			}
+		}
+	}
+	
+	private void AbilityChanged(int newAbility, int context) {
+		if (context == Contexts.SetAbility) {
+	        // Setting any other ability leaves ice as it is. Only RemoveAbility for ice or context
+	        // 26 turns it off.
+	        if (newAbility == RedController.ABILITY_TYPE_ICE) {
+	            StopAllCoroutines();
+            	isActive = true;
+                iceCollider.enabled = true;
+            }
+       	} else if ((context == Contexts.RemoveAbility && newAbility == RedController.ABILITY_TYPE_ICE) || context == 26) {
+        	StopAllCoroutines();
+			isActive = false;
+        	iceCollider.enabled = false;
+        }
+    }
+}
