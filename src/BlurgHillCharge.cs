@@ -56,7 +56,7 @@ public class BlurgHillCharge : MonoBehaviour
 	{	
 		if(!isGrounded)
 		{
-			EventDispatcher<Transform>.Post(transform, PhysicsObjectManager.GROUNDED);
+			EventDispatcher<Transform>.Post(transform, EventList.BLURG_TOUCHED_GROUND);
 			// The event is posted before the flag is set, so listeners still read isGrounded as
 			// false.
 			isGrounded = true;
@@ -69,7 +69,7 @@ public class BlurgHillCharge : MonoBehaviour
 		{
 			isGrounded = false;
 			
-			EventDispatcher<Transform>.Post(transform, PhysicsObjectManager.AIRBORNE);
+			EventDispatcher<Transform>.Post(transform, EventList.BLURG_LEFT_GROUND);
 		}
 	}
 
@@ -81,11 +81,11 @@ public class BlurgHillCharge : MonoBehaviour
 			// These contexts restore the default threshold.
 			groundedDistance = originalGroundedDistance;
 		}
-		else if(context == GameContext.CHANGE_MASS_STATE && data == 1)
+		else if(context == EventList.CRITICAL_MASS && data == 1)
 		{
 			groundedDistance = criticalMassGroundedDistance;
 		}
-		else if(context == 26 || (context == GameContext.ABILITY_DEACTIVATED && data == ChangeBlurgAbility.ROCK_SMASH))
+		else if(context == 26 || (context == EventList.ABILITY_ENDED && data == ChangeBlurgAbility.ROCK_SMASH))
 		{
 			groundedDistance = originalGroundedDistance;
 		}
@@ -93,7 +93,7 @@ public class BlurgHillCharge : MonoBehaviour
 	
 	public void RoundStarted(Transform data, int context)
 	{
-		if(context == PhysicsObjectManager.THROWN_STARTED)
+		if(context == EventList.BLURG_RELEASED)
 	  	{
 	   		playing = true;
 	  	}

@@ -50,7 +50,7 @@ public class BlurgPhysics : MonoBehaviour {
     /// Context 23 = Set Ability
     /// </summary>
     private void WoolChanged(int newWoolType, int context) {
-        if (context == Contexts.SetAbility) {
+        if (context == EventList.ABILITY_STARTED) {
 			PhysicMaterial newMaterial;
 			WoolPhysicsProperties properties;
 			

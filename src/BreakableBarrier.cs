@@ -129,7 +129,7 @@ public class BreakableBarrier : MonoBehaviour
 		if (context == 9)
 		{
 			Reset();
-			if (barrier == Barrier.Launch)
+			if (barrier == Barrier.Starting)
 			{
 				// Launch barriers use 2 after pickup, so almost any movement shatters them.
 				velocityThreshold = startingVelocityThreshold;

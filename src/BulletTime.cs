@@ -50,7 +50,7 @@ public class BulletTime : MonoBehaviour
 	public void FloatListener(float data, int context)
 	{
 		// Requests arriving while the effect is running are dropped, not queued or extended.
-		if(context == PhysicsObjectManager.BULLET_TIME && !isActive)
+		if(context == EventList.BULLET_TIME_START && !isActive)
 		{
 			duration = data;
 			StartCoroutine(BULLET_TIME_FUNCTION);
@@ -74,7 +74,7 @@ public class BulletTime : MonoBehaviour
 	
 	public void BarrierBroken(KeyValuePair<Barrier,Transform> data, int context)
 	{
-		if(context == Barrier.BROKEN && !isActive)
+		if(context == EventList.BARRIER_BROKEN && !isActive)
 		{
 			duration = barrierDuration;
 			StartCoroutine(BULLET_TIME_FUNCTION);

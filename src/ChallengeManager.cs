@@ -777,7 +777,7 @@ public class ChallengeManager : MonoBehaviour
 	{
 		// Completes on the first frame the ability is current. Remaining is never changed here and
 		// stays at the 0 set by SetupRemaining.
-		if(PlayerControl.currentAbility == PowerUp.ID.FIRE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.FIRE_ABILITY)
 		{
 			CompleteChallenge(container.id);
 		}
@@ -785,7 +785,7 @@ public class ChallengeManager : MonoBehaviour
 
 	private void UseIceAbility(ChallengeContainer container)
 	{
-		if(PlayerControl.currentAbility == PowerUp.ID.ICE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.ICE_BLOCK_ABILITY)
 		{
 			CompleteChallenge(container.id);
 		}
@@ -793,7 +793,7 @@ public class ChallengeManager : MonoBehaviour
 
 	private void UseMeteoriteAbility(ChallengeContainer container)
 	{
-		if(PlayerControl.currentAbility == PowerUp.ID.METEORITE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.ROCK_SMASH)
 		{
 			CompleteChallenge(container.id);
 		}
@@ -805,7 +805,7 @@ public class ChallengeManager : MonoBehaviour
 		// by one frame. Distance accrues only on frames where the matching ability is active.
 		container.remaining = metres - StatisticsManager.challengeFireTravelled * RoundManager.metresScale;
 
-		if(PlayerControl.currentAbility == PowerUp.ID.FIRE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.FIRE_ABILITY)
 		{
 			StatisticsManager.challengeFireTravelled += blurg.position.x - lastX;
 
@@ -821,7 +821,7 @@ public class ChallengeManager : MonoBehaviour
 	{
 		container.remaining = metres - StatisticsManager.challengeIceTravelled * RoundManager.metresScale;
 		
-		if(PlayerControl.currentAbility == PowerUp.ID.ICE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.ICE_BLOCK_ABILITY)
 		{
 			StatisticsManager.challengeIceTravelled += blurg.position.x - lastX;
 			
@@ -837,7 +837,7 @@ public class ChallengeManager : MonoBehaviour
 	{
 		container.remaining = metres - StatisticsManager.challengeMeteoriteTravelled * RoundManager.metresScale;
 		
-		if(PlayerControl.currentAbility == PowerUp.ID.METEORITE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.ROCK_SMASH)
 		{
 			StatisticsManager.challengeMeteoriteTravelled += blurg.position.x - lastX;
 			
@@ -900,7 +900,7 @@ public class ChallengeManager : MonoBehaviour
 
 	private void KillStaffFire(ChallengeContainer container, int kills)
 	{
-		if(PlayerControl.currentAbility == PowerUp.ID.FIRE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.FIRE_ABILITY)
 		{
 			// Kills made this frame count toward the ability challenge only if that ability is
 			// active in this frame. Kills made before the ability started are not counted.
@@ -921,7 +921,7 @@ public class ChallengeManager : MonoBehaviour
 
 	private void KillStaffIce(ChallengeContainer container, int kills)
 	{
-		if(PlayerControl.currentAbility == PowerUp.ID.ICE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.ICE_BLOCK_ABILITY)
 		{
 			if(lastScientistsKilled != StatisticsManager.careerScientistsKilled)
 			{
@@ -940,7 +940,7 @@ public class ChallengeManager : MonoBehaviour
 
 	private void KillStaffMeteorite(ChallengeContainer container, int kills)
 	{
-		if(PlayerControl.currentAbility == PowerUp.ID.METEORITE_ABILITY)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.ROCK_SMASH)
 		{
 			if(lastScientistsKilled != StatisticsManager.careerScientistsKilled)
 			{
@@ -1335,7 +1335,7 @@ public class ChallengeManager : MonoBehaviour
 	public void GameStart(Transform player, int context)
 	{
 		// Tracking starts only on Resume. Other start contexts leave it off.
-		if(context == RoundEvent.Resume)
+		if(context == EventList.ROUND_START)
 		{
 			playing = true;
 			
@@ -1345,7 +1345,7 @@ public class ChallengeManager : MonoBehaviour
 	
 	public void RoundOver(int data, int context)
 	{
-		if(context == RoundEvent.FinalRunOver)
+		if(context == EventList.ROUND_OVER)
 		{
 			FinishRemaining();
 			playing = false;

@@ -45,7 +45,7 @@ public class ChangeBlurgAbility : MonoBehaviour
 	public void AbilityChanged(int data, int context)
 	{
 		// STARTING is excluded. Abilities without a case keep the current colour.
-		if(context == GameContext.ABILITY_ACTIVATED && data != STARTING)
+		if(context == EventList.ABILITY_STARTED && data != STARTING)
 		{		
 			switch(data)
 			{
@@ -62,7 +62,7 @@ public class ChangeBlurgAbility : MonoBehaviour
 					break;
 			}
 		}
-		else if(context == GameContext.ABILITY_DEACTIVATED)
+		else if(context == EventList.ABILITY_ENDED)
 		{
 			ChangeColor(normalColor);
 		}

@@ -38,10 +38,10 @@ public class CriticalMassFireTrigger : MonoBehaviour {
     /// Context 23 = Set Ability, Context 24 = Remove Ability
     /// </summary>
     private void AbilityChanged(int newAbility, int context) {
-        if (context == Contexts.SetAbility && newAbility == RedController.ABILITY_TYPE_FIRE) {
+        if (context == EventList.ABILITY_STARTED && newAbility == ChangeBlurgAbility.FIRE_ABILITY) {
 			isActive = true;
 			StartCoroutine(ShootsFireballs());
-        } else if ((context == Contexts.RemoveAbility && newAbility == RedController.ABILITY_TYPE_FIRE) || context == 26) {
+        } else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.FIRE_ABILITY) || context == 26) {
 			isActive = false;
         } 
     }	

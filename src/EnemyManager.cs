@@ -814,11 +814,11 @@ public class EnemyManager : MonoBehaviour
 	
 	void IntegerListener(int data, int context)
 	{
-		if (context == (int)EventType.GameOver)
+		if (context == EventList.ROUND_OVER)
 		{
 			playing = false;
 		}
-		else if (context == (int)EventType.KillEnemies)
+		else if (context == EventList.ABILITY_STARTED)
 		{
 			updateAbilities = false;
 			// Delays the next regular enemy until blurg is ABILITY_BUFFER ahead, and pauses
@@ -827,7 +827,7 @@ public class EnemyManager : MonoBehaviour
 			ClearEnemies(data);
 			projectileManager.ClearProjectiles();
 		}
-		else if (context == (int)EventType.PostKillEnemies)
+		else if (context == EventList.ABILITY_ENDED)
 		{
 			if (blurg != null)
 			{
@@ -835,7 +835,7 @@ public class EnemyManager : MonoBehaviour
 				nextAbilityCheck = blurg.position.x + ABILITY_CHECK;
 			}
 		}
-		else if (context == (int)EventType.Reset)
+		else if (context == EventList.CAMERA_RESET)
 		{
 			Reset();
 		}
@@ -843,7 +843,7 @@ public class EnemyManager : MonoBehaviour
 	
 	private void TransformListener(Transform data, int context)
 	{
-		if (context == (int)EventType.TimerStarted)
+		if (context == EventList.ROUND_START)
 		{
 			playing = true;
 			
@@ -933,7 +933,7 @@ public class EnemyManager : MonoBehaviour
 	void ClearEnemies(int ability)
 	{
 		// A TakeTazer context leaves all enemies untouched.
-		if (ability != (int)EventType.TakeTazer)
+		if (ability != ChangeBlurgAbility.STARTING)
 		{
 			KillList(inactivePlebScientists, activePlebScientists, ability);
 			KillList(inactiveJetpackRocketDudes, activeJetpackRocketDudes, ability);
@@ -960,11 +960,11 @@ public class EnemyManager : MonoBehaviour
 				// scrolled off.
 				if (ai.transform.position.x > left)
 				{
-					if (ability == (int)EventType.FreezeAbility)
+					if (ability == ChangeBlurgAbility.ICE_BLOCK_ABILITY)
 					{
 						ai.Freeze();
 					}
-					else if (ability == (int)EventType.ShockwaveAbility)
+					else if (ability == ChangeBlurgAbility.ROCK_SMASH)
 					{
 						ai.Hit(0, Vector3.zero, true, 0);
 					}
@@ -977,7 +977,7 @@ public class EnemyManager : MonoBehaviour
 	{
 		for (int i = 0; i < activeList.Count; ++i)
 		{
-			if (ability == (int)EventType.FreezeAbility)
+			if (ability == ChangeBlurgAbility.ICE_BLOCK_ABILITY)
 			{
 				activeList[i].Freeze();
 			}

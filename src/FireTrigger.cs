@@ -51,8 +51,8 @@ public class FireTrigger : MonoBehaviour {
 	}
 		
 	private void AbilityChanged (int newAbility, int context) {
-		if (context == Contexts.SetAbility) {
-	        if (newAbility == RedController.ABILITY_TYPE_FIRE) {
+		if (context == EventList.ABILITY_STARTED) {
+	        if (newAbility == ChangeBlurgAbility.FIRE_ABILITY) {
 				// If fire is the first ability after the starting one, this posts the same launch
 				// events and base speed as PlayerControl.Launch.
 				if (!launched) {
@@ -65,10 +65,10 @@ public class FireTrigger : MonoBehaviour {
 				fireController.StartFire();
                 fireCollider.enabled = true;
 				isActive = true;
-            } else if (newAbility != RedController.ABILITY_TYPE_STARTING) {
+            } else if (newAbility != ChangeBlurgAbility.STARTING) {
             	launched = true;
 			}
-       	} else if ((context == Contexts.RemoveAbility && newAbility == RedController.ABILITY_TYPE_FIRE) || context == 26) {
+       	} else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.FIRE_ABILITY) || context == 26) {
 			fireController.StopFire();
             fireCollider.enabled = false;
 			fireCollider.radius = fireColliderRadius;

@@ -33,6 +33,7 @@ public class GasBottle : TerrainObject, Burnable
 		{
 			originalColor = spriteRenderer.color;
 		}
+		explosionController.Init();
 		explosionController.fireStartedCallback += ExplosionFinished;
 	}
 

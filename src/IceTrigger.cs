@@ -29,15 +29,15 @@ public class IceTrigger : MonoBehaviour {
 	}
 	
 	private void AbilityChanged(int newAbility, int context) {
-		if (context == Contexts.SetAbility) {
+		if (context == EventList.ABILITY_STARTED) {
 	        // Setting any other ability leaves ice as it is. Only RemoveAbility for ice or context
 	        // 26 turns it off.
-	        if (newAbility == RedController.ABILITY_TYPE_ICE) {
+	        if (newAbility == ChangeBlurgAbility.ICE_BLOCK_ABILITY) {
 	            StopAllCoroutines();
             	isActive = true;
                 iceCollider.enabled = true;
             }
-       	} else if ((context == Contexts.RemoveAbility && newAbility == RedController.ABILITY_TYPE_ICE) || context == 26) {
+       	} else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.ICE_BLOCK_ABILITY) || context == 26) {
         	StopAllCoroutines();
 			isActive = false;
         	iceCollider.enabled = false;

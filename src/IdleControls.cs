@@ -56,7 +56,7 @@ public class IdleControls : MonoBehaviour
 	private void BeginRound(Transform player, int context)
 	{
 		// This reacts only when the thrown transform is this object.
-		if(context == PhysicsObjectManager.THROWN_STARTED && player.Equals(transform))
+		if(context == EventList.BLURG_RELEASED && player.Equals(transform))
 		{
 			rigidbody.constraints = thrownConstraints;
 		}

@@ -23,7 +23,7 @@ public class KnockOverTrigger : MonoBehaviour {
     }
 	
 	private void AbilityChanged(int newAbility, int context) {
-		if (context == Contexts.SetAbility) {
+		if (context == EventList.ABILITY_STARTED) {
             collider.enabled = false;
 			isActive = false;
         } else if (context == 25) {

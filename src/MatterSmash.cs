@@ -115,7 +115,7 @@ public class MatterSmash : MonoBehaviour
 	
 	public void FloatHandler(float data, int context)
 	{
-		if(context == PhysicsObjectManager.EARN_MATTER)
+		if(context == EventList.ENEMY_KILLED)
 		{
 			EarnFood(data);	
 		}

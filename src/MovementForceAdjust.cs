@@ -59,7 +59,7 @@ public class MovementForceAdjust : MonoBehaviour
 	{
 		// The first non-STARTING ability activation also starts movement, keeping the current
 		// speed.
-		if(context == GameContext.ABILITY_ACTIVATED && data != ChangeBlurgAbility.STARTING && !isPlayerMoving)
+		if(context == EventList.ABILITY_STARTED && data != ChangeBlurgAbility.STARTING && !isPlayerMoving)
 		{
 			isPlayerMoving = true;
 			controlled = true;

@@ -67,7 +67,7 @@ public class PlayerControl : MonoBehaviour {
     /// <summary>
     /// Static and read by other scripts. activeInstance is whichever PlayerControl ran Awake last.
     /// </summary>
-    public static int currentAbility = RedController.ABILITY_TYPE_STARTING;
+    public static int currentAbility = ChangeBlurgAbility.STARTING;
     public static int health;
 	
 	void Awake () {
@@ -86,7 +86,7 @@ public class PlayerControl : MonoBehaviour {
         EventDispatcher<bool>.AddReceiver(new EventListener<bool>(BoolListener));
         // The receiver is added before this post, so this object's own AbilityChanged also handles
         // the starting ability.
-        EventDispatcher<int>.Post(RedController.ABILITY_TYPE_STARTING, Contexts.SetAbility);
+        EventDispatcher<int>.Post(ChangeBlurgAbility.STARTING, EventList.ABILITY_STARTED);
 	}
 	
 	/// <summary>
@@ -94,13 +94,13 @@ public class PlayerControl : MonoBehaviour {
 	/// Context 23 = Set Ability, Context 24 = Remove Ability, Context 8 = Round Setup
 	/// </summary>
 	private void AbilityChanged (int data, int context) {
-		if (context == Contexts.SetAbility) {
+		if (context == EventList.ABILITY_STARTED) {
 			currentAbility = data;
 			SetupAbility(data);
 			StartCoroutine(AbilityDelay());
 			bounceTrigger.changeSpeed = false;
-		} else if (context == Contexts.RemoveAbility) {
-			currentAbility = RedController.ABILITY_TYPE_BASIC;
+		} else if (context == EventList.ABILITY_ENDED) {
+			currentAbility = ChangeBlurgAbility.REGULAR;
 			currentGravity = gravity;
 			bounceDelayActive = true;
 			groundSlamActive = false;
@@ -119,18 +119,18 @@ public class PlayerControl : MonoBehaviour {
 			slamUp = false;
 			cameraResetting = true;
 			currentGravity = gravity;
-		} else if (context == Contexts.RoundStartContext) {
+		} else if (context == EventList.CAMERA_RESET) {
 			cameraResetting = false;
 			blurgAnimation.PlayLaughing();
             lightningAnimator.StopPlayback();
             lightningContainer.SetActive(false);
 
-            EventDispatcher<int>.Post(RedController.ABILITY_TYPE_STARTING, Contexts.SetAbility);
+            EventDispatcher<int>.Post(ChangeBlurgAbility.STARTING, EventList.ABILITY_STARTED);
 
             fireTrigger.Reset();
             fireExplosion.Reset();
 			changeBlurgAbility.Reset();
-		} else if (context == 29 && invincibleTimer >= 2 && currentAbility == RedController.ABILITY_TYPE_BASIC) {
+		} else if (context == 29 && invincibleTimer >= 2 && currentAbility == ChangeBlurgAbility.REGULAR) {
 			health -= data;
 			if (health > PlayerProfile.health) {
 				health = PlayerProfile.health;
@@ -160,7 +160,7 @@ public class PlayerControl : MonoBehaviour {
 		slamUp = false;
 
         switch (ability) {
-            case RedController.ABILITY_TYPE_METEORITE:
+            case ChangeBlurgAbility.ROCK_SMASH:
                 currentGravity = Vector3.zero;
                 blurgAnimation.PlayMeteorite();
                 groundSlamActive = false;
@@ -168,15 +168,15 @@ public class PlayerControl : MonoBehaviour {
                 // a string, so renaming it stops both timers.
                 Invoke("AbilityFinished", 10f);
                 break;
-            case RedController.ABILITY_TYPE_ICE:
+            case ChangeBlurgAbility.ICE_BLOCK_ABILITY:
                 blurgAnimation.PlayIceblock();
                 Invoke("AbilityFinished", 10f);
                 break;
-            case RedController.ABILITY_TYPE_FIRE:
+            case ChangeBlurgAbility.FIRE_ABILITY:
                 blurgAnimation.PlayIdleFlying();
                 fireDuration = 0.0f;
                 break;
-            case RedController.ABILITY_TYPE_HEAD_START:
+            case ChangeBlurgAbility.HEADSTART:
                 blurgAnimation.PlayIdleFlying();
                 bounceTrigger.enabled = true;
                 break;
@@ -185,8 +185,8 @@ public class PlayerControl : MonoBehaviour {
 	
 	private void AbilityFinished () {
 		// Posts nothing if the ability was already removed before the timer ran out.
-		if (currentAbility != RedController.ABILITY_TYPE_BASIC) {
-			EventDispatcher<int>.Post(currentAbility, Contexts.RemoveAbility);
+		if (currentAbility != ChangeBlurgAbility.REGULAR) {
+			EventDispatcher<int>.Post(currentAbility, EventList.ABILITY_ENDED);
 		}
 	}
 	
@@ -201,7 +201,7 @@ public class PlayerControl : MonoBehaviour {
 		// Fire, meteorite and head start get no gravity from this switch; their own methods set
 		// vertical motion.
 		switch (currentAbility) {
-			case RedController.ABILITY_TYPE_BASIC: // Basic ability
+			case ChangeBlurgAbility.REGULAR: // Basic ability
 				// Invincibility time builds up only in basic ability and stops once it reaches 2.
 				if (invincibleTimer < 2) {
 					invincibleTimer += Time.deltaTime;
@@ -210,27 +210,27 @@ public class PlayerControl : MonoBehaviour {
 				blurgRigid.AddForce(currentGravity * rigidbody.mass);
 				break;
 				
-			case RedController.ABILITY_TYPE_STARTING: // Starting ability
+			case ChangeBlurgAbility.STARTING: // Starting ability
 				StartingControls();
 				blurgRigid.AddForce(currentGravity * rigidbody.mass);
 				break;
 				
-			case RedController.ABILITY_TYPE_FIRE:
+			case ChangeBlurgAbility.FIRE_ABILITY:
 				FireControls();
 				break;
 
-			case RedController.ABILITY_TYPE_METEORITE:
+			case ChangeBlurgAbility.ROCK_SMASH:
 				RockSmashControls();
 				AbilitySpeedIncrease();
 				break;
 				
-			case RedController.ABILITY_TYPE_ICE:
+			case ChangeBlurgAbility.ICE_BLOCK_ABILITY:
 				IceControls();
 				AbilitySpeedIncrease();
                 blurgRigid.AddForce(currentGravity * rigidbody.mass);
 				break;
 				
-			case RedController.ABILITY_TYPE_HEAD_START:
+			case ChangeBlurgAbility.HEADSTART:
 				HeadStartControls();
 				break;
 			
@@ -263,7 +263,7 @@ public class PlayerControl : MonoBehaviour {
         
         // Set directly without posting an event, so other listeners are not told of the switch to
         // basic.
-        currentAbility = RedController.ABILITY_TYPE_BASIC;
+        currentAbility = ChangeBlurgAbility.REGULAR;
         health = PlayerProfile.health;
         HeartHealth.activeInstance.Reset(health);
     }
@@ -288,17 +288,17 @@ public class PlayerControl : MonoBehaviour {
                 {
                     switch (currentAbility)
                     {
-                        case RedController.ABILITY_TYPE_BASIC: // Bounce
+                        case ChangeBlurgAbility.REGULAR: // Bounce
                             GroundSlam2(true);
                             break;
-                        case RedController.ABILITY_TYPE_FIRE: // Fire Blurg
+                        case ChangeBlurgAbility.FIRE_ABILITY: // Fire Blurg
                             // Fire slams only after its 4 s flight phase.
                             if (fireDuration > 4)
                             {
                                 GroundSlam2(true);
                             }
                             break;
-                        case RedController.ABILITY_TYPE_ICE: // Ice Blurg
+                        case ChangeBlurgAbility.ICE_BLOCK_ABILITY: // Ice Blurg
                             // Ice jumps when grounded or after DamageJump. Otherwise it slams,
                             // unless a slam is already running.
                             if (hillCharge.isGrounded || damageJump)
@@ -311,7 +311,7 @@ public class PlayerControl : MonoBehaviour {
                                 GroundSlam2(true);
                             }
                             break;
-                        case RedController.ABILITY_TYPE_METEORITE:
+                        case ChangeBlurgAbility.ROCK_SMASH:
                             rockSmash.SmashDown();
                             break;
                     }
@@ -409,7 +409,7 @@ public class PlayerControl : MonoBehaviour {
                 blurgRigid.AddForce(new Vector3(0, -80, 0) * rigidbody.mass);
             }
         } else if (fireDuration > 8) {
-			EventDispatcher<int>.Post(currentAbility, Contexts.RemoveAbility);
+			EventDispatcher<int>.Post(currentAbility, EventList.ABILITY_ENDED);
 		} else {
 			// Explode is called only when no blast is running.
 			if (!fireExplosion.hasExploded) {
@@ -463,7 +463,7 @@ public class PlayerControl : MonoBehaviour {
 		// Ends at 1000 metres, measured as x times metresScale; with a scale of 0.5 that is x =
 		// 2000.
 		if (transform.position.x * RoundManager.metresScale >= 1000) {
-            EventDispatcher<int>.Post(RedController.ABILITY_TYPE_HEAD_START, Contexts.RemoveAbility);
+            EventDispatcher<int>.Post(ChangeBlurgAbility.HEADSTART, EventList.ABILITY_ENDED);
 		}
 	}
 	
@@ -582,7 +582,7 @@ public class PlayerControl : MonoBehaviour {
         yield return new WaitForSeconds(0.8f);
 		
 		launched = true;
-		currentAbility = RedController.ABILITY_TYPE_BASIC;
+		currentAbility = ChangeBlurgAbility.REGULAR;
         bounceDelayActive = false;
         abilityDelayActive = false;
         bounceTrigger.UpdateCollider(true);

@@ -38,6 +38,7 @@ public class Popup : MonoBehaviour {
 		displayed = startHidden ? false : true;
 		GUIEventDispatcher<GameObject>.AddReceiver(new GUIEventListener<GameObject>(GUIFrameListener));
 		GUIEventDispatcher<int>.AddReceiver(new GUIEventListener<int>(GUIIntegerListener));
+		GUIEventDispatcher<bool>.AddReceiver(new GUIEventListener<bool>(GUIBoolListener));
 	}
 	
 	private void GUIFrameListener(GameObject data, GUIEvent buttonEvent)
@@ -46,6 +47,11 @@ public class Popup : MonoBehaviour {
 	}
 
 	private void GUIIntegerListener(int data, GUIEvent buttonEvent)
+	{
+		ShowHide(buttonEvent);
+	}
+
+	private void GUIBoolListener(bool data, GUIEvent buttonEvent)
 	{
 		ShowHide(buttonEvent);
 	}

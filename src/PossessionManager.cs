@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -23,6 +24,7 @@ public class PossessionManager : MonoBehaviour
 	
 	private string ABILITY_TIMER_METHOD = "AbilityTimer";
 	public int heightBuffer = 3;
+	public float abilityTime = 10f;
 	
 	// Use this for initialization
 	void Start ()
@@ -38,19 +40,19 @@ public class PossessionManager : MonoBehaviour
 		if(postOnUpdate)
 		{
 			player.gameObject.SetActive(true);
-			EventDispatcher<Transform>.Post(player, PhysicsObjectManager.PLAYER_CHANGED);
+			EventDispatcher<Transform>.Post(player, EventList.ENEMY_VACATED);
 			postOnUpdate = false;
 		}
 	}
 	
 	public void TransformListener(Transform target, int context)
 	{
-		if(context == PhysicsObjectManager.PLAYER_IDENTIFIED)
+		if(context == EventList.BLURG_PICKED_UP)
 		{
 			player = target;
 			blurgAbility = target.GetComponentInChildren<ChangeBlurgAbility>();
 		}
-		else if(context == PhysicsObjectManager.POSSESSION)
+		else if(context == EventList.ENEMY_POSSESSED)
 		{
 			// Only targets carrying an AIBehaviour can be possessed. Any other transform is
 			// ignored and the player stays active.
@@ -69,7 +71,7 @@ public class PossessionManager : MonoBehaviour
 	
 	private void IntegerListener(int newAbility, int context)
 	{
-		if(context == GameContext.ABILITY_ACTIVATED)
+		if(context == EventList.ABILITY_STARTED)
 		{
 			switch(newAbility)
 			{
@@ -98,11 +100,25 @@ public class PossessionManager : MonoBehaviour
 					currentVelocity += savedVelocity;
 					player.rigidbody.velocity = currentVelocity;
 					
-					blurgAbility.AbilityChanged(ChangeBlurgAbility.POSSESSION_ABILITY, GameContext.ABILITY_DEACTIVATED);
+					blurgAbility.AbilityChanged(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_ENDED);
 					postOnUpdate = true;
 					StopCoroutine(ABILITY_TIMER_METHOD);
 					break;
 			}
 		}
+	}
+
+	/// <summary>
+	/// Ends the possession after the ability's time, as PlayerControl ends meteorite and ice: the
+	/// host is vacated, then the ability is over.
+	/// </summary>
+	private IEnumerator AbilityTimer()
+	{
+		yield return new WaitForSeconds(abilityTime);
+		if(possessionTarget != null)
+		{
+			EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_VACATE, EventList.ABILITY_STARTED);
+		}
+		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_ENDED);
 	}
 }

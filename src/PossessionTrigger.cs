@@ -43,19 +43,19 @@ public class PossessionTrigger : MonoBehaviour
 	{
 		if(fireEventFlag)
 		{
-			EventDispatcher<Transform>.Post(enemy, PhysicsObjectManager.POSSESSION);
+			EventDispatcher<Transform>.Post(enemy, EventList.ENEMY_POSSESSED);
 			fireEventFlag = false;
 		}
 	}
 	
 	private void AbilityChanged(int ability, int context)
 	{
-		if(context == GameContext.ABILITY_ACTIVATED && ability == ChangeBlurgAbility.POSSESSION_ABILITY)
+		if(context == EventList.ABILITY_STARTED && ability == ChangeBlurgAbility.POSSESSION_ABILITY)
 		{
 			isActive = true;
 			possesionCollider.enabled = true;
 		}
-		else if(context == GameContext.ABILITY_DEACTIVATED && ability == ChangeBlurgAbility.POSSESSION_ABILITY)
+		else if(context == EventList.ABILITY_ENDED && ability == ChangeBlurgAbility.POSSESSION_ABILITY)
 		{
 			isActive = false;
 			possesionCollider.enabled = false;

@@ -110,7 +110,7 @@ public class ReminderManager : MonoBehaviour {
 
 		// Reminders are scheduled only while the Notifications pref is 0, which is also its
 		// default.
-		if(PlayerPrefs.GetInt(NOTIFICATIONS_KEY, 0) == 0){
+		if(GamePrefs.GetInt(NOTIFICATIONS_KEY, 0) == 0){
 
 			string title = "Lab memo";
 			string message = GetDaysText(DAY_1);

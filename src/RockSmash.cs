@@ -65,7 +65,7 @@ public class RockSmash : MonoBehaviour
 	
 	public void IntegerListener(int data, int context)
 	{
-		if(context == GameContext.ABILITY_ACTIVATED)
+		if(context == EventList.ABILITY_STARTED)
 		{
 			if(data == ChangeBlurgAbility.ROCK_SMASH)
 			{
@@ -95,13 +95,13 @@ public class RockSmash : MonoBehaviour
 			StopAllCoroutines();
 			launched = false;
 		}
-		else if(context == GameContext.ABILITY_DEACTIVATED && data == ChangeBlurgAbility.ROCK_SMASH)
+		else if(context == EventList.ABILITY_ENDED && data == ChangeBlurgAbility.ROCK_SMASH)
 		{
 			smashParticles.Stop();
 			sphereCollider.enabled = false;
 			isActive = false;
 		}
-		else if(context == GameContext.ABILITY_DEACTIVATED || (context == GameContext.ABILITY_ACTIVATED && data != ChangeBlurgAbility.ROCK_SMASH))
+		else if(context == EventList.ABILITY_ENDED || (context == EventList.ABILITY_STARTED && data != ChangeBlurgAbility.ROCK_SMASH))
 		{
 			sphereCollider.enabled = false;
 		}

@@ -31,7 +31,7 @@ public class SpeedRotation : MonoBehaviour
 	
 	void IntegerListener(int newAbility, int context)
 	{
-		if(context == GameContext.ABILITY_ACTIVATED)
+		if(context == EventList.ABILITY_STARTED)
 		{
 			if(newAbility == ChangeBlurgAbility.ICE_BLOCK_ABILITY)
 			{
@@ -44,7 +44,7 @@ public class SpeedRotation : MonoBehaviour
 				rotate = true;
 			}					
 		}
-		else if(context == GameContext.ABILITY_DEACTIVATED || context == 26)
+		else if(context == EventList.ABILITY_ENDED || context == 26)
 		{
 			rotate = true;
 		}

@@ -116,6 +116,7 @@ public class TerrainManager : MonoBehaviour {
 		// point; e.g. right at x=100, left at x=-20 gives an x shift of 120.
 		Vector3 offset = lastPieceRight - firstPieceLeft;
 		terrain.transform.position += offset;
+		terrain.Placed();
 		inUseTerrain.Add(terrain);
 		freeTerrain.Remove(terrain);
 	}
@@ -149,6 +150,7 @@ public class TerrainManager : MonoBehaviour {
 		setup = true;
 		
 		startingPiece.transform.position = startingPiecePosition;
+		startingPiece.Placed();
 		inUseTerrain.Add(startingPiece);
 		
 		finalStretch = false;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Uniject;
 using UnityEngine.Cloud.Analytics;
 
 /// <summary>
