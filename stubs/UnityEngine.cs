@@ -356,6 +356,9 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformRef; } }
+		public GameObject gameObject { get { return this; } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public bool activeSelf { get { return activeFlag; } }
 
@@ -417,6 +420,16 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c)) return c;
 			}
 			return null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			List<T> found = new List<T>();
+			foreach (Component c in components)
+			{
+				if (c is T) found.Add((T)(object)c);
+			}
+			return found.ToArray();
 		}
 
 		public T GetComponentInChildren<T>() { return transformRef.GetComponentInChildren<T>(); }
