@@ -10,6 +10,7 @@ public class Scene
 	public const int EnemyLayer = 13, PlayerTriggerLayer = 14, ShotLayer = 15, TerrainTriggerLayer = 16, HazardLayer = 18, PlayerShotLayer = 19;
 	public const float ScreenHalfWidth = 640f, ScreenHalfHeight = 360f;
 	static readonly Vector3 Hidden = new Vector3(0f, 2000f, 0f);
+	static readonly GUIEvent[] Pages = { GUIEvent.Menu_Blurg_Upgrade_Page, GUIEvent.Menu_Abilty_Page, GUIEvent.Menu_IAP_Page, GUIEvent.Menu_Settings, GUIEvent.Menu_Challenges_Page };
 
 	public const string Snack = "com.velnono.breakoutblurg.snack", Picnic = "com.velnono.breakoutblurg.picnic";
 	public const string Buffet = "com.velnono.breakoutblurg.buffet", Feast = "com.velnono.breakoutblurg.feast";
@@ -118,6 +119,15 @@ public class Scene
 		action.sendBoolData = false;
 		action.sendIntData = true;
 		action.intData = ability;
+	}
+
+	/// <summary>A lab page: shown by its event, hidden back in the lab or when another page opens.</summary>
+	GameObject Page(string name, GUIEvent show)
+	{
+		List<GUIEvent> hide = new List<GUIEvent>(Pages);
+		hide.Remove(show);
+		hide.Add(GUIEvent.Lab);
+		return PopupPanel(uiRoot, name, 0f, 0f, new GUIEvent[] { show }, hide.ToArray());
 	}
 
 	/// <summary>A panel that a Popup slides between its place and a spot off screen.</summary>
@@ -1086,7 +1096,7 @@ public class Scene
 
 	void MakeUpgradePage(string name, string prefix, GUIEvent page, bool abilities, GUIInfoManager info, string[] selectors)
 	{
-		GameObject panel = PopupPanel(uiRoot, name, 0f, 0f, new GUIEvent[] { page }, new GUIEvent[] { GUIEvent.Lab });
+		GameObject panel = Page(name, page);
 		ShowUpgradeInfo show = panel.AddComponent<ShowUpgradeInfo>();
 		show.guiInfoManager = info;
 		show.ability = abilities;
@@ -1116,7 +1126,7 @@ public class Scene
 
 	void MakeShop(IAPManager iap)
 	{
-		GameObject shop = PopupPanel(uiRoot, "ShopPage", 0f, 0f, new GUIEvent[] { GUIEvent.Menu_IAP_Page }, new GUIEvent[] { GUIEvent.Lab });
+		GameObject shop = Page("ShopPage", GUIEvent.Menu_IAP_Page);
 		UILabel[] snack = { Pack(shop.transform, "BuySnack", -300f, Snack) };
 		UILabel[] picnic = { Pack(shop.transform, "BuyPicnic", -100f, Picnic) };
 		UILabel[] buffet = { Pack(shop.transform, "BuyBuffet", 100f, Buffet) };
@@ -1178,7 +1188,7 @@ public class Scene
 
 	void MakeSettings()
 	{
-		GameObject panel = PopupPanel(uiRoot, "SettingsPage", 0f, 0f, new GUIEvent[] { GUIEvent.Menu_Settings }, new GUIEvent[] { GUIEvent.Lab });
+		GameObject panel = Page("SettingsPage", GUIEvent.Menu_Settings);
 		Checkbox(panel.transform, "SoundCheckbox", 60f, GUIEvent.SoundToggle, "SoundMute", "Mute sound");
 		Checkbox(panel.transform, "MusicCheckbox", 20f, GUIEvent.MusicToggle, "MusicMute", "Mute music");
 		Checkbox(panel.transform, "NotificationsCheckbox", -20f, GUIEvent.ToggleNotifications, "Notifications", "No reminders");
@@ -1199,7 +1209,7 @@ public class Scene
 
 	void MakeChallengesPage()
 	{
-		GameObject panel = PopupPanel(uiRoot, "ChallengesPage", 0f, 0f, new GUIEvent[] { GUIEvent.Menu_Challenges_Page }, new GUIEvent[] { GUIEvent.Lab });
+		GameObject panel = Page("ChallengesPage", GUIEvent.Menu_Challenges_Page);
 		ChallengeList list = panel.AddComponent<ChallengeList>();
 		Rows(panel.transform, "List", out list.challengeSprites, out list.challengeLabels, out list.challengeRewards);
 		ClickInt(Button(panel.transform, "ChallengesClose", 450f, 200f), GUIEvent.Lab, 0, true);
