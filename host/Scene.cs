@@ -589,6 +589,7 @@ public class Scene
 		TerrainManager manager = terrain.AddComponent<TerrainManager>();
 		Stage stage = terrain.AddComponent<Stage>();
 		manager.cam = chase;
+		manager.buffer = 120f;
 		manager.endlessStage = stage;
 		Transform parallax = Obj("Parallax", world).transform;
 
