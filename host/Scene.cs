@@ -121,12 +121,13 @@ public class Scene
 		action.intData = ability;
 	}
 
-	/// <summary>A lab page: shown by its event, hidden back in the lab or when another page opens.</summary>
+	/// <summary>A lab page: shown by its event, hidden back in the lab, at breakout or when another page opens.</summary>
 	GameObject Page(string name, GUIEvent show)
 	{
 		List<GUIEvent> hide = new List<GUIEvent>(Pages);
 		hide.Remove(show);
 		hide.Add(GUIEvent.Lab);
+		hide.Add(GUIEvent.Blurg_Breakout);
 		return PopupPanel(uiRoot, name, 0f, 0f, new GUIEvent[] { show }, hide.ToArray());
 	}
 
