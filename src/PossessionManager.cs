@@ -118,6 +118,7 @@ public class PossessionManager : MonoBehaviour
 		if(possessionTarget != null)
 		{
 			EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_VACATE, EventList.ABILITY_STARTED);
+			possessionTarget = null;
 		}
 		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_ENDED);
 	}

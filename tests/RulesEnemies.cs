@@ -1,0 +1,273 @@
+// Staff and their shots: EnemyManager's weighted placement and spawn spacing, agents' shots hitting
+// the creature (ProjectileManager, Projectile) and the possession ability's timer (PossessionManager).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection(InProcess.Collection)]
+public class RulesEnemies : InProcess
+{
+	/// <summary>An EnemyManager that never starts (its pools are set by the test) with a camera for the deploy point.</summary>
+	EnemyManager Enemies(Transform blurg)
+	{
+		DimeCameraChase chase = Woken<DimeCameraChase>("Camera", c => c.gameObject.AddComponent<Camera>().orthographicSize = 20f);
+		EnemyManager manager = Obj("EnemyManager", false).AddComponent<EnemyManager>();
+		manager.blurg = blurg;
+		manager.cameraChase = chase;
+		manager.warningSigns = new GameObject[0];
+		return manager;
+	}
+
+	static EnemyPlacement Placement(EnemyManager.EnemyType type, int start, int end, float startWeight, float endWeight)
+	{
+		return new EnemyPlacement { enemyType = type, startDistance = start, endDistance = end, startWeight = startWeight, endWeight = endWeight };
+	}
+
+	[Fact]
+	public void NextEnemyIsDrawnFromCumulativeWeightsOfThePlacementsCoveringTheDistance()
+	{
+		Transform blurg = Obj("Blurg", true, 500f).transform;
+		EnemyManager manager = Enemies(blurg);
+		EnemyManager.EnemyType[] types = { EnemyManager.EnemyType.PlebScientist, EnemyManager.EnemyType.RocketDude, EnemyManager.EnemyType.JetpackScientist, EnemyManager.EnemyType.FlameHazmat };
+		string[] pools = { "PlebScientists", "RocketDudes", "JetpackScientists", "FlameHazmats" };
+		AIBehaviour[] staff = new AIBehaviour[types.Length];
+		for (int i = 0; i < types.Length; i++)
+		{
+			staff[i] = Obj(pools[i], false).AddComponent<AIBehaviour>();
+			Set(manager, "inactive" + pools[i], new List<AIBehaviour> { staff[i] });
+			Set(manager, "active" + pools[i], new List<AIBehaviour>());
+		}
+		manager.enemyPlacements = new[]
+		{
+			Placement(types[0], 0, 1000, 1f, 3f),     // 2 at 500 (half way from 1 to 3)
+			Placement(types[1], 600, 900, 50f, 50f),  // not yet reached
+			Placement(types[2], 200, 800, 6f, 6f),    // 6
+			Placement(types[3], 500, 2000, 50f, 50f)  // starts exactly here: bounds are exclusive
+		};
+
+		int[] spawned = new int[types.Length];
+		const int draws = 400;
+		for (int n = 0; n < draws; n++)
+		{
+			Call(manager, "SpawnNextEnemy");
+			for (int i = 0; i < types.Length; i++)
+			{
+				List<AIBehaviour> active = Get<List<AIBehaviour>>(manager, "active" + pools[i]);
+				if (active.Count == 0) continue;
+				spawned[i]++;
+				Assert.Equal(types[i], active[0].enemyType);
+				Assert.Equal(manager.cameraChase.GetCameraRightAdjusted() + 80f, active[0].transform.position.x, 3);
+				active.Clear();
+				Get<List<AIBehaviour>>(manager, "inactive" + pools[i]).Add(staff[i]);
+			}
+		}
+		Assert.Equal(new[] { 2f, 0f, 8f, 0f }, manager.enemyPlacements.Select(p => p.Chance).ToArray());
+		Assert.Equal(draws, spawned.Sum());
+		Assert.Equal(0, spawned[1]);
+		Assert.Equal(0, spawned[3]);
+		Assert.InRange(spawned[0], draws / 4 - 35, draws / 4 + 35);
+
+		// Where no placement reaches, nothing spawns.
+		blurg.position = new Vector3(5000f, 0f, 0f);
+		for (int n = 0; n < 20; n++) Call(manager, "SpawnNextEnemy");
+		Assert.All(pools, p => Assert.Empty(Get<List<AIBehaviour>>(manager, "active" + p)));
+		Assert.All(manager.enemyPlacements, p => Assert.Equal(0f, p.Chance));
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void NextSpawnPointWaitsForTheFirstBandSpacesWithinItsRatesAndStopsPastTheLast()
+	{
+		Transform blurg = Obj("Blurg", true, 50f).transform;
+		EnemyManager manager = Enemies(blurg);
+		manager.enemySpawns = new[]
+		{
+			new EnemySpawn { startDistance = 100, endDistance = 1100, startMinRate = 20f, startMaxRate = 60f, endMinRate = 10f, endMaxRate = 30f }
+		};
+		Assert.Equal(100f, (float)Call(manager, "GetNextSpawnPoint"));
+		blurg.position = new Vector3(1200f, 0f, 0f);
+		Assert.Equal(11200f, (float)Call(manager, "GetNextSpawnPoint"));
+
+		// At the start of the band, at base speed: between start min and start max ahead.
+		blurg.position = new Vector3(101f, 0f, 0f);
+		float[] gaps = Enumerable.Range(0, 300).Select(_ => (float)Call(manager, "GetNextSpawnPoint") - 101f).ToArray();
+		Assert.All(gaps, g => Assert.InRange(g, 19.9f, 60.1f));
+		Assert.True(gaps.Min() < 25f && gaps.Max() > 55f, gaps.Min() + ".." + gaps.Max());
+
+		// At half the base speed the upper bound comes down half way to the lower one (60 -> 40).
+		MovementForceAdjust.currentSpeed = PlayerProfile.baseSpeed / 2f;
+		gaps = Enumerable.Range(0, 300).Select(_ => (float)Call(manager, "GetNextSpawnPoint") - 101f).ToArray();
+		Assert.All(gaps, g => Assert.InRange(g, 19.9f, 40.1f));
+		Assert.True(gaps.Max() > 36f, gaps.Max().ToString());
+		AssertNoEngineErrors();
+	}
+
+	GameObject Shot(string name, Projectile.Type type)
+	{
+		return Prefab(name, g =>
+		{
+			SphereCollider sphere = g.AddComponent<SphereCollider>();
+			sphere.radius = 0.5f;
+			sphere.isTrigger = true;
+			g.AddComponent<Projectile>().type = type;
+		});
+	}
+
+	[Fact]
+	public void ShotsHurtTheCreatureOnlyWithoutAbilityAndArePooled()
+	{
+		SoundManager sound = Obj("SoundManager", false).AddComponent<SoundManager>();
+		sound.soundSource = sound.gameObject.AddComponent<AudioSource>();
+		GameObject bullet = Shot("Bullet", Projectile.Type.Bullet), fbi = Shot("FBIShot", Projectile.Type.FBIShot);
+		ProjectileManager projectiles = Woken<ProjectileManager>("ProjectileManager", p =>
+		{
+			p.soundManager = sound;
+			p.bulletPrefab = bullet;
+			p.fbiShotPrefab = fbi;
+			p.shotCount = 2;
+			p.fireballCount = 0;
+		});
+		GameObject player = Obj("Blurg", true, 10f);
+		player.AddComponent<Rigidbody>().useGravity = false;
+		player.AddComponent<SphereCollider>().radius = 1.5f;
+		player.AddComponent<PlayerControl>().enabled = false; // only found by the shot, never run
+		Frames(1);
+		List<KeyValuePair<int, int>> ints = Listen<int>();
+		PlayerProfile.bulletDamage = 20;
+		PlayerProfile.fbiDamage = 35;
+		PlayerControl.currentAbility = ChangeBlurgAbility.REGULAR;
+
+		projectiles.Fire(Vector3.zero, Vector3.right, Projectile.Type.Bullet, EnemyManager.EnemyType.RocketDude);
+		Projectile shot = Assert.Single(projectiles.activeAgentShots);
+		Assert.Equal(Projectile.Type.Bullet, shot.type);
+		Run(0.5f);
+		Assert.Equal(new[] { 20 }, ints.Where(e => e.Value == 29).Select(e => e.Key).ToArray());
+		Assert.Equal(EnemyManager.EnemyType.RocketDude, StatisticsManager.lastDamage);
+		Assert.False(shot.isActive);
+		Assert.Equal(-1000f, shot.transform.position.x);
+		Assert.Empty(projectiles.activeAgentShots);
+
+		projectiles.Fire(Vector3.zero, Vector3.right, Projectile.Type.FBIShot, EnemyManager.EnemyType.JetpackRocketDude);
+		Run(0.5f);
+		Assert.Equal(new[] { 20, 35 }, ints.Where(e => e.Value == 29).Select(e => e.Key).ToArray());
+		Assert.Equal(EnemyManager.EnemyType.JetpackRocketDude, StatisticsManager.lastDamage);
+
+		// On fire the shot is used up on the creature but does no damage.
+		PlayerControl.currentAbility = ChangeBlurgAbility.FIRE_ABILITY;
+		projectiles.Fire(Vector3.zero, Vector3.right, Projectile.Type.Bullet, EnemyManager.EnemyType.RocketDude);
+		shot = projectiles.activeAgentShots[0];
+		Run(0.5f);
+		Assert.Equal(2, ints.Count(e => e.Value == 29));
+		Assert.False(shot.isActive);
+
+		// Two bullets in the pool: a third one fired while both fly is dropped; misses expire after 3 s.
+		for (int i = 0; i < 3; i++) projectiles.Fire(Vector3.zero, Vector3.left, Projectile.Type.Bullet, EnemyManager.EnemyType.RocketDude);
+		Assert.Equal(2, projectiles.activeAgentShots.Count);
+		Assert.Equal(2, projectiles.activeAgentShots.Distinct().Count());
+		Run(2.8f);
+		Assert.Equal(2, projectiles.activeAgentShots.Count);
+		Run(0.4f);
+		Assert.Empty(projectiles.activeAgentShots);
+		Assert.Equal(2, ints.Count(e => e.Value == 29));
+		AssertNoEngineErrors();
+	}
+
+	static readonly KeyValuePair<int, int> vacate = new KeyValuePair<int, int>(ChangeBlurgAbility.POSSESSION_VACATE, EventList.ABILITY_STARTED);
+	static readonly KeyValuePair<int, int> ended = new KeyValuePair<int, int>(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_ENDED);
+
+	/// <summary>A possession manager (2 s ability), the picked-up creature and a live staff member to possess.</summary>
+	PossessionManager Possession(out GameObject player, out GameObject host)
+	{
+		PossessionManager possession = Woken<PossessionManager>("PossessionManager", p => p.abilityTime = 2f);
+		player = Obj("Blurg");
+		player.AddComponent<Rigidbody>().useGravity = false;
+		GameObject look = Child(player.transform, "Look");
+		look.AddComponent<ChangeBlurgAbility>().trail = look.AddComponent<TrailRenderer>();
+		host = Obj("Host", true, 50f, 5f);
+		AIBehaviour staff = host.AddComponent<AIBehaviour>();
+		host.rigidbody.isKinematic = true;
+		staff.Deploy(host.transform.position, 0f, null);
+		Frames(1);
+		EventDispatcher<Transform>.Post(player.transform, EventList.BLURG_PICKED_UP);
+		return possession;
+	}
+
+	[Fact]
+	public void PossessionEndsAfterAbilityTimeVacatingTheHostFirst()
+	{
+		GameObject player, host;
+		PossessionManager possession = Possession(out player, out host);
+		Rigidbody body = player.rigidbody;
+		List<KeyValuePair<int, int>> ints = Listen<int>();
+		List<KeyValuePair<Transform, int>> transforms = Listen<Transform>();
+
+		// No host: the ability just ends after its time.
+		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
+		Run(1.9f);
+		Assert.DoesNotContain(ended, ints);
+		Run(0.2f);
+		Assert.Equal(1, ints.Count(e => e.Equals(ended)));
+		Assert.DoesNotContain(vacate, ints);
+
+		body.velocity = new Vector3(10f, -2f, 0f);
+		EventDispatcher<Transform>.Post(host.transform, EventList.ENEMY_POSSESSED);
+		Assert.False(player.activeSelf);
+		Assert.Same(host.transform, possession.possessedTransform);
+		host.rigidbody.velocity = new Vector3(4f, -6f, 0f);
+		ints.Clear();
+
+		// Starting again restarts the timer rather than adding a second one.
+		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
+		Run(1.5f);
+		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
+		Run(1.9f);
+		Assert.DoesNotContain(vacate, ints);
+		int frames = 0;
+		while (!ints.Contains(vacate) && frames < 30)
+		{
+			Frames(1);
+			frames++;
+		}
+		Assert.InRange(frames, 1, 12);
+		Assert.True(ints.IndexOf(vacate) < ints.IndexOf(ended), string.Join(",", ints));
+		Assert.Equal(1, ints.Count(e => e.Equals(vacate)));
+		Assert.Equal(1, ints.Count(e => e.Equals(ended)));
+		// Out of the host: 3 above it, moving with both velocities made upward.
+		Assert.Equal(new Vector3(50f, 8f, 0f), player.transform.position);
+		Assert.Equal(new Vector3(14f, 8f, 0f), body.velocity);
+
+		Frames(1);
+		Assert.True(player.activeSelf);
+		Assert.Contains(new KeyValuePair<Transform, int>(player.transform, EventList.ENEMY_VACATED), transforms);
+		Run(3f);
+		Assert.Equal(1, ints.Count(e => e.Equals(vacate)));
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void PossessionAbilityUsedWithoutTouchingStaffDoesNotVacateAnEarlierHost()
+	{
+		GameObject player, host;
+		Possession(out player, out host);
+		List<KeyValuePair<int, int>> ints = Listen<int>();
+		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
+		EventDispatcher<Transform>.Post(host.transform, EventList.ENEMY_POSSESSED);
+		Run(2.5f);
+		Assert.Equal(1, ints.Count(e => e.Equals(vacate)));
+		Assert.True(player.activeSelf);
+
+		// The host is recycled (parked by the pool); the creature runs on and uses the ability again
+		// without touching anyone: when the time is up the ability just ends, the creature stays put.
+		host.transform.position = new Vector3(-1000f, -1000f, 0f);
+		player.transform.position = new Vector3(300f, 0f, 0f);
+		ints.Clear();
+		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
+		Run(2.5f);
+		Assert.Equal(1, ints.Count(e => e.Equals(ended)));
+		Assert.DoesNotContain(vacate, ints);
+		Assert.Equal(new Vector3(300f, 0f, 0f), player.transform.position);
+		AssertNoEngineErrors();
+	}
+}
