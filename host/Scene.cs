@@ -280,7 +280,7 @@ public class Scene
 		GameObject bell = Obj("AlarmBell", world, 5f, 15f);
 		bell.AddComponent<Animator>();
 		Obj("Sparks", bell.transform).AddComponent<ParticleSystem>();
-		reminders.incidentText = Obj("IncidentCounter", world, -20f, 12f).AddComponent<TextMesh>();
+		reminders.incidentText = Obj("IncidentCounter", world, 45f, 20f).AddComponent<TextMesh>();
 		MakeLabScientist(world, "LabScientist1", 9f, sound);
 		MakeLabScientist(world, "LabScientist2", 14f, sound);
 
@@ -969,9 +969,6 @@ public class Scene
 		Click(restart, GUIEvent.Reset_Round);
 		ClickInt(restart, GUIEvent.Lab, 0, true);
 		ClickInt(restart, GUIEvent.Blurg_Returned, 0);
-		KeystrokeSimulatePress restartKey = restart.AddComponent<KeystrokeSimulatePress>();
-		restartKey.keyDown = KeyCode.Return;
-		restartKey.sendClickMessage = true;
 		GameObject share = Button(panel.transform, "ShareButton", 150f, -100f);
 		share.AddComponent<ShareButton>();
 		screenshots.shareButton = share.GetComponent<UIButton>();
@@ -1030,8 +1027,9 @@ public class Scene
 
 	void MakePause(ChallengeManager challenges)
 	{
+		// Pause_Round toggles the pause, so it both shows and hides the menu.
 		GameObject panel = PopupPanel(uiRoot, "PauseMenu", 0f, 0f, new GUIEvent[] { GUIEvent.Pause_Round },
-			new GUIEvent[] { GUIEvent.Resume_Round, GUIEvent.Kill_Round, GUIEvent.HidePause, GUIEvent.Reset_Round });
+			new GUIEvent[] { GUIEvent.Pause_Round, GUIEvent.Kill_Round, GUIEvent.HidePause, GUIEvent.Reset_Round });
 		Label(panel.transform, "PausedTitle", 0f, 150f, "Paused");
 		ChallengePauseMenu menu = panel.AddComponent<ChallengePauseMenu>();
 		menu.challengeManager = challenges;
@@ -1045,13 +1043,10 @@ public class Scene
 			menu.ticks[i].SetActive(false);
 			menu.crosses[i].SetActive(false);
 		}
-		GameObject resume = Button(panel.transform, "ResumeButton", -150f, -100f);
-		Click(resume, GUIEvent.Pause_Round);
-		Click(resume, GUIEvent.Resume_Round);
-		KeystrokeSimulatePress resumeKey = resume.AddComponent<KeystrokeSimulatePress>();
-		resumeKey.keyDown = KeyCode.R;
-		resumeKey.sendClickMessage = true;
-		Click(Button(panel.transform, "EndButton", 150f, -100f), GUIEvent.Kill_Round);
+		Click(Button(panel.transform, "ResumeButton", -150f, -100f), GUIEvent.Pause_Round);
+		GameObject end = Button(panel.transform, "EndButton", 150f, -100f);
+		Click(end, GUIEvent.Pause_Round);
+		Click(end, GUIEvent.Kill_Round);
 	}
 
 	static void Rows(Transform panel, string prefix, out UISprite[] sprites, out UILabel[] labels, out UILabel[] rewards)
