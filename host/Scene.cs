@@ -281,8 +281,8 @@ public class Scene
 		bell.AddComponent<Animator>();
 		Obj("Sparks", bell.transform).AddComponent<ParticleSystem>();
 		reminders.incidentText = Obj("IncidentCounter", world, 45f, 20f).AddComponent<TextMesh>();
-		MakeLabScientist(world, "LabScientist1", 9f, sound);
-		MakeLabScientist(world, "LabScientist2", 14f, sound);
+		MakeLabScientist(world, "LabScientist1", 4f, sound);
+		MakeLabScientist(world, "LabScientist2", 7f, sound);
 
 		statistics.blurg = blurg;
 		enemies.blurg = blurg;

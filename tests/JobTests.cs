@@ -158,10 +158,10 @@ public class DeathJobs
 {
 	// clicks ContinueVideo after every show: only the click made while the offer is up can land
 	static readonly Lazy<HostSession> continued = new Lazy<HostSession>(() =>
-		Run(Check.Cmds("tap", "run 24", Check.Times(24, "run 0.5", "show", "click ContinueVideo"))));
+		Run(Check.Cmds("tap", "run 20", Check.Times(60, "run 0.5", "show", "click ContinueVideo"))));
 	// lets the offer run out
 	static readonly Lazy<HostSession> expired = new Lazy<HostSession>(() =>
-		Run(Check.Cmds("tap", "run 26", Check.Times(24, "run 0.5", "show"))));
+		Run(Check.Cmds("tap", "run 20", Check.Times(60, "run 0.5", "show"))));
 
 	static int FirstDamage(HostSession s) { return s.Shows.FindIndex(b => Sounds(b).Contains("damaged")); }
 	static int FirstOffer(HostSession s) { return s.Shows.FindIndex(b => Buttons(b).Contains("ContinueVideo")); }
