@@ -108,7 +108,6 @@ namespace UnityEngine
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 		public Vector3 normalized
@@ -168,9 +167,6 @@ namespace UnityEngine
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
-		public static Color blue { get { return new Color(0, 0, 1, 1); } }
-		public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 		public static bool operator ==(Color x, Color y)
 		{
 			float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
@@ -193,38 +189,21 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
+		public const float Deg2Rad = (float)Math.PI / 180f;
+		public const float Rad2Deg = 180f / (float)Math.PI;
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Math.Abs(target - current) <= maxDelta) return target;
-			return current + Sign(target - current) * maxDelta;
-		}
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.17549435E-38f * 8f);
-		}
 
 		/// <summary>
 		/// A critically damped spring toward target (the usual closed-form approximation), limited to
@@ -275,8 +254,6 @@ namespace UnityEngine
 		{
 			return min + (max - min) * (float)(generator.Next(0, 16777217) / 16777216.0);
 		}
-
-		public static float value { get { return Range(0f, 1f); } }
 	}
 
 	#endregion
@@ -319,8 +296,6 @@ namespace UnityEngine
 		}
 
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-
-		public int GetInstanceID() { return GetHashCode(); }
 
 		public override string ToString() { return name; }
 
@@ -473,11 +448,9 @@ namespace UnityEngine
 			get { return gameObjectRef != null ? gameObjectRef.name : base.name; }
 			set { if (gameObjectRef != null) gameObjectRef.name = value; else base.name = value; }
 		}
-		public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
@@ -601,9 +574,6 @@ namespace UnityEngine
 				EngineHost.ApplyActivation(subtree, before);
 			}
 		}
-
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public Transform Find(string childName)
 		{
@@ -1146,7 +1116,6 @@ namespace UnityEngine
 		public static float time { get { return inFixedStep ? fixedGameTime : gameTime; } }
 		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup { get { return realTime; } }
-		public static int frameCount { get { return frames; } }
 
 		public static float timeScale
 		{
@@ -1180,7 +1149,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return dataPath; } }
 		public static RuntimePlatform platform { get { return runtimePlatform; } }
 		public static int targetFrameRate;
-		public static bool isEditor { get { return false; } }
 
 		public static void OpenURL(string url)
 		{
@@ -1302,11 +1270,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) dirty = true;
-		}
-
 		public static void DeleteAll()
 		{
 			Values.Clear();
@@ -1335,7 +1298,6 @@ namespace UnityEngine
 	{
 		public int renderQueue = 2000;
 		public Color color = Color.white;
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public Material() { name = "Default-Material"; }
 
@@ -1344,16 +1306,10 @@ namespace UnityEngine
 			name = source.name;
 			renderQueue = source.renderQueue;
 			color = source.color;
-			foreach (KeyValuePair<string, Color> pair in source.colors) colors[pair.Key] = pair.Value;
 		}
 
-		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
-
-		public Color GetColor(string propertyName)
-		{
-			Color c;
-			return colors.TryGetValue(propertyName, out c) ? c : Color.clear;
-		}
+		/// <summary>Nothing is drawn, so shader colours are not kept.</summary>
+		public void SetColor(string propertyName, Color value) { }
 	}
 
 	public class Texture : Object
@@ -1400,8 +1356,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public void Apply() { }
 
 		/// <summary>A real 8-bit RGBA PNG of the pixels.</summary>
 		public byte[] EncodeToPNG()
@@ -1508,18 +1462,14 @@ namespace UnityEngine
 		public bool isStopped { get { return !playing; } }
 	}
 
-	/// <summary>Remembers the state, triggers and playback mode it is given.</summary>
+	/// <summary>Nothing is animated: states and triggers are taken and dropped.</summary>
 	public class Animator : Behaviour
 	{
-		internal readonly HashSet<string> triggers = new HashSet<string>();
-		public string currentState { get; private set; }
-		public bool inPlayback { get; private set; }
-
-		public void Play(string stateName) { currentState = stateName; }
-		public void SetTrigger(string name) { triggers.Add(name); currentState = name; }
-		public void ResetTrigger(string name) { triggers.Remove(name); }
-		public void StartPlayback() { inPlayback = true; }
-		public void StopPlayback() { inPlayback = false; }
+		public void Play(string stateName) { }
+		public void SetTrigger(string name) { }
+		public void ResetTrigger(string name) { }
+		public void StartPlayback() { }
+		public void StopPlayback() { }
 	}
 
 	public class AudioClip : Object { }
