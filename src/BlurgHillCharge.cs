@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Detects ground by raycasting down each physics step. It posts GROUNDED or AIRBORNE only when the
-/// state changes.
+/// Detects ground by raycasting down each physics step. It posts BLURG_TOUCHED_GROUND or
+/// BLURG_LEFT_GROUND only when the state changes.
 /// </summary>
 public class BlurgHillCharge : MonoBehaviour
 {

@@ -1095,7 +1095,7 @@ public class ChallengeManager : MonoBehaviour
 	private float lastX = 0.0f;
 
 	/// <summary>
-	/// Runs only between a Resume start and the final run over. Each active slot is checked once
+	/// Runs only between a ROUND_START and the ROUND_OVER. Each active slot is checked once
 	/// per frame while its challenge is still open. A frame that completes a challenge clears its
 	/// flag, so later frames skip that slot until AssignNewChallenges refills it.
 	/// </summary>
@@ -1334,7 +1334,7 @@ public class ChallengeManager : MonoBehaviour
 
 	public void GameStart(Transform player, int context)
 	{
-		// Tracking starts only on Resume. Other start contexts leave it off.
+		// Tracking starts only on ROUND_START. Other start contexts leave it off.
 		if(context == EventList.ROUND_START)
 		{
 			playing = true;

@@ -54,7 +54,7 @@ public class ChallengePauseMenu : MonoBehaviour {
 	}
 	
 	public void UpdateChallenges(bool data, GUIEvent context) {
-		// Only pause and hide-game events refresh the rows. All other GUI events are ignored.
+		// Only Pause_Round and HidePause events refresh the rows. All other GUI events are ignored.
 		if (context == GUIEvent.Pause_Round || context == GUIEvent.HidePause) {
 			UpdateChallenges();
 		}

@@ -822,7 +822,7 @@ public class EnemyManager : MonoBehaviour
 		{
 			updateAbilities = false;
 			// Delays the next regular enemy until blurg is ABILITY_BUFFER ahead, and pauses
-			// abilities until PostKillEnemies.
+			// abilities until ABILITY_ENDED.
 			nextDeployMetres = blurg.position.x + ABILITY_BUFFER;
 			ClearEnemies(data);
 			projectileManager.ClearProjectiles();
@@ -932,7 +932,7 @@ public class EnemyManager : MonoBehaviour
 	
 	void ClearEnemies(int ability)
 	{
-		// A TakeTazer context leaves all enemies untouched.
+		// The STARTING ability leaves all enemies untouched.
 		if (ability != ChangeBlurgAbility.STARTING)
 		{
 			KillList(inactivePlebScientists, activePlebScientists, ability);

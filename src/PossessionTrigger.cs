@@ -33,7 +33,7 @@ public class PossessionTrigger : MonoBehaviour
 			possesionCollider.enabled = false;
 			possessedTarget = other.transform;
 			enemy = other.transform;
-			// The POSSESSION post is deferred to Update instead of being dispatched from inside
+			// The ENEMY_POSSESSED post is deferred to Update instead of being dispatched from inside
 			// the physics callback.
 			fireEventFlag = true;
 		}
