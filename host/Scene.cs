@@ -401,7 +401,6 @@ public class Scene
 		soldier.shootLocation = Obj("Muzzle", g.transform, -1f, 0.5f).transform;
 		soldier.projectileType = shot;
 		soldier.warn = true;
-		soldier.firingAnimations = new string[] { "Fire" };
 		soldier.burningAnimation = "Burning";
 		soldier.burningDeathAnimation = "BurningDeath";
 		soldier.fireController = Fire(g.transform);
@@ -420,7 +419,6 @@ public class Scene
 		slam.AddComponent<KillAll>();
 		boss.killAll = zone;
 		boss.smash = Obj("Smash", g.transform).AddComponent<ParticleSystem>();
-		boss.punchHeight = 5f;
 		return g;
 	}
 
@@ -463,7 +461,6 @@ public class Scene
 		roundMusic.clip = Clip("round music");
 		sound.soundSource = g.AddComponent<AudioSource>();
 		sound.fireSource = g.AddComponent<AudioSource>();
-		sound.iceSource = g.AddComponent<AudioSource>();
 		sound.bounce = Clip("bounce");
 		sound.breakout = Clip("breakout");
 		sound.damaged = Clip("damaged");
@@ -676,7 +673,7 @@ public class Scene
 		Rigidbody body = g.AddComponent<Rigidbody>();
 		body.useGravity = false;
 		body.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-		SphereCollider blurgCollision = Sphere(g, 1.5f, false);
+		Sphere(g, 1.5f, false);
 
 		BlurgAnimation animation = g.AddComponent<BlurgAnimation>();
 		PlayerControl player = g.AddComponent<PlayerControl>();
@@ -735,7 +732,6 @@ public class Scene
 		rock.soundManager = sound;
 		rock.blurgAnimation = animation;
 		rock.smashParticles = Obj("SmashParticles", g.transform).AddComponent<ParticleSystem>();
-		rock.blurgCollision = blurgCollision;
 
 		Obj("FireballLauncher", g.transform).AddComponent<CriticalMassFireTrigger>().projectileManager = projectiles;
 
@@ -763,11 +759,10 @@ public class Scene
 		player.fireExplosion = explosion;
 		player.changeBlurgAbility = ability;
 
-		physics.startingMaterial = physics.noWoolMaterial = physics.fleeceMaterial = physics.steelMaterial = new PhysicMaterial();
+		physics.startingMaterial = physics.noWoolMaterial = physics.steelMaterial = new PhysicMaterial();
 		physics.bubbleMaterial = physics.electricityMaterial = physics.possessionMaterial = physics.fireMaterial = new PhysicMaterial();
 		physics.startingProperties = Wool(NoWoolLayer);
 		physics.noWoolProperties = Wool(NoWoolLayer);
-		physics.fleeceProperties = Wool(FleeceLayer);
 		physics.steelProperties = Wool(SteelLayer);
 		physics.bubbleProperties = Wool(FleeceLayer);
 		physics.electricityProperties = Wool(NoWoolLayer);
@@ -825,9 +820,7 @@ public class Scene
 		speedo.needle.localEulerAngles = new Vector3(0f, 0f, 180f);
 		speedo.blurg = player.rigidbody;
 		speedo.minRotation = 90f;
-		speedo.maxRotation = -90f;
 		speedo.filledMin = 0.1f;
-		speedo.filledMax = 0.9f;
 		GameObject orbs = Obj("EnergyOrbs", hud, -520f, -320f);
 		orbs.AddComponent<LiveFeedOrbs>().readyColor = Color.green;
 		for (int i = 0; i < 5; i++) Obj("Orb" + (i + 1), orbs.transform, 30f * i, 0f).AddComponent<UIFilledSprite>();
@@ -1103,7 +1096,6 @@ public class Scene
 		GameObject buy = Button(panel.transform, prefix + "Buy", 0f, 40f);
 		show.upgradeButton = buy.AddComponent<UpgradeButton>();
 		show.upgradeButtonText = Label(buy.transform, prefix + "BuyText", 0f, 0f, "");
-		show.upgradeLockIcon = Sprite(panel.transform, prefix + "Lock", -100f, 40f, "Lock");
 		show.maxedOut = Label(panel.transform, prefix + "Maxed", 0f, 40f, "MAXED OUT").gameObject;
 		show.maxedOut.SetActive(false);
 		show.unavailable = Label(panel.transform, prefix + "Unavailable", 0f, 10f, "Not available yet");

@@ -6,12 +6,13 @@ using UnityEngine;
 /// </summary>
 public class DimeCameraChase : MonoBehaviour
 {
-	public Transform target;
-	public float leadDistance = 20f;
-	public float followRate = 10f;
-	public float glideRate = 4f;
+	private const float LEAD_DISTANCE = 20f;
+	private const float FOLLOW_RATE = 10f;
+	private const float GLIDE_RATE = 4f;
+
 	public bool resetting;
 
+	private Transform target;
 	private Camera chaseCamera;
 	private Vector3 labPosition;
 
@@ -42,7 +43,7 @@ public class DimeCameraChase : MonoBehaviour
 		Vector3 position = transform.position;
 		if (resetting)
 		{
-			position = Vector3.Lerp(position, labPosition, glideRate * Time.deltaTime);
+			position = Vector3.Lerp(position, labPosition, GLIDE_RATE * Time.deltaTime);
 			if (Vector3.Distance(position, labPosition) < 0.5f)
 			{
 				position = labPosition;
@@ -54,7 +55,7 @@ public class DimeCameraChase : MonoBehaviour
 		}
 		else if (target != null)
 		{
-			position.x += (GetHeadingX() - position.x) * Mathf.Clamp01(followRate * Time.deltaTime);
+			position.x += (GetHeadingX() - position.x) * Mathf.Clamp01(FOLLOW_RATE * Time.deltaTime);
 		}
 		transform.position = position;
 	}
@@ -73,7 +74,7 @@ public class DimeCameraChase : MonoBehaviour
 		{
 			return resetting ? labPosition.x : transform.position.x;
 		}
-		return Mathf.Max(labPosition.x, target.position.x + leadDistance);
+		return Mathf.Max(labPosition.x, target.position.x + LEAD_DISTANCE);
 	}
 
 	private float GetHalfWidth()

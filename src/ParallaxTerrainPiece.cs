@@ -9,23 +9,14 @@ public class ParallaxTerrainPiece : MonoBehaviour
 	public TerrainPiece associatedTerrainPiece;
 	public bool startingPiece;
 	public bool examinationRoom;
-	public RageSpline spline1;
-	public RageSpline spline2;
 
 	private Vector3 offset;
-
-	public void Setup(RageSpline spline)
-	{
-		Setup(spline, null);
-	}
 
 	/// <summary>
 	/// Remembers where the copies sit relative to the piece, so Reset can follow the piece.
 	/// </summary>
-	public void Setup(RageSpline spline, RageSpline secondSpline)
+	public void Setup(RageSpline spline, RageSpline secondSpline = null)
 	{
-		spline1 = spline;
-		spline2 = secondSpline;
 		offset = transform.position - associatedTerrainPiece.transform.position;
 	}
 

@@ -18,13 +18,12 @@ public class PossessionManager : MonoBehaviour
 	/// </summary>
 	private Vector3 savedVelocity;
 	/// <summary>
-	/// This flag defers the PLAYER_CHANGED post and the reactivation to the next Update.
+	/// This flag defers the ENEMY_VACATED post and the reactivation to the next Update.
 	/// </summary>
 	private bool postOnUpdate;
 	
 	private string ABILITY_TIMER_METHOD = "AbilityTimer";
 	public int heightBuffer = 3;
-	public float abilityTime = 10f;
 	
 	// Use this for initialization
 	void Start ()
@@ -109,12 +108,12 @@ public class PossessionManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ends the possession after the ability's time, as PlayerControl ends meteorite and ice: the
-	/// host is vacated, then the ability is over.
+	/// Ends the possession after 10 s, as PlayerControl ends meteorite and ice: the host is
+	/// vacated, then the ability is over.
 	/// </summary>
 	private IEnumerator AbilityTimer()
 	{
-		yield return new WaitForSeconds(abilityTime);
+		yield return new WaitForSeconds(10f);
 		if(possessionTarget != null)
 		{
 			EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_VACATE, EventList.ABILITY_STARTED);

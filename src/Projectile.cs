@@ -13,9 +13,10 @@ public class Projectile : MonoBehaviour
 		FBIShot
 	}
 
+	private const float SPEED = 40f;
+	private const float ALIVE_TIME = 3f;
+
 	public Type type = Type.Bullet;
-	public float speed = 40f;
-	public float aliveTime = 3f;
 	public bool isActive;
 	/// <summary>
 	/// Set by ChallengeManager once the creature has got past this shot.
@@ -40,9 +41,9 @@ public class Projectile : MonoBehaviour
 	{
 		if (isActive)
 		{
-			transform.position += direction * speed * Time.deltaTime;
+			transform.position += direction * SPEED * Time.deltaTime;
 			time += Time.deltaTime;
-			if (time > aliveTime)
+			if (time > ALIVE_TIME)
 			{
 				Remove();
 			}

@@ -6,12 +6,13 @@ using UnityEngine;
 /// </summary>
 public class ProjectileManager : MonoBehaviour
 {
+	private const int SHOT_COUNT = 20;
+	private const int FIREBALL_COUNT = 20;
+
 	public SoundManager soundManager;
 	public GameObject bulletPrefab;
 	public GameObject fbiShotPrefab;
 	public GameObject fireballPrefab;
-	public int shotCount = 20;
-	public int fireballCount = 20;
 
 	/// <summary>
 	/// The agent shots in flight, which ChallengeManager checks for dodges.
@@ -24,9 +25,9 @@ public class ProjectileManager : MonoBehaviour
 
 	void Start()
 	{
-		bullets = Populate(bulletPrefab, shotCount);
-		fbiShots = Populate(fbiShotPrefab, shotCount);
-		for (int i = 0; i < fireballCount; i++)
+		bullets = Populate(bulletPrefab, SHOT_COUNT);
+		fbiShots = Populate(fbiShotPrefab, SHOT_COUNT);
+		for (int i = 0; i < FIREBALL_COUNT; i++)
 		{
 			GameObject instance = Instantiate(fireballPrefab) as GameObject;
 			instance.transform.parent = transform;

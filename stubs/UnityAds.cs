@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads, not Unity Ads: there is no ad network here. Once initialised every zone is
-// ready; a shown video prints and reports Finished, or Failed when a test sets failVideos.
+// ready; a shown video prints and reports Finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,8 +13,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		/// <summary>Set only by tests: shown videos then report Failed.</summary>
-		internal static bool failVideos;
 		static bool initialised;
 
 		public static bool isSupported
@@ -35,7 +33,7 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string zoneId, ShowOptions options)
 		{
-			ShowResult result = initialised && !failVideos ? ShowResult.Finished : ShowResult.Failed;
+			ShowResult result = initialised ? ShowResult.Finished : ShowResult.Failed;
 			Console.WriteLine("[Unity Ads] show video " + zoneId + ": " + result);
 			if (options != null && options.resultCallback != null)
 			{

@@ -47,8 +47,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5,
-		WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+		OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, IPhonePlayer = 8, Android = 11
 	}
 
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
@@ -56,19 +55,10 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, Menu = 319
-	}
+	public enum KeyCode { Escape = 27, P = 112 }
 
 	public class YieldInstruction { }
 
@@ -86,10 +76,9 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal string methodName;
 		internal bool done;
-		internal int waitKind; // 0 next frame, 1 seconds, 2 fixed step, 3 other coroutine
+		internal int waitKind; // 0 next frame, 1 seconds, 2 fixed step
 		internal float resumeAt;
 		internal int waitMark;
-		internal Coroutine waitFor;
 	}
 
 	#endregion
@@ -100,7 +89,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
@@ -120,9 +108,7 @@ namespace UnityEngine
 		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -147,7 +133,6 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
@@ -192,7 +177,6 @@ namespace UnityEngine
 		public const float Deg2Rad = (float)Math.PI / 180f;
 		public const float Rad2Deg = 180f / (float)Math.PI;
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
@@ -203,7 +187,6 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
 		/// <summary>
 		/// A critically damped spring toward target (the usual closed-form approximation), limited to
@@ -319,8 +302,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		readonly Transform transformRef;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -333,7 +314,6 @@ namespace UnityEngine
 		public Transform transform { get { return transformRef; } }
 		public GameObject gameObject { get { return this; } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public bool activeSelf { get { return activeFlag; } }
 
@@ -407,11 +387,7 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return transformRef.GetComponentInChildren<T>(); }
-
-		public T[] GetComponentsInChildren<T>() { return transformRef.GetComponentsInChildren<T>(false); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transformRef.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return transformRef.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
@@ -425,15 +401,6 @@ namespace UnityEngine
 					EngineHost.CallByName(c, methodName, value, false);
 				}
 			}
-		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject g in EngineHost.SceneObjects)
-			{
-				if (g.name == name && g.activeInHierarchy) return g;
-			}
-			return null;
 		}
 	}
 
@@ -454,8 +421,7 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
 	}
@@ -509,7 +475,7 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentRef;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -584,8 +550,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
 		public void Rotate(Vector3 axis, float angle) { localEulerValue += axis * angle; }
 
 		internal void SetLocalRaw(Vector3 position, Vector3 scale, Vector3 euler)
@@ -610,12 +574,12 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public new T[] GetComponentsInChildren<T>(bool includeInactive)
+		public new T[] GetComponentsInChildren<T>()
 		{
 			List<T> found = new List<T>();
 			foreach (GameObject g in EngineHost.Subtree(gameObjectRef))
 			{
-				if (!includeInactive && !g.activeInHierarchy) continue;
+				if (!g.activeInHierarchy) continue;
 				foreach (Component c in g.components)
 				{
 					if (c is T) found.Add((T)(object)c);
@@ -673,12 +637,11 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		internal override void Bounds(out Vector3 min, out Vector3 max)
 		{
-			Vector3 c = transform.TransformPoint(center);
+			Vector3 c = transform.position;
 			Vector3 s = Vector3.Scale(size, transform.lossyScale);
 			Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) * 0.5f;
 			min = c - half;
@@ -688,10 +651,9 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
-		internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+		internal Vector3 WorldCenter { get { return transform.position; } }
 
 		internal float WorldRadius
 		{
@@ -805,11 +767,9 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	/// <summary>
@@ -823,17 +783,9 @@ namespace UnityEngine
 		static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
 		static HashSet<long> overlapping = new HashSet<long>();
 
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		public static void IgnoreLayerCollision(int layer1, int layer2)
 		{
-			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-			if (ignore) ignoredLayerPairs.Add(key); else ignoredLayerPairs.Remove(key);
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			return ignoredLayerPairs.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
+			ignoredLayerPairs.Add(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
@@ -935,7 +887,8 @@ namespace UnityEngine
 
 		internal static bool LayersCollide(Collider a, Collider b)
 		{
-			return !GetIgnoreLayerCollision(a.gameObjectRef.layer, b.gameObjectRef.layer);
+			int layer1 = a.gameObjectRef.layer, layer2 = b.gameObjectRef.layer;
+			return !ignoredLayerPairs.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
 		}
 
 		/// <summary>One fixed step: integrate bodies, resolve contacts with static colliders, then triggers.</summary>
@@ -2072,11 +2025,6 @@ namespace UnityEngine
 				co.waitKind = 2;
 				co.waitMark = fixedStepsDone;
 			}
-			else if (current is Coroutine)
-			{
-				co.waitKind = 3;
-				co.waitFor = (Coroutine)current;
-			}
 			else
 			{
 				co.waitKind = 0;
@@ -2091,7 +2039,7 @@ namespace UnityEngine
 				if (co.done || co.owner.destroyed) continue;
 				bool ready = fixedStep
 					? co.waitKind == 2 && fixedStepsDone > co.waitMark
-					: (co.waitKind == 0 && Time.frames > co.waitMark) || (co.waitKind == 1 && Time.gameTime >= co.resumeAt) || (co.waitKind == 3 && co.waitFor.done);
+					: (co.waitKind == 0 && Time.frames > co.waitMark) || (co.waitKind == 1 && Time.gameTime >= co.resumeAt);
 				if (ready) Advance(co);
 			}
 			coroutines.RemoveAll(c => c.done || c.owner.destroyed);

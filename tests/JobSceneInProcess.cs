@@ -14,7 +14,8 @@ public class JobSceneInProcess : InProcess
 		{
 			EngineHost.Step();
 			Commands commands = new Commands(scene);
-			Scientist[] staff = { GameObject.Find("LabScientist1").GetComponent<Scientist>(), GameObject.Find("LabScientist2").GetComponent<Scientist>() };
+			Transform world = scene.blurg.parent;
+			Scientist[] staff = { world.Find("LabScientist1").GetComponent<Scientist>(), world.Find("LabScientist2").GetComponent<Scientist>() };
 			Vector3 place = staff[0].transform.position;
 			Assert.True(staff[0].alive && staff[1].alive);
 

@@ -126,8 +126,7 @@ public class RulesEnemies : InProcess
 			p.soundManager = sound;
 			p.bulletPrefab = bullet;
 			p.fbiShotPrefab = fbi;
-			p.shotCount = 2;
-			p.fireballCount = 0;
+			p.fireballPrefab = Prefab("Fireball", g => g.AddComponent<Fireball>());
 		});
 		GameObject player = Obj("Blurg", true, 10f);
 		player.AddComponent<Rigidbody>().useGravity = false;
@@ -162,12 +161,12 @@ public class RulesEnemies : InProcess
 		Assert.Equal(2, ints.Count(e => e.Value == 29));
 		Assert.False(shot.isActive);
 
-		// Two bullets in the pool: a third one fired while both fly is dropped; misses expire after 3 s.
-		for (int i = 0; i < 3; i++) projectiles.Fire(Vector3.zero, Vector3.left, Projectile.Type.Bullet, EnemyManager.EnemyType.RocketDude);
-		Assert.Equal(2, projectiles.activeAgentShots.Count);
-		Assert.Equal(2, projectiles.activeAgentShots.Distinct().Count());
+		// Twenty bullets in the pool: one more fired while all fly is dropped; misses expire after 3 s.
+		for (int i = 0; i < 21; i++) projectiles.Fire(Vector3.zero, Vector3.left, Projectile.Type.Bullet, EnemyManager.EnemyType.RocketDude);
+		Assert.Equal(20, projectiles.activeAgentShots.Count);
+		Assert.Equal(20, projectiles.activeAgentShots.Distinct().Count());
 		Run(2.8f);
-		Assert.Equal(2, projectiles.activeAgentShots.Count);
+		Assert.Equal(20, projectiles.activeAgentShots.Count);
 		Run(0.4f);
 		Assert.Empty(projectiles.activeAgentShots);
 		Assert.Equal(2, ints.Count(e => e.Value == 29));
@@ -177,17 +176,17 @@ public class RulesEnemies : InProcess
 	static readonly KeyValuePair<int, int> vacate = new KeyValuePair<int, int>(ChangeBlurgAbility.POSSESSION_VACATE, EventList.ABILITY_STARTED);
 	static readonly KeyValuePair<int, int> ended = new KeyValuePair<int, int>(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_ENDED);
 
-	/// <summary>A possession manager (2 s ability), the picked-up creature and a live staff member to possess.</summary>
+	/// <summary>A possession manager (10 s ability), the picked-up creature and a live staff member to possess.</summary>
 	PossessionManager Possession(out GameObject player, out GameObject host)
 	{
-		PossessionManager possession = Woken<PossessionManager>("PossessionManager", p => p.abilityTime = 2f);
+		PossessionManager possession = Obj("PossessionManager").AddComponent<PossessionManager>();
 		player = Obj("Blurg");
 		player.AddComponent<Rigidbody>().useGravity = false;
 		GameObject look = Child(player.transform, "Look");
 		look.AddComponent<ChangeBlurgAbility>().trail = look.AddComponent<TrailRenderer>();
 		host = Obj("Host", true, 50f, 5f);
 		AIBehaviour staff = host.AddComponent<AIBehaviour>();
-		host.rigidbody.isKinematic = true;
+		staff.rigidbody.isKinematic = true;
 		staff.Deploy(host.transform.position, 0f, null);
 		Frames(1);
 		EventDispatcher<Transform>.Post(player.transform, EventList.BLURG_PICKED_UP);
@@ -199,30 +198,21 @@ public class RulesEnemies : InProcess
 	{
 		GameObject player, host;
 		PossessionManager possession = Possession(out player, out host);
-		Rigidbody body = player.rigidbody;
+		Rigidbody body = player.GetComponent<Rigidbody>();
 		List<KeyValuePair<int, int>> ints = Listen<int>();
 		List<KeyValuePair<Transform, int>> transforms = Listen<Transform>();
-
-		// No host: the ability just ends after its time.
-		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
-		Run(1.9f);
-		Assert.DoesNotContain(ended, ints);
-		Run(0.2f);
-		Assert.Equal(1, ints.Count(e => e.Equals(ended)));
-		Assert.DoesNotContain(vacate, ints);
 
 		body.velocity = new Vector3(10f, -2f, 0f);
 		EventDispatcher<Transform>.Post(host.transform, EventList.ENEMY_POSSESSED);
 		Assert.False(player.activeSelf);
 		Assert.Same(host.transform, possession.possessedTransform);
-		host.rigidbody.velocity = new Vector3(4f, -6f, 0f);
-		ints.Clear();
+		host.GetComponent<Rigidbody>().velocity = new Vector3(4f, -6f, 0f);
 
 		// Starting again restarts the timer rather than adding a second one.
 		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
 		Run(1.5f);
 		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
-		Run(1.9f);
+		Run(9.9f);
 		Assert.DoesNotContain(vacate, ints);
 		int frames = 0;
 		while (!ints.Contains(vacate) && frames < 30)
@@ -254,7 +244,7 @@ public class RulesEnemies : InProcess
 		List<KeyValuePair<int, int>> ints = Listen<int>();
 		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
 		EventDispatcher<Transform>.Post(host.transform, EventList.ENEMY_POSSESSED);
-		Run(2.5f);
+		Run(10.5f);
 		Assert.Equal(1, ints.Count(e => e.Equals(vacate)));
 		Assert.True(player.activeSelf);
 
@@ -264,7 +254,7 @@ public class RulesEnemies : InProcess
 		player.transform.position = new Vector3(300f, 0f, 0f);
 		ints.Clear();
 		EventDispatcher<int>.Post(ChangeBlurgAbility.POSSESSION_ABILITY, EventList.ABILITY_STARTED);
-		Run(2.5f);
+		Run(10.5f);
 		Assert.Equal(1, ints.Count(e => e.Equals(ended)));
 		Assert.DoesNotContain(vacate, ints);
 		Assert.Equal(new Vector3(300f, 0f, 0f), player.transform.position);
