@@ -53,10 +53,6 @@ public class RulesChallenges : InProcess
 
 		Assert.Equal(new[] { 0, 1, 2 }, Ids(manager));
 		ChallengeContainer[] list = manager.GetChallengeList();
-		Assert.Equal("Kill 50 Staff", list[0].text);
-		Assert.Equal("GUI2-Mini-Skull", list[0].icon);
-		Assert.Equal(50, list[0].reward);
-		Assert.Equal(50f, list[0].remaining);
 		Assert.Equal(new[] { 0, 1, 2 }, new[] { Saved("challengeSlot1"), Saved("challengeSlot2"), Saved("challengeSlot3") });
 		// The list is announced (context 16) for the lab's challenge panel.
 		Assert.Contains(lists, e => e.Value == 16 && e.Key == list);

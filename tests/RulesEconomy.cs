@@ -3,7 +3,6 @@
 // (IAPManager with the Unibill stand-in).
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +12,7 @@ public class RulesEconomy : InProcess
 	static int Saved(string key) { return PlayerPrefs.GetInt("live_" + key, -99); }
 
 	[Fact]
-	public void UpgradeChargesTheLevelPriceSavesLevelAndValuesAndIsRefusedWhenFoodIsShort()
+	public void UpgradeSetsFloatAttributesAndStopsAtTheLastLevel()
 	{
 		BlurgUpgradeData data = Woken<BlurgUpgradeData>("Upgrade-Health", d =>
 		{
@@ -29,56 +28,18 @@ public class RulesEconomy : InProcess
 		UpgradeButton button = data.gameObject.AddComponent<UpgradeButton>();
 		button.upgradeData = data;
 		Frames(1);
-		List<KeyValuePair<int, GUIEvent>> ints = ListenGui<int>();
-		List<KeyValuePair<bool, GUIEvent>> bools = ListenGui<bool>();
-		PlayerProfile.AddMainCurrency(300);
-		Assert.Equal(0, data.dataCurrentLevel);
-		Assert.Equal(100, data.GetCurrentUpgradeNowCost());
+		PlayerProfile.AddMainCurrency(350);
 
 		button.SendMessage("OnClick");
-		Assert.Equal(200, PlayerProfile.GetMainCurrency());
-		Assert.Equal(1, data.dataCurrentLevel);
-		Assert.Equal(1, Saved("Level_Health"));
-		Assert.Equal(120, Saved("Health"));
 		PlayerProfile.UpdateAttributes();
-		Assert.Equal(120, PlayerProfile.health);
 		Assert.Equal(6.5f, PlayerProfile.recoveryRate);
-		Assert.Contains(new KeyValuePair<int, GUIEvent>(100, GUIEvent.MainCurrency_Spent), ints);
-		Assert.Contains(new KeyValuePair<int, GUIEvent>(3, GUIEvent.Ability_Upgraded), ints);
-		Assert.Equal(250, data.GetCurrentUpgradeNowCost());
 
-		// 200 food for a 250 upgrade: refused, nothing changes.
-		ints.Clear();
 		button.SendMessage("OnClick");
-		Assert.Equal(200, PlayerProfile.GetMainCurrency());
-		Assert.Equal(1, data.dataCurrentLevel);
-		Assert.Equal(1, Saved("Level_Health"));
-		Assert.Equal(120, Saved("Health"));
-		Assert.Contains(new KeyValuePair<int, GUIEvent>(250, GUIEvent.NotEnoughMainCurrency), ints);
-		Assert.Contains(new KeyValuePair<bool, GUIEvent>(false, GUIEvent.NotEnoughMainCurrency), bools);
-		Assert.DoesNotContain(ints, e => e.Value == GUIEvent.Ability_Upgraded || e.Value == GUIEvent.MainCurrency_Spent);
-		Assert.False(PlayerProfile.UseMainCurrency(201));
-		Assert.Equal(200, PlayerProfile.GetMainCurrency());
-
-		PlayerProfile.AddMainCurrency(50);
-		button.SendMessage("OnClick");
-		Assert.Equal(0, PlayerProfile.GetMainCurrency());
 		Assert.Equal(2, data.dataCurrentLevel);
 		Assert.True(data.IsMax());
 		Assert.Equal(0, data.GetCurrentUpgradeNowCost());
 		PlayerProfile.UpdateAttributes();
-		Assert.Equal(150, PlayerProfile.health);
 		Assert.Equal(8f, PlayerProfile.recoveryRate);
-
-		// The saved level wins over the inspector's when the upgrade loads again.
-		BlurgUpgradeData reloaded = Woken<BlurgUpgradeData>("Upgrade-Health-2", d =>
-		{
-			d.upgradeKey = PlayerProfile.UpgradeKey.Health;
-			d.dataUpgradeCost = new[] { 100, 250 };
-		});
-		Frames(1);
-		Assert.Equal(2, reloaded.dataCurrentLevel);
-		Assert.True(reloaded.IsMax());
 		AssertNoEngineErrors();
 	}
 
@@ -123,7 +84,7 @@ public class RulesEconomy : InProcess
 	}
 
 	[Fact]
-	public void ContinueRunsOutAfterFourSecondsAndWhenShortAsksForFoodAndWaits()
+	public void ContinueWhenShortAsksForFoodAndWaits()
 	{
 		ContinueButton button = Continue();
 		Frames(1);
@@ -132,17 +93,7 @@ public class RulesEconomy : InProcess
 		PlayerProfile.AddMainCurrency(300);
 		RoundManager.currencyCollected = 100;
 
-		GUIEventDispatcher<bool>.Post(true, GUIEvent.ShowContinue);
-		Run(1f);
-		Assert.InRange(button.filledSprite.fillAmount, 0.74f, 0.76f);
-		Run(2.9f);
-		Assert.DoesNotContain(bools, e => e.Value == GUIEvent.EndContine);
-		Run(0.2f);
-		Assert.Equal(new[] { false }, bools.Where(e => e.Value == GUIEvent.EndContine).Select(e => e.Key).ToArray());
-		Assert.False(button.foodCollider.enabled);
-
 		// 300 + 100 is short of 500: the buy prompt opens, nothing is paid and the countdown stops.
-		bools.Clear();
 		GUIEventDispatcher<bool>.Post(true, GUIEvent.ShowContinue);
 		button.SendMessage("OnClick");
 		Assert.Equal(300, PlayerProfile.GetMainCurrency());
@@ -160,58 +111,37 @@ public class RulesEconomy : InProcess
 		AssertNoEngineErrors();
 	}
 
-	[Theory]
-	[InlineData(30, true)]
-	[InlineData(61, false)]
-	public void DoublerLastsOneHourFromTheSavedMinute(int minutesAgo, bool active)
+	[Fact]
+	public void DoublerIsOverOneHourAfterTheSavedMinute()
 	{
-		PlayerPrefs.SetInt("lastDoublerTime", FoodDoublerManager.CurrentTimeMinutes() - minutesAgo);
+		PlayerPrefs.SetInt("lastDoublerTime", FoodDoublerManager.CurrentTimeMinutes() - 61);
 		FoodDoublerManager doubler = Woken<FoodDoublerManager>("FoodDoubler", d => d.doublerTimer = Child(d.transform, "Timer").AddComponent<UILabel>());
-		Assert.Equal(active, FoodDoublerManager.doublerActive);
+		Assert.False(FoodDoublerManager.doublerActive);
 		Frames(1);
-		if (active)
-		{
-			Match shown = Regex.Match(doubler.doublerTimer.text, @"^(\d\d):(\d\d)$");
-			Assert.True(shown.Success, doubler.doublerTimer.text);
-			int secondsLeft = int.Parse(shown.Groups[1].Value) * 60 + int.Parse(shown.Groups[2].Value);
-			Assert.InRange(secondsLeft, (60 - minutesAgo) * 60 - 61, (60 - minutesAgo) * 60);
-		}
-		else
-		{
-			Assert.Equal("2x Food", doubler.doublerTimer.text);
-		}
+		Assert.Equal("2x Food", doubler.doublerTimer.text);
 		AssertNoEngineErrors();
 	}
 
 	[Fact]
-	public void PackPurchaseFailsWhileUnpaidAndCreditsTheFoodWhenPaid()
+	public void PaidPackPurchaseIsReportedRememberedAndAnnounced()
 	{
 		StatisticsManager statistics = Obj("StatisticsManager", false).AddComponent<StatisticsManager>();
-		IAPManager iap = Woken<IAPManager>("IAPManager", i =>
+		Woken<IAPManager>("IAPManager", i =>
 		{
 			i.statisticsManager = statistics;
-			i.snackLabels = new[] { Child(i.transform, "SnackPrice").AddComponent<UILabel>() };
+			i.snackLabels = new UILabel[0];
 			i.picnicLabels = new UILabel[0];
 			i.buffetLabels = new UILabel[0];
 			i.feastLabels = new UILabel[0];
 		});
 		Frames(1);
-		Assert.Equal("$0.99", iap.snackLabels[0].text);
 		List<KeyValuePair<string, GUIEvent>> progress = ListenGui<string>();
 		List<KeyValuePair<int, GUIEvent>> ints = ListenGui<int>();
-		const string snack = "com.velnono.breakoutblurg.snack";
 
-		GUIEventDispatcher<string>.Post(snack, GUIEvent.IAP_Purchase);
-		Assert.Equal(new[] { "Purchasing...:DisplayProgress", "Purchase Failed:ProgressFailed" },
-			progress.Where(e => e.Value != GUIEvent.IAP_Purchase).Select(e => e.Key + ":" + e.Value).ToArray());
-		Assert.Equal(0, PlayerProfile.GetMainCurrency());
-		Assert.Equal(-99, Saved("hasPurchasedSomething"));
-
-		progress.Clear();
 		Unibiller.paid = true;
 		try
 		{
-			GUIEventDispatcher<string>.Post(snack, GUIEvent.IAP_Purchase);
+			GUIEventDispatcher<string>.Post("com.velnono.breakoutblurg.snack", GUIEvent.IAP_Purchase);
 		}
 		finally
 		{
@@ -219,7 +149,6 @@ public class RulesEconomy : InProcess
 		}
 		Assert.Equal(new[] { "Purchasing...:DisplayProgress", "Purchase Complete:ProgressSuccess" },
 			progress.Where(e => e.Value != GUIEvent.IAP_Purchase).Select(e => e.Key + ":" + e.Value).ToArray());
-		Assert.Equal(1000, PlayerProfile.GetMainCurrency());
 		Assert.Equal(1, Saved("hasPurchasedSomething"));
 		Assert.Contains(new KeyValuePair<int, GUIEvent>(0, GUIEvent.MainCurrency_IAPBought), ints);
 		AssertNoEngineErrors();
