@@ -111,18 +111,10 @@ public class AIBehaviour : MonoBehaviour, Burnable
         }
     }
 
-    /// <summary>
-    /// The doubling changes currencyValue itself, so a pooled enemy killed again in a doubled round
-    /// pays 1, then 2, then 4.
-    /// </summary>
     protected virtual void Kill(float speed, Vector3 position, string animation, int matterAdded)
     {
-		if(RoundManager.roundDoubleFood)
-		{
-			currencyValue *= 2;
-		}
 		// Event 18 carries the currency payout; Freeze posts the same event.
-		EventDispatcher<float>.Post(currencyValue, 18);
+		EventDispatcher<float>.Post(RoundManager.roundDoubleFood ? currencyValue * 2 : currencyValue, 18);
 
 		alive = false;
 		readyToRemove = true;
@@ -218,11 +210,7 @@ public class AIBehaviour : MonoBehaviour, Burnable
 		RoundManager.enemiesKilled++;
         state = AiAction.Dead;
 		
-		if(RoundManager.roundDoubleFood)
-		{
-			currencyValue *= 2;
-		}
-		EventDispatcher<float>.Post(currencyValue, 18);
+		EventDispatcher<float>.Post(RoundManager.roundDoubleFood ? currencyValue * 2 : currencyValue, 18);
 		
 		if(enemyType == EnemyManager.EnemyType.JetpackScientist || enemyType == EnemyManager.EnemyType.JetpackRocketDude)
 		{

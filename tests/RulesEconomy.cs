@@ -1,6 +1,6 @@
 // Food: upgrades bought with it (BlurgUpgradeData, UpgradeButton, PlayerProfile), the paid continue
-// (ContinueButton), the food doubler's hour (FoodDoublerManager) and food packs bought in the shop
-// (IAPManager with the Unibill stand-in).
+// (ContinueButton), the food doubler's hour (FoodDoublerManager) and its double pay for staff
+// (AIBehaviour), and food packs bought in the shop (IAPManager with the Unibill stand-in).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -180,6 +180,22 @@ public class RulesEconomy : InProcess
 		{
 			Assert.Equal("2x Food", doubler.doublerTimer.text);
 		}
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void DoubledRoundPaysTwiceTheStaffValueAndLeavesTheValueAlone()
+	{
+		GameObject g = Obj("Staff");
+		AIBehaviour staff = g.AddComponent<AIBehaviour>();
+		g.rigidbody.isKinematic = true;
+		List<KeyValuePair<float, int>> floats = Listen<float>();
+		RoundManager.roundDoubleFood = true;
+		staff.Deploy(Vector3.zero, 0f, null);
+		staff.Hit(0f, Vector3.zero, true, 0);
+		staff.Freeze();
+		Assert.Equal(new[] { 2f, 2f }, floats.Where(e => e.Value == 18).Select(e => e.Key).ToArray());
+		Assert.Equal(1, staff.currencyValue);
 		AssertNoEngineErrors();
 	}
 
