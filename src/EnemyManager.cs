@@ -567,11 +567,8 @@ public class EnemyManager : MonoBehaviour
 				float frac = thisDist/totalDist;
 				if (frac > 1) frac = 1;
 				
-				// These totals are start minus end, so adding them times frac moves away from the
-				// end rate instead of toward it. With startMin 20 and endMin 10, frac 1 gives 30,
-				// not 10.
-				float minTotal = spawn.startMinRate - spawn.endMinRate;
-				float maxTotal = spawn.startMaxRate - spawn.endMaxRate;
+				float minTotal = spawn.endMinRate - spawn.startMinRate;
+				float maxTotal = spawn.endMaxRate - spawn.startMaxRate;
 				
 				float minRate = spawn.startMinRate + (minTotal * frac);
 				float maxRate = spawn.startMaxRate + (maxTotal * frac);

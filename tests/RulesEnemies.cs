@@ -96,6 +96,12 @@ public class RulesEnemies : InProcess
 		Assert.All(gaps, g => Assert.InRange(g, 19.9f, 60.1f));
 		Assert.True(gaps.Min() < 25f && gaps.Max() > 55f, gaps.Min() + ".." + gaps.Max());
 
+		// Near the band's end: between end min and end max ahead.
+		blurg.position = new Vector3(1099f, 0f, 0f);
+		gaps = Enumerable.Range(0, 300).Select(_ => (float)Call(manager, "GetNextSpawnPoint") - 1099f).ToArray();
+		Assert.All(gaps, g => Assert.InRange(g, 9.9f, 30.1f));
+		blurg.position = new Vector3(101f, 0f, 0f);
+
 		// At half the base speed the upper bound comes down half way to the lower one (60 -> 40).
 		MovementForceAdjust.currentSpeed = PlayerProfile.baseSpeed / 2f;
 		gaps = Enumerable.Range(0, 300).Select(_ => (float)Call(manager, "GetNextSpawnPoint") - 101f).ToArray();
