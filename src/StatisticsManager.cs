@@ -339,11 +339,6 @@ public class StatisticsManager : MonoBehaviour
 		roundJetpackFrozen = 0;
 	}
 
-	/// <summary>
-	/// Only these keys are written. challengeFireKilled, challengeIceKilled and
-	/// challengeMeteoriteKilled are loaded but not saved here, so changes to them in memory are
-	/// lost on reload.
-	/// </summary>
 	public void SaveStats()
 	{
 		GamePrefs.SetInt("scientistsKilled", careerScientistsKilled);
@@ -360,6 +355,9 @@ public class StatisticsManager : MonoBehaviour
 		GamePrefs.SetFloat("challengeFireTravelled", challengeFireTravelled);
 		GamePrefs.SetFloat("challengeIceTravelled", challengeIceTravelled);
 		GamePrefs.SetFloat("challengeMeteoriteTravelled", challengeMeteoriteTravelled);
+		GamePrefs.SetInt("challengeFireKilled", challengeFireKilled);
+		GamePrefs.SetInt("challengeIceKilled", challengeIceKilled);
+		GamePrefs.SetInt("challengeMeteoriteKilled", challengeMeteoriteKilled);
 		GamePrefs.SetInt("challengeMinesJumped", challengeMinesJumped);
 		GamePrefs.SetInt("challengeJetpackScientistsKilled", challengeJetpackScientistsKilled);
 		GamePrefs.SetFloat("challengeTravelled", challengeTravelled);

@@ -1,5 +1,6 @@
 // ChallengeManager: slot assignment and reload, per-round and cumulative progress, the -2 success and
-// -1 failed markers, completion saved under "challenge"+id, and progress only while a round is played.
+// -1 failed markers, completion saved under "challenge"+id, progress only while a round is played, and
+// the ability kill counters kept across starts (StatisticsManager).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -178,6 +179,23 @@ public class RulesChallenges : InProcess
 		Assert.Equal(new[] { 3, 1, 2 }, Ids(manager));
 		Assert.Equal(0, StatisticsManager.challengeBreakouts);
 		Assert.Equal(5f, list[0].remaining);
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void AbilityKillCountersAreSavedAtRoundEndAndLoadedOnTheNextStart()
+	{
+		Woken<StatisticsManager>("StatisticsManager", s => { });
+		Frames(1);
+		StatisticsManager.challengeFireKilled = 3;
+		StatisticsManager.challengeIceKilled = 10;
+		StatisticsManager.challengeMeteoriteKilled = 7;
+		EventDispatcher<int>.Post(0, 5);
+		StatisticsManager.challengeFireKilled = StatisticsManager.challengeIceKilled = StatisticsManager.challengeMeteoriteKilled = 0;
+
+		Woken<StatisticsManager>("StatisticsManager-2", s => { });
+		Frames(1);
+		Assert.Equal(new[] { 3, 10, 7 }, new[] { StatisticsManager.challengeFireKilled, StatisticsManager.challengeIceKilled, StatisticsManager.challengeMeteoriteKilled });
 		AssertNoEngineErrors();
 	}
 }
