@@ -177,9 +177,8 @@ public class RoundManager : MonoBehaviour {
 			if((roundStatus == RoundStatus.InGame) && PlayerControl.health <= 0){
 				StartCoroutine(GameoverSequence());
 			}else if(roundStatus == RoundStatus.InGame){
+				StatisticsManager.careerMetresTraveled += player.transform.position.x - metres;
 				metres = player.transform.position.x;
-				// Adds the current x position every frame, not the change since the last frame.
-				StatisticsManager.careerMetresTraveled += metres;
 				
 				gameOverGraceCounter = 0;
 				
@@ -286,9 +285,9 @@ public class RoundManager : MonoBehaviour {
 		
 		PostRoundDetails();
 
-		ChallengeManager.activeInstance.GameOver();
+		StatisticsManager.roundMetresTravelled = Mathf.CeilToInt(metres*metresScale);
 
-		StatisticsManager.roundMetresTravelled = Mathf.CeilToInt(metres);
+		ChallengeManager.activeInstance.GameOver();
 
 		CheckBestDistance();
 

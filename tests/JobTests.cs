@@ -115,6 +115,25 @@ public class RoundJobs
 	}
 
 	[Fact]
+	public void Job07_TravelAchievementStepsByTheRoundsMetresOverTen()
+	{
+		int metres = Distance(S.Shows[4]);
+		Assert.True(metres >= 20, metres.ToString());
+		Assert.Contains("[Play Games] increment achievement YOUR_ACHIEVEMENT_ID_3 by " + metres / 10, S.Printed("click DebugEndRound"));
+		Check.Clean(S);
+	}
+
+	[Fact]
+	public void Job07_CareerDistanceSavedIsTheRoundsLength()
+	{
+		int metres = Distance(S.Shows[4]);
+		string saved = File.ReadAllLines(Path.Combine(S.Data, "prefs.txt")).Single(l => l.StartsWith("live_metresTraveled\t"));
+		float units = float.Parse(saved.Substring(saved.IndexOf("f:") + 2), CultureInfo.InvariantCulture);
+		Assert.InRange(units, (metres - 1) * 5f, metres * 5f);   // units at 0.2 m each
+		Check.Clean(S);
+	}
+
+	[Fact]
 	public void Job15_ShareSnapshot()
 	{
 		string[] b = S.Shows[4];
