@@ -70,12 +70,6 @@ public class BreakableBarrier : MonoBehaviour
 			if (other.rigidbody.velocity.magnitude > velocityThreshold)
 			{
 				delayEvent = 13;
-				// The Final barrier also posts the smash at once, so its smash event is sent
-				// twice: now and again from Update.
-				if (barrier == Barrier.Final)
-				{
-					EventDispatcher<KeyValuePair<Barrier, Transform>>.Post(pair, 13);
-				}
 				if (barrierParticleSystem != null)
 				{
 					Vector3 position = other.transform.position;

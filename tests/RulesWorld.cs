@@ -1,7 +1,7 @@
 // The ground and what stands on it: gas bottles (GasBottle, FireController), hill charge stacking
 // (HillCharge, PhysicsObjectManager), the coil-driven conveyor (ElectricityCoil, ConveyorBelt), pieces
-// joined by TerrainManager from the Stage's pool (TerrainPiece, ParallaxTerrainPiece), and the chase
-// camera's glide back (DimeCameraChase).
+// joined by TerrainManager from the Stage's pool (TerrainPiece, ParallaxTerrainPiece), the chase
+// camera's glide back (DimeCameraChase) and a smashed barrier's post (BreakableBarrier).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -263,6 +263,24 @@ public class RulesWorld : InProcess
 		Assert.Equal(new[] { 0 }, ints.Where(e => e.Value == EventList.CAMERA_RESET).Select(e => e.Key).ToArray());
 		Assert.Equal(new Vector3(20f, 8.2f, 0f), atReset);
 		Assert.False(cam.resetting);
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void FinalBarrierSmashedPostsTheSmashOnce()
+	{
+		BreakableBarrier glass = Woken<BreakableBarrier>("FinalGlass", b =>
+		{
+			b.collider.isTrigger = true;
+			b.barrier = Barrier.Final;
+		});
+		GameObject blurg = Obj("Blurg", true, 100f);
+		blurg.AddComponent<Rigidbody>().velocity = new Vector3(50f, 0f, 0f);
+		Frames(1);
+		List<KeyValuePair<KeyValuePair<Barrier, Transform>, int>> heard = Listen<KeyValuePair<Barrier, Transform>>();
+		glass.OnTriggerEnter(blurg.AddComponent<SphereCollider>());
+		Frames(2);
+		Assert.Single(heard, e => e.Value == 13);
 		AssertNoEngineErrors();
 	}
 }
