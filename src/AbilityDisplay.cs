@@ -22,10 +22,10 @@ public class AbilityDisplay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Context 23 shows an ability pop-up; data -2 and 0 are ignored.
+	/// Context 23 shows an ability pop-up for fire (6), meteorite (1) and ice (7) only.
 	/// </summary>
 	private void IntegerListener(int data, int context) {
-		if (context == 23 && data != -2 && data != 0) {
+		if (context == 23 && (data == 6 || data == 1 || data == 7)) {
 			abilitySprite.spriteName = GetAbilitySprite(data);
 			abilityLabel.text = GetAbilityText(data);
 			for (int i = 0; i < tweens.Length; i++) {
@@ -36,7 +36,7 @@ public class AbilityDisplay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Ability 6 is fire, 1 meteorite, 7 ice; any other value shows fire.
+	/// Ability 6 is fire, 1 meteorite, 7 ice.
 	/// </summary>
 	private string GetAbilitySprite(int ability) {
 		switch (ability) {

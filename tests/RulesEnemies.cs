@@ -1,5 +1,6 @@
 // Staff and their shots: EnemyManager's weighted placement and spawn spacing, agents' shots hitting
-// the creature (ProjectileManager, Projectile) and the possession ability's timer (PossessionManager).
+// the creature (ProjectileManager, Projectile), the possession ability's timer (PossessionManager) and
+// the ability pop-up (AbilityDisplay).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -274,6 +275,34 @@ public class RulesEnemies : InProcess
 		Assert.Equal(1, ints.Count(e => e.Equals(ended)));
 		Assert.DoesNotContain(vacate, ints);
 		Assert.Equal(new Vector3(300f, 0f, 0f), player.transform.position);
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void AbilityPopUpAndBulletTimeOnlyForFireMeteoriteAndIce()
+	{
+		AbilityDisplay display = Woken<AbilityDisplay>("AbilityPopup", d =>
+		{
+			d.abilitySprite = Child(d.transform, "Icon").AddComponent<UISprite>();
+			d.abilityLabel = Child(d.transform, "Name").AddComponent<UILabel>();
+			d.tweens = new TweenPosition[0];
+			d.fireText = "FIRE!";
+			d.iceText = "ICE!";
+		});
+		Frames(1);
+		List<KeyValuePair<float, int>> floats = Listen<float>();
+		foreach (int ability in new[] { ChangeBlurgAbility.HEADSTART, ChangeBlurgAbility.POSSESSION_ABILITY, ChangeBlurgAbility.POSSESSION_VACATE })
+		{
+			EventDispatcher<int>.Post(ability, EventList.ABILITY_STARTED);
+		}
+		Run(2f);
+		Assert.True(string.IsNullOrEmpty(display.abilityLabel.text), display.abilityLabel.text);
+		Assert.DoesNotContain(floats, e => e.Value == 21);
+
+		EventDispatcher<int>.Post(ChangeBlurgAbility.ICE_BLOCK_ABILITY, EventList.ABILITY_STARTED);
+		Run(2f);
+		Assert.Equal("ICE!", display.abilityLabel.text);
+		Assert.Contains(floats, e => e.Value == 21);
 		AssertNoEngineErrors();
 	}
 }
