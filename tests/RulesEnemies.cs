@@ -1,5 +1,6 @@
 // Staff and their shots: EnemyManager's weighted placement and spawn spacing, agents' shots hitting
-// the creature (ProjectileManager, Projectile) and the possession ability's timer (PossessionManager).
+// the creature (ProjectileManager, Projectile), the possession ability's timer (PossessionManager) and
+// the ability pop-up (AbilityDisplay).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,6 +96,12 @@ public class RulesEnemies : InProcess
 		float[] gaps = Enumerable.Range(0, 300).Select(_ => (float)Call(manager, "GetNextSpawnPoint") - 101f).ToArray();
 		Assert.All(gaps, g => Assert.InRange(g, 19.9f, 60.1f));
 		Assert.True(gaps.Min() < 25f && gaps.Max() > 55f, gaps.Min() + ".." + gaps.Max());
+
+		// Near the band's end: between end min and end max ahead.
+		blurg.position = new Vector3(1099f, 0f, 0f);
+		gaps = Enumerable.Range(0, 300).Select(_ => (float)Call(manager, "GetNextSpawnPoint") - 1099f).ToArray();
+		Assert.All(gaps, g => Assert.InRange(g, 9.9f, 30.1f));
+		blurg.position = new Vector3(101f, 0f, 0f);
 
 		// At half the base speed the upper bound comes down half way to the lower one (60 -> 40).
 		MovementForceAdjust.currentSpeed = PlayerProfile.baseSpeed / 2f;
@@ -258,6 +265,34 @@ public class RulesEnemies : InProcess
 		Assert.Equal(1, ints.Count(e => e.Equals(ended)));
 		Assert.DoesNotContain(vacate, ints);
 		Assert.Equal(new Vector3(300f, 0f, 0f), player.transform.position);
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void AbilityPopUpAndBulletTimeOnlyForFireMeteoriteAndIce()
+	{
+		AbilityDisplay display = Woken<AbilityDisplay>("AbilityPopup", d =>
+		{
+			d.abilitySprite = Child(d.transform, "Icon").AddComponent<UISprite>();
+			d.abilityLabel = Child(d.transform, "Name").AddComponent<UILabel>();
+			d.tweens = new TweenPosition[0];
+			d.fireText = "FIRE!";
+			d.iceText = "ICE!";
+		});
+		Frames(1);
+		List<KeyValuePair<float, int>> floats = Listen<float>();
+		foreach (int ability in new[] { ChangeBlurgAbility.HEADSTART, ChangeBlurgAbility.POSSESSION_ABILITY, ChangeBlurgAbility.POSSESSION_VACATE })
+		{
+			EventDispatcher<int>.Post(ability, EventList.ABILITY_STARTED);
+		}
+		Run(2f);
+		Assert.True(string.IsNullOrEmpty(display.abilityLabel.text), display.abilityLabel.text);
+		Assert.DoesNotContain(floats, e => e.Value == 21);
+
+		EventDispatcher<int>.Post(ChangeBlurgAbility.ICE_BLOCK_ABILITY, EventList.ABILITY_STARTED);
+		Run(2f);
+		Assert.Equal("ICE!", display.abilityLabel.text);
+		Assert.Contains(floats, e => e.Value == 21);
 		AssertNoEngineErrors();
 	}
 }
