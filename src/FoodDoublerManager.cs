@@ -121,11 +121,11 @@ public class FoodDoublerManager : MonoBehaviour {
 			// shown as "50:00".
 			long timeLeft = HOURS_TO_SECONDS  - (CurrentTimeSeconds() - lastDoublerTime);
 			int hours = Mathf.FloorToInt(timeLeft/HOURS_TO_SECONDS);
-			int minutes = Mathf.FloorToInt(timeLeft/60%60);
+			int minutes = Mathf.FloorToInt(timeLeft/60);
 			int seconds = Mathf.FloorToInt(timeLeft%60);
 			
-			// Only minutes and seconds are shown. The hours value is never displayed, because the
-			// remaining time is at most one hour.
+			// Only minutes and seconds are shown, with the whole minutes left, so a full hour reads
+			// 60:00. The hours value is never displayed.
 			string msg = string.Format ("{0:00}:{1:00}",
 			                            minutes, seconds
 			                            );

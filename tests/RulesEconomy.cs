@@ -184,6 +184,23 @@ public class RulesEconomy : InProcess
 	}
 
 	[Fact]
+	public void DoublerJustWonShowsTheWholeHour()
+	{
+		FoodDoublerManager doubler = Woken<FoodDoublerManager>("FoodDoubler", d =>
+		{
+			d.doublerTimer = Child(d.transform, "Timer").AddComponent<UILabel>();
+			d.dialogLabel = Child(d.transform, "Dialog").AddComponent<UILabel>();
+			d.closeSprite = Child(d.transform, "Close").AddComponent<UISprite>();
+			d.videoButton = Child(d.transform, "Video");
+		});
+		doubler.VideoResult(true);
+		Frames(1);
+		// The wall clock may pass into the next second between the two.
+		Assert.Contains(doubler.doublerTimer.text, new[] { "60:00", "59:59" });
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
 	public void PackPurchaseFailsWhileUnpaidAndCreditsTheFoodWhenPaid()
 	{
 		StatisticsManager statistics = Obj("StatisticsManager", false).AddComponent<StatisticsManager>();
