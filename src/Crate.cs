@@ -181,6 +181,10 @@ public class Crate : MonoBehaviour
 
 	public void Freeze()
 	{
+		if (broken)
+		{
+			return;
+		}
 		iceSprite.SetActive(true);
 		// Freezing counts as a smash or detonation for stats but posts no damage.
 		UpdateStats();

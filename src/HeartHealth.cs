@@ -118,7 +118,7 @@ public class HeartHealth : MonoBehaviour {
             float percentage = (float)health / (float)PlayerProfile.health;
 
             Vector3 newHeart = originalScale - deadScale;
-            newHeartScale = newHeart * percentage;
+            newHeartScale = deadScale + newHeart * percentage;
 
             Vector3 newBar = originalBarScale - barDeadScale;
             newBarScale = originalBarScale;

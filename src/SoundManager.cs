@@ -100,6 +100,7 @@ public class SoundManager : MonoBehaviour
                 playingSource.Play();
                 labSource.Stop();
                 soundSource.PlayOneShot(breakout);
+                lastScientistsKilled = 0;
                 break;
             default:
                 break; 

@@ -1,5 +1,7 @@
 // Staff and their shots: EnemyManager's weighted placement and spawn spacing, agents' shots hitting
-// the creature (ProjectileManager, Projectile) and the possession ability's timer (PossessionManager).
+// the creature (ProjectileManager, Projectile), the heart that shows the damage (HeartHealth), barriers
+// frozen by ice (Crate), laughs at the round's kills (SoundManager) and the possession ability's timer
+// (PossessionManager).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -171,6 +173,113 @@ public class RulesEnemies : InProcess
 		Run(0.4f);
 		Assert.Empty(projectiles.activeAgentShots);
 		Assert.Equal(2, ints.Count(e => e.Value == 29));
+		AssertNoEngineErrors();
+	}
+
+	static TweenScale Tween(GameObject g)
+	{
+		TweenScale tween = g.AddComponent<TweenScale>();
+		tween.duration = 0.25f;
+		tween.enabled = false;
+		return tween;
+	}
+
+	[Fact]
+	public void HeartShrinksWithinTheRangeAboveItsDeadScale()
+	{
+		PlayerProfile.health = 150;
+		HeartHealth heart = Woken<HeartHealth>("Heart", h =>
+		{
+			GameObject front = Child(h.transform, "FrontHeart");
+			front.transform.localScale = new Vector3(40f, 40f, 1f);
+			h.frontHeart = front.transform;
+			h.frontHeartSprite = front.AddComponent<UISprite>();
+			h.heartBeatTween = Tween(front);
+			h.shrinkTween = Tween(front);
+			GameObject bar = Child(h.transform, "Bar");
+			bar.AddComponent<UISlicedSprite>();
+			h.healthBarSprite = h.barBackgroundSprite = h.barShadowSprite = h.barSegmentsSprite = h.barFrameSprite = bar.transform;
+			h.barTween = Tween(bar);
+			h.deadScale = new Vector3(8f, 8f, 1f);
+			h.beatScale = 1.1f;
+		});
+		heart.UpdateHealth(50);
+		Run(0.5f);
+		// A third of health left: a third of the way from the dead scale up to the full one.
+		Vector3 scale = heart.frontHeart.localScale;
+		Assert.Equal(8f + 32f / 3f, scale.x, 3);
+		Assert.Equal(8f + 32f / 3f, scale.y, 3);
+		Assert.Equal(1f, scale.z, 3);
+		AssertNoEngineErrors();
+	}
+
+	Crate Barrier(string name)
+	{
+		Crate crate = Woken<Crate>(name, c =>
+		{
+			c.enemyType = EnemyManager.EnemyType.Barrier;
+			c.sprites = new[] { c.gameObject.AddComponent<SpriteRenderer>() };
+			c.iceSprite = Child(c.transform, "Ice");
+			c.explosion = c.gameObject.AddComponent<Animator>();
+		});
+		crate.Setup();
+		crate.Reset();
+		return crate;
+	}
+
+	[Fact]
+	public void IceCountsOnlyTheBarriersNotSmashedYet()
+	{
+		Crate smashed = Barrier("Smashed"), standing = Barrier("Standing");
+		PlayerControl.currentAbility = ChangeBlurgAbility.HEADSTART;   // smashed without damage
+		Call(smashed, "OnTriggerEnter", Obj("Blurg").AddComponent<SphereCollider>());
+		Assert.Equal(1, StatisticsManager.roundBarriersSmashed);
+
+		smashed.Freeze();
+		standing.Freeze();
+		Assert.True(standing.broken);
+		Assert.Equal(2, StatisticsManager.roundBarriersSmashed);
+		Assert.Equal(2, StatisticsManager.careerBarriersSmashed);
+		Assert.Equal(2, StatisticsManager.challengeBarriersSmashed);
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void LaughAfterTwentyOneKillsCountsFromEachRoundsStart()
+	{
+		AudioClip laugh = new AudioClip();
+		Woken<SoundManager>("SoundManager", s =>
+		{
+			s.labSource = s.gameObject.AddComponent<AudioSource>();
+			s.playingSource = s.gameObject.AddComponent<AudioSource>();
+			s.soundSource = s.gameObject.AddComponent<AudioSource>();
+			s.fireSource = s.gameObject.AddComponent<AudioSource>();
+			s.blurgLaughs = new[] { laugh };
+		});
+		Frames(1);
+		int laughs = 0;
+		Action<AudioSource, AudioClip> hear = (source, clip) => { if (clip == laugh) laughs++; };
+		AudioSource.heard += hear;
+		try
+		{
+			Transform blurg = Obj("Blurg").transform;
+			EventDispatcher<Transform>.Post(blurg, 10);   // breakout
+			StatisticsManager.roundScientistsKilled = 21;
+			Frames(1);
+			Assert.Equal(1, laughs);
+
+			// The round is over (its count cleared) and the next one breaks out.
+			StatisticsManager.roundScientistsKilled = 0;
+			Frames(1);
+			EventDispatcher<Transform>.Post(blurg, 10);
+			StatisticsManager.roundScientistsKilled = 21;
+			Frames(1);
+			Assert.Equal(2, laughs);
+		}
+		finally
+		{
+			AudioSource.heard -= hear;
+		}
 		AssertNoEngineErrors();
 	}
 
