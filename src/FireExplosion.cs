@@ -83,6 +83,7 @@ public class FireExplosion : MonoBehaviour {
 		hasExploded = true;
 		isActive = true;
 		fireCollider.enabled = true;
+		fireCollider.radius = fireColliderRadius;
 		explosionSprite.localScale = explosionScale;
         explosionSprite.gameObject.SetActive(true);
 	}

@@ -1,7 +1,7 @@
-// The ground and what stands on it: gas bottles (GasBottle, FireController), hill charge stacking
-// (HillCharge, PhysicsObjectManager), the coil-driven conveyor (ElectricityCoil, ConveyorBelt), pieces
-// joined by TerrainManager from the Stage's pool (TerrainPiece, ParallaxTerrainPiece), and the chase
-// camera's glide back (DimeCameraChase).
+// The ground and what stands on it: gas bottles (GasBottle, FireController) and the fire blast
+// (FireExplosion), hill charge stacking (HillCharge, PhysicsObjectManager), the coil-driven conveyor
+// (ElectricityCoil, ConveyorBelt), pieces joined by TerrainManager from the Stage's pool (TerrainPiece,
+// ParallaxTerrainPiece), and the chase camera's glide back (DimeCameraChase).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -68,6 +68,29 @@ public class RulesWorld : InProcess
 		Assert.Equal(Vector3.zero, flameC.localScale);
 		Assert.Equal(Color.red, cancelled.GetComponent<SpriteRenderer>().color);
 		Assert.False(cancelled.OnFire());
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void EveryFireBlastStartsFromItsOwnRadius()
+	{
+		Rigidbody blurg = Obj("Blurg").AddComponent<Rigidbody>();
+		blurg.useGravity = false;
+		FireExplosion blast = Woken<FireExplosion>("FireExplosion", f =>
+		{
+			f.gameObject.AddComponent<SphereCollider>().radius = 5f;
+			f.explosionSprite = Child(f.transform, "Sprite").transform;
+			f.blurgRigid = blurg;
+		});
+		Frames(1);
+		SphereCollider zone = blast.GetComponent<SphereCollider>();
+		blast.Explode(Vector3.zero);
+		Run(4.5f);
+		Assert.False(zone.enabled);
+		Assert.True(zone.radius > 200f, zone.radius.ToString());
+
+		blast.Explode(Vector3.zero);
+		Assert.Equal(5f, zone.radius);
 		AssertNoEngineErrors();
 	}
 
