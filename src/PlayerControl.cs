@@ -139,7 +139,7 @@ public class PlayerControl : MonoBehaviour {
             
             soundManager.PlayDamaged();
 			
-			// During a continue, zero health does not end the game.
+			// During a continue its invincibility keeps hits out, so health never reaches zero.
 			if (health <= 0 && !continueActive) { // game over
 				GUIEventDispatcher<bool>.Post(true, GUIEvent.HidePause);
 				
@@ -567,12 +567,13 @@ public class PlayerControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// continueActive blocks taps, slams and game over for about 1.8 s. Speed stays 0 for 0.8 s,
-	/// then the player relaunches in basic at 65. One second later base speed and a fresh 2 s of
-	/// invincibility begin.
+	/// continueActive blocks taps and slams for about 1.8 s, and invincibility from its start blocks
+	/// game over. Speed stays 0 for 0.8 s, then the player relaunches in basic at 65. One second
+	/// later base speed and a fresh 2 s of invincibility begin.
 	/// </summary>
 	private IEnumerator ContinueSequence () {
 		continueActive = true;
+		invincibleTimer = 0;
 		health = PlayerProfile.health;
         HeartHealth.activeInstance.Reset(health);
         

@@ -1,11 +1,41 @@
-// Job 19 through the host's own scene, built in this process (the terrain objects' rules are in
+// Jobs through the host's own scene, built in this process. Job 19 (the terrain objects' rules are in
 // RulesWorld): the lab staff stand in the creature's way out and are back in place for the next round.
+// Job 6: a continue is not lost to a hit while it starts.
 using UnityEngine;
 using Xunit;
 
 [Collection(InProcess.Collection)]
 public class JobSceneInProcess : InProcess
 {
+	[Fact]
+	public void Job06_HitAsTheContinueStartsDoesNotEndTheRound()
+	{
+		Scene scene = Scene.Build();
+		try
+		{
+			EngineHost.Step();
+			new Commands(scene).Run("tap");
+			EngineHost.Run(6f);
+			Assert.True(RoundManager.IsPlaying());
+
+			// Caught by a hit, granted the continue (as its buttons post it), hit again at once.
+			EventDispatcher<int>.Post(PlayerControl.health, 29);
+			EngineHost.Run(0.5f);
+			Assert.False(RoundManager.IsPlaying());
+			GUIEventDispatcher<bool>.Post(true, GUIEvent.EndContine);
+			EngineHost.Run(0.5f);
+			EventDispatcher<int>.Post(PlayerProfile.health, 29);
+			EngineHost.Run(4f);
+			Assert.True(RoundManager.IsPlaying());
+			Assert.Equal(PlayerProfile.health, PlayerControl.health);
+			AssertNoEngineErrors();
+		}
+		finally
+		{
+			EngineHost.Shutdown();
+		}
+	}
+
 	[Fact]
 	public void Job19_LabStaffAreSmashedOnTheWayOutAndStandAgainAfterRestart()
 	{
