@@ -112,7 +112,10 @@ public class BulletTime : MonoBehaviour
 		    timeAtLastFrame = timeAtCurrentFrame;
 						
 			// The SmoothDamp max speed is 100 and slowDownRate sets the smooth time.
-			Time.timeScale = Mathf.SmoothDamp(Time.timeScale, 1, ref scaleVelocity, slowDownRate, 100f, deltaTime);
+			if(Time.timeScale > 0)
+			{
+				Time.timeScale = Mathf.SmoothDamp(Time.timeScale, 1, ref scaleVelocity, slowDownRate, 100f, deltaTime);
+			}
 			yield return null;
 		}
 		

@@ -290,8 +290,8 @@ public class PauseJobs
 	[Fact]
 	public void Job12_PauseResumeEndRestart()
 	{
-		// pause after the breakout's slow motion has worn off (see report)
-		HostSession s = Run("tap", "run 8", "click PauseButton", "run 0.5", "show", "run 1", "show",
+		// pause in the breakout's slow motion
+		HostSession s = Run("tap", "run 2", "click PauseButton", "run 0.5", "show", "run 1", "show",
 			"click ResumeButton", "run 1", "show",
 			"key P", "run 0.5", "show", "run 1", "show",
 			"key P", "run 1", "show",
