@@ -14,11 +14,8 @@ public class BreakoutButton : MonoBehaviour {
 	public void OnClick() {
 		// Only one use per lab visit and not while the camera is resetting.
 		if (!used && !chaseCam.resetting) {
-			// A restart leaves health at 0 and only a tap's launch refills it, so the button does too.
-			PlayerControl.health = PlayerProfile.health;
-			// Posts the player transform under contexts 9 and 3, in that order.
-			EventDispatcher<Transform>.Post(blurg.transform, 9);
-			EventDispatcher<Transform>.Post(blurg.transform, 3);
+			// Launches the creature as a tap's first touch does (PlayerControl.Launch).
+			blurg.SendMessage("Launch");
 			used = true;
 		}
 	}

@@ -7,9 +7,11 @@ public static class EtceteraAndroid
 {
 	/// <summary>Host-facing, not the plug-in's: the alert waiting for an answer, or null.</summary>
 	public static string pendingAlert;
+	static string alertButton;
 
 	public static void showAlert(string title, string message, string positiveButton)
 	{
+		alertButton = positiveButton;
 		pendingAlert = title + ": " + message + " [" + positiveButton + "]";
 		Console.WriteLine("[Etcetera] alert " + pendingAlert);
 	}
@@ -20,6 +22,11 @@ public static class EtceteraAndroid
 		if (pendingAlert == null)
 		{
 			Console.WriteLine("[Etcetera] no alert to answer");
+			return;
+		}
+		if (buttonText != alertButton)
+		{
+			Console.WriteLine("[Etcetera] the alert has no button " + buttonText + "; its buttons: " + alertButton);
 			return;
 		}
 		pendingAlert = null;

@@ -42,7 +42,9 @@ public class RoundJobs
 		"click ShareButton",
 		"click RestartButton", "run 4", "show",  // 5: back in the lab
 		"click LeaderboardsButton", "click AchievementsButton", "click MoreGamesButton",
-		"key Escape", "run 0.5", "answer OK",
+		"click BreakoutButton", "run 3", "show",  // 6: the button breaks out after a restart
+		"click DebugEndRound", "run 3", "click RestartButton", "run 4",
+		"key Escape", "run 0.5", "answer Cancel", "answer OK",
 		"show")));                               // never runs: the game has quit
 
 	static HostSession S { get { return round.Value; } }
@@ -59,6 +61,9 @@ public class RoundJobs
 		Assert.Contains("breakout", Sounds(b));
 		Assert.DoesNotContain("BreakoutButton", Buttons(b));
 		Assert.Null(Label(b, "LabMenu/LabTitle"));
+		// the Breakout button launches as a tap does: base speed, staff smashed
+		Assert.Equal(50, Speed(S.Shows[6]));
+		Assert.True(RoundFood(S.Shows[6]) > 0);
 		Check.Clean(S);
 	}
 
@@ -146,9 +151,10 @@ public class RoundJobs
 	{
 		Assert.Contains(S.Printed("click MoreGamesButton"), l => Regex.IsMatch(l, @"^\[Application\] open URL https?://\S+$"));
 		Assert.Contains(S.Printed("key Escape"), l => l.StartsWith("[Etcetera] alert "));
+		Assert.Equal(new[] { "[Etcetera] the alert has no button Cancel; its buttons: OK" }, S.Printed("answer Cancel"));
 		Assert.Contains("[Application] quit", S.Printed("answer OK"));
 		Assert.Equal("> answer OK", S.Output.Split('\n').Last(l => l.StartsWith("> ")));
-		Assert.Equal(6, S.Shows.Count);
+		Assert.Equal(7, S.Shows.Count);
 		Check.Clean(S);
 	}
 }
