@@ -280,6 +280,7 @@ public class Scene
 		GameObject bell = Obj("AlarmBell", world, 5f, 15f);
 		bell.AddComponent<Animator>();
 		Obj("Sparks", bell.transform).AddComponent<ParticleSystem>();
+		bell.AddComponent<AlarmBell>();
 		reminders.incidentText = Obj("IncidentCounter", world, 45f, 20f).AddComponent<TextMesh>();
 		MakeLabScientist(world, "LabScientist1", 4f, sound);
 		MakeLabScientist(world, "LabScientist2", 7f, sound);
