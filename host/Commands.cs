@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The typed commands: tap, hold, release, click NAME, key NAME, run SECONDS, background, foreground,
 /// answer TEXT, show, quit. Touches go to the play area as NGUI would send them; clicks go only to an
-/// active object on screen whose collider is enabled.
+/// active object on screen whose collider is enabled and not covered by another collider in front.
 /// </summary>
 public class Commands
 {
@@ -89,6 +89,8 @@ public class Commands
 			if (g.name != name || !g.activeInHierarchy) continue;
 			Collider c = g.GetComponent<Collider>();
 			if (c == null || !c.enabled || !OnScreen(g.transform)) continue;
+			// NGUI's UI camera touches the front-most collider: none may lie between the button and the camera.
+			if (Physics.Raycast(g.transform.position, new Vector3(0f, 0f, -1f), float.MaxValue, 1 << Scene.UILayer)) continue;
 			g.SendMessage("OnClick");
 			return;
 		}

@@ -992,7 +992,7 @@ public class Scene
 		GameObject panel = Obj("ChallengesPanel", uiRoot);
 		RoundOverChallenges roundOver = panel.AddComponent<RoundOverChallenges>();
 		roundOver.challengeManager = challenges;
-		roundOver.panelTween = SlideIn(panel, new Vector3(0f, -200f, 0f));
+		roundOver.panelTween = SlideIn(panel, new Vector3(0f, -200f, -2f));
 		roundOver.panelTween.eventReceiver = panel;
 		roundOver.panelTween.callWhenFinished = "StageFinished";
 		roundOver.tickTweens = new TweenScale[3];
@@ -1023,6 +1023,9 @@ public class Scene
 		Click(next, GUIEvent.Challenge_Next);
 		roundOver.nextTween = ScaleTween(next, Vector3.zero, Vector3.one);
 		roundOver.greyBlock = Sprite(panel.transform, "GreyBlock", 0f, 0f, "Grey").gameObject;
+		// Covers the screen behind the panel's rows and button and in front of the game-over panel, taking its touches.
+		roundOver.greyBlock.transform.localPosition = new Vector3(0f, 200f, 1f);
+		roundOver.greyBlock.AddComponent<BoxCollider>().size = new Vector3(2f * ScreenHalfWidth, 2f * ScreenHalfHeight, 0f);
 		roundOver.greyBlock.SetActive(false);
 	}
 

@@ -258,7 +258,7 @@ public class ChallengeJobs
 		HostSession s = Run("tap", "run 2", "click HeadStartButton", "run 6", "click PauseButton", "run 0.5", "show",
 			"click ResumeButton", "run 3", "show",
 			"click DebugEndRound", "run 3", "show",
-			"click ChallengeNext", "run 2", "show");
+			"click RestartButton", "click ChallengeNext", "run 2", "show");
 		string[] pause = s.Shows[0], done = s.Shows[1], over = s.Shows[2], next = s.Shows[3];
 		// the pause menu lists three challenges with their rewards
 		string[] rows = Enumerable.Range(1, 3).Select(i => Label(pause, "PauseMenu/PauseChallenge" + i)).ToArray();
@@ -277,6 +277,7 @@ public class ChallengeJobs
 		int reward = int.Parse(Label(over, "ChallengesPanel/RowReward" + row));
 		Assert.Equal("Reward: " + reward, Label(over, "ChallengesPanel/RewardText"));
 		Assert.Contains("ChallengeNext", Buttons(over));
+		Assert.Contains("nothing to click called RestartButton", s.Printed("click RestartButton"));   // under the grey block
 		int food = int.Parse(Regex.Match(Label(over, "GameOverPanel/FoodResult"), @"\d+").Value);
 		string[] credits = Regex.Matches(s.Output, @"\[Unibill\] Food \+\d+ = \d+").Select(m => m.Value).ToArray();
 		Assert.Equal(new[] { "[Unibill] Food +" + food + " = " + food, "[Unibill] Food +" + reward + " = " + (food + reward) }, credits);
