@@ -835,7 +835,10 @@ public class Scene
 		Obj("Pop1", orbs.transform).AddComponent<ParticleSystem>();
 		Obj("Pop2", orbs.transform).AddComponent<ParticleSystem>();
 		MakeHeart(hud);
-		GameObject pause = Button(hud, "PauseButton", 590f, 330f);
+		// Shown while a round is played: at the breakout and after a continue, hidden on death and at round over.
+		GameObject pausePanel = PopupPanel(hud, "PausePanel", 590f, 330f, new GUIEvent[] { GUIEvent.Blurg_Breakout, GUIEvent.ContinueSuccess },
+			new GUIEvent[] { GUIEvent.HidePause, GUIEvent.Blurg_Caught });
+		GameObject pause = Button(pausePanel.transform, "PauseButton", 0f, 0f);
 		Click(pause, GUIEvent.Pause_Round);
 		KeystrokeSimulatePress pauseKey = pause.AddComponent<KeystrokeSimulatePress>();
 		pauseKey.keyDown = KeyCode.P;

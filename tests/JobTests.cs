@@ -303,7 +303,7 @@ public class PauseJobs
 			"key P", "run 0.5", "show", "run 1", "show",
 			"key P", "run 1", "show",
 			"key P", "run 0.5", "click EndButton", "run 2", "show",
-			"click RestartButton", "run 4", "show",
+			"click PauseButton", "click RestartButton", "run 4", "show",
 			"tap", "run 3", "show");
 		var b = s.Shows;
 		Assert.Equal("playing, paused", State(b[0]));
@@ -321,6 +321,7 @@ public class PauseJobs
 		Assert.StartsWith("round over", State(b[6]));
 		Assert.Equal("Distance " + Distance(b[6]) + " m", Label(b[6], "GameOverPanel/DistanceResult"));
 		Assert.Contains("RestartButton", Buttons(b[6]));
+		Assert.Contains("nothing to click called PauseButton", s.Printed("click PauseButton", 1));
 		Assert.Equal("lab", State(b[7]));
 		Assert.Equal(0, Distance(b[7]));
 		Assert.Equal("lab", Music(b[7]));
