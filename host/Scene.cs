@@ -280,6 +280,7 @@ public class Scene
 		GameObject bell = Obj("AlarmBell", world, 5f, 15f);
 		bell.AddComponent<Animator>();
 		Obj("Sparks", bell.transform).AddComponent<ParticleSystem>();
+		bell.AddComponent<AlarmBell>();
 		reminders.incidentText = Obj("IncidentCounter", world, 45f, 20f).AddComponent<TextMesh>();
 		MakeLabScientist(world, "LabScientist1", 4f, sound);
 		MakeLabScientist(world, "LabScientist2", 7f, sound);
@@ -827,7 +828,10 @@ public class Scene
 		Obj("Pop1", orbs.transform).AddComponent<ParticleSystem>();
 		Obj("Pop2", orbs.transform).AddComponent<ParticleSystem>();
 		MakeHeart(hud);
-		GameObject pause = Button(hud, "PauseButton", 590f, 330f);
+		// Shown while a round is played: at the breakout and after a continue, hidden on death and at round over.
+		GameObject pausePanel = PopupPanel(hud, "PausePanel", 590f, 330f, new GUIEvent[] { GUIEvent.Blurg_Breakout, GUIEvent.ContinueSuccess },
+			new GUIEvent[] { GUIEvent.HidePause, GUIEvent.Blurg_Caught });
+		GameObject pause = Button(pausePanel.transform, "PauseButton", 0f, 0f);
 		Click(pause, GUIEvent.Pause_Round);
 		KeystrokeSimulatePress pauseKey = pause.AddComponent<KeystrokeSimulatePress>();
 		pauseKey.keyDown = KeyCode.P;
@@ -984,7 +988,7 @@ public class Scene
 		GameObject panel = Obj("ChallengesPanel", uiRoot);
 		RoundOverChallenges roundOver = panel.AddComponent<RoundOverChallenges>();
 		roundOver.challengeManager = challenges;
-		roundOver.panelTween = SlideIn(panel, new Vector3(0f, -200f, 0f));
+		roundOver.panelTween = SlideIn(panel, new Vector3(0f, -200f, -2f));
 		roundOver.panelTween.eventReceiver = panel;
 		roundOver.panelTween.callWhenFinished = "StageFinished";
 		roundOver.tickTweens = new TweenScale[3];
@@ -1015,6 +1019,9 @@ public class Scene
 		Click(next, GUIEvent.Challenge_Next);
 		roundOver.nextTween = ScaleTween(next, Vector3.zero, Vector3.one);
 		roundOver.greyBlock = Sprite(panel.transform, "GreyBlock", 0f, 0f, "Grey").gameObject;
+		// Covers the screen behind the panel's rows and button and in front of the game-over panel, taking its touches.
+		roundOver.greyBlock.transform.localPosition = new Vector3(0f, 200f, 1f);
+		roundOver.greyBlock.AddComponent<BoxCollider>().size = new Vector3(2f * ScreenHalfWidth, 2f * ScreenHalfHeight, 0f);
 		roundOver.greyBlock.SetActive(false);
 	}
 

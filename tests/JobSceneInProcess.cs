@@ -1,6 +1,7 @@
 // Jobs through the host's own scene, built in this process. Job 19 (the terrain objects' rules are in
 // RulesWorld): the lab staff stand in the creature's way out and are back in place for the next round.
 // Job 6: a continue is not lost to a hit while it starts.
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -49,10 +50,16 @@ public class JobSceneInProcess : InProcess
 			Vector3 place = staff[0].transform.position;
 			Assert.True(staff[0].alive && staff[1].alive);
 
+			ParticleSystem sparks = world.Find("AlarmBell").Find("Sparks").GetComponent<ParticleSystem>();
+			List<bool> sparking = new List<bool>();
+			EventDispatcher<Transform>.AddReceiver((t, context) => { if (context == 9 || context == 3) sparking.Add(sparks.isPlaying); });
+
 			EngineHost.Run(0.5f);
 			commands.Run("tap");
 			EngineHost.Run(2f);
 			Assert.True(RoundManager.IsPlaying());
+			// the alarm's sparks start at the breakout's context 9 and stop at its context 3
+			Assert.Equal(new[] { true, false }, sparking);
 			Assert.False(staff[0].alive || staff[1].alive);
 			Assert.True(RoundManager.enemiesKilled >= 2);
 

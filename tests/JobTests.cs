@@ -42,7 +42,9 @@ public class RoundJobs
 		"click ShareButton",
 		"click RestartButton", "run 4", "show",  // 5: back in the lab
 		"click LeaderboardsButton", "click AchievementsButton", "click MoreGamesButton",
-		"key Escape", "run 0.5", "answer OK",
+		"click BreakoutButton", "run 3", "show",  // 6: the button breaks out after a restart
+		"click DebugEndRound", "run 3", "click RestartButton", "run 4",
+		"key Escape", "run 0.5", "answer Cancel", "answer OK",
 		"show")));                               // never runs: the game has quit
 
 	static HostSession S { get { return round.Value; } }
@@ -59,6 +61,9 @@ public class RoundJobs
 		Assert.Contains("breakout", Sounds(b));
 		Assert.DoesNotContain("BreakoutButton", Buttons(b));
 		Assert.Null(Label(b, "LabMenu/LabTitle"));
+		// the Breakout button launches as a tap does: base speed, staff smashed
+		Assert.Equal(50, Speed(S.Shows[6]));
+		Assert.True(RoundFood(S.Shows[6]) > 0);
 		Check.Clean(S);
 	}
 
@@ -163,9 +168,10 @@ public class RoundJobs
 	{
 		Assert.Contains(S.Printed("click MoreGamesButton"), l => Regex.IsMatch(l, @"^\[Application\] open URL https?://\S+$"));
 		Assert.Contains(S.Printed("key Escape"), l => l.StartsWith("[Etcetera] alert "));
+		Assert.Equal(new[] { "[Etcetera] the alert has no button Cancel; its buttons: OK" }, S.Printed("answer Cancel"));
 		Assert.Contains("[Application] quit", S.Printed("answer OK"));
 		Assert.Equal("> answer OK", S.Output.Split('\n').Last(l => l.StartsWith("> ")));
-		Assert.Equal(6, S.Shows.Count);
+		Assert.Equal(7, S.Shows.Count);
 		Check.Clean(S);
 	}
 }
@@ -262,7 +268,7 @@ public class ChallengeJobs
 		HostSession s = Run("tap", "run 2", "click HeadStartButton", "run 6", "click PauseButton", "run 0.5", "show",
 			"click ResumeButton", "run 3", "show",
 			"click DebugEndRound", "run 3", "show",
-			"click ChallengeNext", "run 2", "show");
+			"click RestartButton", "click ChallengeNext", "run 2", "show");
 		string[] pause = s.Shows[0], done = s.Shows[1], over = s.Shows[2], next = s.Shows[3];
 		// the pause menu lists three challenges with their rewards
 		string[] rows = Enumerable.Range(1, 3).Select(i => Label(pause, "PauseMenu/PauseChallenge" + i)).ToArray();
@@ -281,6 +287,7 @@ public class ChallengeJobs
 		int reward = int.Parse(Label(over, "ChallengesPanel/RowReward" + row));
 		Assert.Equal("Reward: " + reward, Label(over, "ChallengesPanel/RewardText"));
 		Assert.Contains("ChallengeNext", Buttons(over));
+		Assert.Contains("nothing to click called RestartButton", s.Printed("click RestartButton"));   // under the grey block
 		int food = int.Parse(Regex.Match(Label(over, "GameOverPanel/FoodResult"), @"\d+").Value);
 		string[] credits = Regex.Matches(s.Output, @"\[Unibill\] Food \+\d+ = \d+").Select(m => m.Value).ToArray();
 		Assert.Equal(new[] { "[Unibill] Food +" + food + " = " + food, "[Unibill] Food +" + reward + " = " + (food + reward) }, credits);
@@ -306,7 +313,7 @@ public class PauseJobs
 			"key P", "run 0.5", "show", "run 1", "show",
 			"key P", "run 1", "show",
 			"key P", "run 0.5", "click EndButton", "run 2", "show",
-			"click RestartButton", "run 4", "show",
+			"click PauseButton", "click RestartButton", "run 4", "show",
 			"tap", "run 3", "show");
 		var b = s.Shows;
 		Assert.Equal("playing, paused", State(b[0]));
@@ -324,6 +331,7 @@ public class PauseJobs
 		Assert.StartsWith("round over", State(b[6]));
 		Assert.Equal("Distance " + Distance(b[6]) + " m", Label(b[6], "GameOverPanel/DistanceResult"));
 		Assert.Contains("RestartButton", Buttons(b[6]));
+		Assert.Contains("nothing to click called PauseButton", s.Printed("click PauseButton", 1));
 		Assert.Equal("lab", State(b[7]));
 		Assert.Equal(0, Distance(b[7]));
 		Assert.Equal("lab", Music(b[7]));
