@@ -833,9 +833,6 @@ public class Scene
 			new GUIEvent[] { GUIEvent.HidePause, GUIEvent.Blurg_Caught });
 		GameObject pause = Button(pausePanel.transform, "PauseButton", 0f, 0f);
 		Click(pause, GUIEvent.Pause_Round);
-		KeystrokeSimulatePress pauseKey = pause.AddComponent<KeystrokeSimulatePress>();
-		pauseKey.keyDown = KeyCode.P;
-		pauseKey.sendClickMessage = true;
 		ChallengeTracking tracking = Obj("ChallengeTracking", hud, 420f, 300f).AddComponent<ChallengeTracking>();
 		tracking.challengeLabels = new UILabel[3];
 		tracking.challengeIcons = new UISprite[3];

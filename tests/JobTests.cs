@@ -43,7 +43,8 @@ public class RoundJobs
 		"click RestartButton", "run 4", "show",  // 5: back in the lab
 		"click LeaderboardsButton", "click AchievementsButton", "click MoreGamesButton",
 		"click BreakoutButton", "run 3", "show",  // 6: the button breaks out after a restart
-		"click DebugEndRound", "run 3", "click RestartButton", "run 4",
+		"click DebugEndRound", "run 3", "show",   // 7: second round over
+		"click RestartButton", "run 4",
 		"key Escape", "run 0.5", "answer Cancel", "answer OK",
 		"show")));                               // never runs: the game has quit
 
@@ -129,12 +130,12 @@ public class RoundJobs
 	}
 
 	[Fact]
-	public void Job07_CareerDistanceSavedIsTheRoundsLength()
+	public void Job07_CareerDistanceSavedIsTheRoundsLengths()
 	{
-		int metres = Distance(S.Shows[4]);
+		int metres = Distance(S.Shows[4]) + Distance(S.Shows[7]);
 		string saved = File.ReadAllLines(Path.Combine(S.Data, "prefs.txt")).Single(l => l.StartsWith("live_metresTraveled\t"));
 		float units = float.Parse(saved.Substring(saved.IndexOf("f:") + 2), CultureInfo.InvariantCulture);
-		Assert.InRange(units, (metres - 1) * 5f, metres * 5f);   // units at 0.2 m each
+		Assert.InRange(units, (metres - 2) * 5f, metres * 5f);   // two rounds, units at 0.2 m each
 		Check.Clean(S);
 	}
 
@@ -171,7 +172,7 @@ public class RoundJobs
 		Assert.Equal(new[] { "[Etcetera] the alert has no button Cancel; its buttons: OK" }, S.Printed("answer Cancel"));
 		Assert.Contains("[Application] quit", S.Printed("answer OK"));
 		Assert.Equal("> answer OK", S.Output.Split('\n').Last(l => l.StartsWith("> ")));
-		Assert.Equal(7, S.Shows.Count);
+		Assert.Equal(8, S.Shows.Count);
 		Check.Clean(S);
 	}
 }
@@ -310,9 +311,9 @@ public class PauseJobs
 		// pause in the breakout's slow motion
 		HostSession s = Run("tap", "run 2", "click PauseButton", "run 0.5", "show", "run 1", "show",
 			"click ResumeButton", "run 1", "show",
-			"key P", "run 0.5", "show", "run 1", "show",
-			"key P", "run 1", "show",
-			"key P", "run 0.5", "click EndButton", "run 2", "show",
+			"key Escape", "run 0.5", "show", "run 1", "show",
+			"key Escape", "run 1", "show",
+			"key Escape", "run 0.5", "click EndButton", "run 2", "show",
 			"click PauseButton", "click RestartButton", "run 4", "show",
 			"tap", "run 3", "show");
 		var b = s.Shows;

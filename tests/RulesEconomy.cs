@@ -127,7 +127,7 @@ public class RulesEconomy : InProcess
 	{
 		GameObject g = Obj("Staff");
 		AIBehaviour staff = g.AddComponent<AIBehaviour>();
-		g.rigidbody.isKinematic = true;
+		staff.rigidbody.isKinematic = true;
 		List<KeyValuePair<float, int>> floats = Listen<float>();
 		RoundManager.roundDoubleFood = true;
 		staff.Deploy(Vector3.zero, 0f, null);
