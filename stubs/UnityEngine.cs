@@ -58,7 +58,7 @@ namespace UnityEngine
 		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112
 	}
 
-	public enum KeyCode { Escape = 27 }
+	public enum KeyCode { Escape = 27, Space = 32 }
 
 	public class YieldInstruction { }
 

@@ -315,7 +315,7 @@ public class PauseJobs
 			"key Escape", "run 1", "show",
 			"key Escape", "run 0.5", "click EndButton", "run 2", "show",
 			"click PauseButton", "click RestartButton", "run 4", "show",
-			"tap", "run 3", "show");
+			"key Space", "run 3", "show");
 		var b = s.Shows;
 		Assert.Equal("playing, paused", State(b[0]));
 		Assert.Equal("Paused", Label(b[0], "PauseMenu/PausedTitle"));
@@ -338,6 +338,8 @@ public class PauseJobs
 		Assert.Equal("lab", Music(b[7]));
 		Assert.Contains("BreakoutButton", Buttons(b[7]));
 		Assert.Equal("playing", State(b[8]));
+		Assert.Equal("regular", Ability(b[8]));
+		Assert.Equal(50, Speed(b[8]));
 		Assert.True(Distance(b[8]) > 0);
 		Assert.Equal("round", Music(b[8]));
 		Check.Clean(s);
