@@ -806,7 +806,6 @@ public class Scene
 		playArea = Obj("PlayArea", uiRoot);
 		playArea.AddComponent<BoxCollider>().size = new Vector3(2f * ScreenHalfWidth, 2f * ScreenHalfHeight, 1f);
 		playArea.AddComponent<PlayerTouch>();
-		playArea.AddComponent<UIButton>();
 		KeystrokeSimulatePress spaceKey = playArea.AddComponent<KeystrokeSimulatePress>();
 		spaceKey.keyDown = KeyCode.Space;
 		spaceKey.sendClickMessage = true;
