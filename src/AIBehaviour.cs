@@ -165,7 +165,7 @@ public class AIBehaviour : MonoBehaviour, Burnable
 	}
 
 	/// <summary>
-	/// A receiver is added on each new possession and is never removed here.
+	/// A receiver is added on each new possession and removed again on Vacate.
 	/// </summary>
 	public virtual void Possess()
 	{
@@ -178,6 +178,7 @@ public class AIBehaviour : MonoBehaviour, Burnable
 
 	public virtual void Vacate()
 	{
+		EventDispatcher<int>.RemoveReceiver(new EventListener<int>(PossessedListener));
 		possessed = false;
 	}
 

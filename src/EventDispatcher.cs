@@ -8,7 +8,7 @@ using System.Collections.Generic ;
 public static class EventDispatcher <T>
 {
     /// <summary>
-    /// Add and Remove lock, but Post iterates without the lock.
+    /// Add and Remove lock; Post iterates over a copy taken under the lock.
     /// </summary>
     static List <EventListener <T>> receivers 						= new List <EventListener <T>>() ; 
 
@@ -28,9 +28,13 @@ public static class EventDispatcher <T>
     }
     public static void Post ( T data , int context)
     {
-        // A listener that adds or removes a receiver during Post changes the list mid-foreach,
-        // which throws InvalidOperationException.
-        foreach ( EventListener <T> aListener in receivers )
+        EventListener <T> [] current ;
+        // A listener may add or remove a receiver during Post, so the copy is iterated.
+        lock ( receivers )
+        {
+            current = receivers.ToArray () ;
+        }
+        foreach ( EventListener <T> aListener in current )
         {
             aListener ( data , context ) ; 
         }

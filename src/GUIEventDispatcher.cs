@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic ; 
 
 /// <summary>
-/// Same pattern as EventDispatcher, keyed by GUIEvent; the list is per T and not locked during
-/// Post.
+/// Same pattern as EventDispatcher, keyed by GUIEvent; the list is per T and Post iterates over
+/// a copy taken under the lock.
 /// </summary>
 public static class GUIEventDispatcher <T>
 {
@@ -25,7 +25,12 @@ public static class GUIEventDispatcher <T>
 	}
 	public static void Post ( T data , GUIEvent context)
 	{
-		foreach ( GUIEventListener <T> aListener in receivers )
+		GUIEventListener <T> [] current ;
+		lock ( receivers )
+		{
+			current = receivers.ToArray () ;
+		}
+		foreach ( GUIEventListener <T> aListener in current )
 		{
 			aListener ( data , context ) ; 
 		}

@@ -22,7 +22,12 @@ public static class TestDispatcher<T>{
 	}
 	public static void Post ( T data , GUIEvent context , string ga)
 	{
-		foreach ( TestListener <T> aListener in receivers )
+		TestListener <T> [] current ;
+		lock ( receivers )
+		{
+			current = receivers.ToArray () ;
+		}
+		foreach ( TestListener <T> aListener in current )
 		{
 			aListener ( data , context , ga ) ; 
 		}
