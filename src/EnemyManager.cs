@@ -589,9 +589,9 @@ public class EnemyManager : MonoBehaviour
 
 	float GetNextScientistSpawnPoint()
 	{
-		// Spacing interpolates from the start range to the end range as regularDistance grows,
-		// capped at frac 1. If regularDistance is 0, this divides by zero.
-		float frac = (blurg.position.x / ((float)regularDistance));
+		// Spacing interpolates from the start range to the end range over the run distance,
+		// capped at frac 1.
+		float frac = (blurg.position.x / ((float)distance));
 		if (frac > 1) frac = 1;
 		float maxTotal = endMaxScientistSpawn - startMaxScientistSpawn;
 		float minTotal = endMinScientistSpawn - startMinScientistSpawn;
@@ -886,6 +886,7 @@ public class EnemyManager : MonoBehaviour
 		ResetLists(inactiveJetpackRocketDudes, activeJetpackRocketDudes);
 		ResetLists(inactiveJetpackScientists, activeJetpackScientists);
 		ResetLists(inactiveFlameHazmats, activeFlameHazmats);
+		ResetLists(inactiveRockHazmats, activeRockHazmats);
 		ResetLists(inactiveIceHazmats, activeIceHazmats);
 		ResetLists(inactiveRocketDudes, activeRocketDudes);
 		ResetLists(inactiveMuscleMats, activeMuscleMats);
