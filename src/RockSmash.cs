@@ -184,7 +184,7 @@ public class RockSmash : MonoBehaviour
 				else
 				{
 					// The collider is enlarged to maxCollisionSize for the impact, then shrunk to
-					// rollingRadius within the same step.
+					// rollingRadius after smashTime.
 					rockSmashCollider.SetSize(maxCollisionSize);
 					Vector3 particlePos = smashParticles.transform.position;
 					particlePos.x = transform.position.x + PARTICLE_OFFSET;
@@ -195,7 +195,7 @@ public class RockSmash : MonoBehaviour
 					
 					hopTimer = 0;
 					
-					rockSmashCollider.SetSize(rollingRadius);
+					Invoke("RollingSize", smashTime);
 					AbilityManager.abilityLocked = false;
 					isSmashing = false;
 				}
@@ -254,8 +254,13 @@ public class RockSmash : MonoBehaviour
 		
 		time = 0;
 		
-		rockSmashCollider.SetSize(rollingRadius);
+		Invoke("RollingSize", smashTime);
 		AbilityManager.abilityLocked = false;
 		isSmashing = false;	
+	}
+	
+	private void RollingSize()
+	{
+		rockSmashCollider.SetSize(rollingRadius);
 	}
 }
