@@ -132,6 +132,7 @@ public class PlayerControl : MonoBehaviour {
 			changeBlurgAbility.Reset();
 		} else if (context == 29 && invincibleTimer >= 2 && currentAbility == ChangeBlurgAbility.REGULAR) {
 			health -= data;
+			invincibleTimer = 0;
 			if (health > PlayerProfile.health) {
 				health = PlayerProfile.health;
 			}
@@ -152,6 +153,8 @@ public class PlayerControl : MonoBehaviour {
 	}
 	
 	private void SetupAbility(int ability) {
+		// A new ability cancels the timer of the one before, so it cannot end this one.
+		CancelInvoke("AbilityFinished");
 		// Vertical speed is zeroed so each ability starts from level motion.
 		Vector3 velocity = blurgRigid.velocity;
         velocity.y = 0;

@@ -36,7 +36,8 @@ public class ProgressDialog : MonoBehaviour
 		if(context == GUIEvent.DisplayProgress)
 		{
 			// Each branch reactivates the object first because it may have been hidden by
-			// DelayHide.
+			// DelayHide; a hide still pending from a ClearProgress is cancelled.
+			CancelInvoke("DelayHide");
 			gameObject.SetActive(true);
 			spinner.gameObject.SetActive(true);
 			panelTween.Play(true);

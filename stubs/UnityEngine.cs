@@ -473,6 +473,8 @@ namespace UnityEngine
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
+
+		public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
 	}
 
 	public class Transform : Component
@@ -2056,6 +2058,11 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour owner, string methodName, float time)
 		{
 			invokes.Add(new KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>(owner, new KeyValuePair<string, float>(methodName, Time.time + time)));
+		}
+
+		internal static void CancelInvokes(MonoBehaviour owner, string methodName)
+		{
+			invokes.RemoveAll(call => ReferenceEquals(call.Key, owner) && call.Value.Key == methodName);
 		}
 
 		static void RunInvokes()
