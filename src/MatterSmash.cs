@@ -81,9 +81,8 @@ public class MatterSmash : MonoBehaviour
 
 	public void EarnFood(float amount)
 	{	
-	    // Pickups spawn only when strictly more are free than requested. A request of 100 or more
-	    // with a full pool of 100 spawns none.
-	    if(inActiveMatter.Count > amount)
+	    // Pickups spawn while any are free; a request larger than the free pool is capped to it.
+	    if(inActiveMatter.Count > 0)
 	    {	
 			if(amount >= inActiveMatter.Count)
 			    amount = inActiveMatter.Count;	
