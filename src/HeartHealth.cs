@@ -84,6 +84,8 @@ public class HeartHealth : MonoBehaviour {
         barSprite.alpha = 1f;
 
         this.health = health;
+        // The bar may have been shrunk by damage, so it is restored to its full width first.
+        healthBarSprite.localScale = originalBarScale;
         UpdateBarScale();
 
         // Stops the running beat so the scale can be reset before a new beat starts from it.
@@ -108,8 +110,8 @@ public class HeartHealth : MonoBehaviour {
         } 
         else 
         {
-            if (newHealth > PlayerProfile.health)
-                newHealth = PlayerProfile.health;
+            if (health > PlayerProfile.health)
+                health = PlayerProfile.health;
             if(frontHeartSprite.alpha == 0)
                 frontHeartSprite.alpha = 1f;
 
@@ -123,7 +125,7 @@ public class HeartHealth : MonoBehaviour {
             Vector3 newBar = originalBarScale - barDeadScale;
             newBarScale = originalBarScale;
             // Only x is scaled so the bar keeps its height and shortens horizontally.
-            newBarScale.x = newBar.x * percentage;
+            newBarScale.x = barDeadScale.x + newBar.x * percentage;
         }
         
         // The beat is stopped so it does not fight the shrink tween over frontHeart's scale.
