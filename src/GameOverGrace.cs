@@ -17,9 +17,16 @@ public class GameOverGrace : MonoBehaviour {
 		GUIEventDispatcher<int>.AddReceiver(OnRoundOver);
 	}
 
+	void OnDestroy()
+	{
+		GUIEventDispatcher<int>.RemoveReceiver(OnRoundOver);
+	}
+
 	void Update()
 	{
-		if (RoundManager.gameOverGraceCounter > 0) {
+		if (RoundManager.gameOverGraceCounter >= RoundManager.gameOverGraceTime && RoundManager.IsRoundOver()) {
+			label.text = "WompWomp :(";
+		} else if (RoundManager.gameOverGraceCounter > 0) {
 			// The seconds left are truncated toward zero.
 			label.text = "Game Over in " + (int) (RoundManager.gameOverGraceTime - RoundManager.gameOverGraceCounter);
 			queueSavedIt = true;
@@ -30,8 +37,6 @@ public class GameOverGrace : MonoBehaviour {
 				queueSavedIt = false;
 				savedItCounter = 0;
 			}
-		} else if (RoundManager.gameOverGraceCounter >= RoundManager.gameOverGraceTime && RoundManager.IsRoundOver()) {
-			label.text = "WompWomp :(";
 		} else {
 			label.text = string.Empty;
 		}

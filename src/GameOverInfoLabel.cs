@@ -201,4 +201,12 @@ public class GameOverInfoLabel : MonoBehaviour
         else if (infoType == InfoType.GameOver_Info_Currency)
             EventDispatcher<int>.RemoveReceiver(new EventListener<int>(RoundOverCurrency));
     }
+
+    /// <summary>
+    /// Unity never calls the lower-case hooks, so the listener is released here.
+    /// </summary>
+    void OnDestroy()
+    {
+        onDisable();
+    }
 }

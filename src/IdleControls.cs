@@ -45,6 +45,14 @@ public class IdleControls : MonoBehaviour
 		EventDispatcher<int>.RemoveReceiver(RoundOverSetup);
 	}
 	
+	/// <summary>
+	/// The engine calls this one, so onDisable's receivers are released at destroy.
+	/// </summary>
+	void OnDestroy()
+	{
+		onDisable();
+	}
+	
 	private void OnRestartEvent(int data, GUIEvent context)
 	{
 		if(context == GUIEvent.Blurg_Returned)

@@ -15,6 +15,11 @@ public class ResetChaseCamera : MonoBehaviour {
 		GUIEventDispatcher<bool>.RemoveReceiver (OnRestartEvent);
 	}
 
+	// Unity never calls the lower-case hooks, so the receiver is released here.
+	void OnDestroy () {
+		onDisable ();
+	}
+
 	void OnRestartEvent (bool reverse, GUIEvent context) {
 		// cam is null when no DimeCameraChase sits on this object, so the reset is skipped then.
 		if (context == GUIEvent.Reset_Round && cam != null) {

@@ -109,6 +109,9 @@ public class RoundManager : MonoBehaviour {
 	private void onDisable() {
 		GUIEventDispatcher<bool>.RemoveReceiver(RoundManagerGUIEvent);
 	}
+	private void OnDestroy() {
+		onDisable();
+	}
 
 	private void RoundManagerGUIEvent(bool data, GUIEvent context) {
 		if(context == GUIEvent.Reset_Round){

@@ -128,6 +128,11 @@ public class TerrainManager : MonoBehaviour {
 	private void onDisable() {
 		GUIEventDispatcher<int>.RemoveReceiver(OnRestartEvent);
 	}
+
+	// Unity never calls the lower-case hooks, so the receiver is released here.
+	private void OnDestroy() {
+		onDisable();
+	}
 	
 	private void OnRestartEvent(int data, GUIEvent context) {
 		if (context == GUIEvent.Reset_Round) {
