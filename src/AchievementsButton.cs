@@ -6,8 +6,9 @@ public class AchievementsButton : MonoBehaviour {
 		if (PlayGameServices.isSignedIn()) {
 			PlayGameServices.showAchievements();
 		} else {
-			// The handler removes itself after the first success, so repeated clicks before
-			// sign-in can add it more than once.
+			// Removed first, so repeated clicks before sign-in leave one handler, which removes
+			// itself after the first success.
+			GPGManager.authenticationSucceededEvent -= Authenticated;
 			GPGManager.authenticationSucceededEvent += Authenticated;
 			PlayGameServices.authenticate();
 		}

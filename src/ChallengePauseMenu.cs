@@ -42,9 +42,11 @@ public class ChallengePauseMenu : MonoBehaviour {
 			} else if (challenges[c].remaining == -1) {
 				challengeLabels[c].text = challenges[c].text;
 				crosses[c].SetActive(true);
+				ticks[c].SetActive(false);
 			} else if (challenges[c].remaining == -2) {
 				challengeLabels[c].text = challenges[c].text;
 				ticks[c].SetActive(true);
+				crosses[c].SetActive(false);
 			} else {
 				crosses[c].SetActive(false);
 				ticks[c].SetActive(false);

@@ -20,5 +20,6 @@ public class Cloud : MonoBehaviour {
 		sprite.SetSprite (spriteNames [Random.Range(0,spriteNames.Length)]);
 		Vector3 pos = transform.position;
 		pos.z = availableLayers [Random.Range (0, availableLayers.Length)];
+		transform.position = pos;
 	}
 }

@@ -42,7 +42,8 @@ public class Fireball : MonoBehaviour {
 		
 		// Horizontal speed adds the player's speed to the base 30, but vertical uses only 30. With
 		// player speed 20 and direction (0.8, -1) the velocity is (40, -30).
-		rigidbody.velocity = new Vector3(direction.x * speed, direction.y * baseSpeed, 0);
+		velocity = new Vector3(direction.x * speed, direction.y * baseSpeed, 0);
+		rigidbody.velocity = velocity;
 		time = 0;
 	}
 	

@@ -116,8 +116,9 @@ public class GamePrefs
 
     static void RestoreIntFromCloud(string key) 
     {
-        // Writes the prefixed value back to itself, since GetBestInt reads the same prefixed key.
-        PlayerPrefs.SetInt (GameSettings.prefsHeader + key, GetBestInt (key));
+        // Copies the unprefixed value into the prefixed key, storing 0 when the unprefixed key is
+        // missing.
+        PlayerPrefs.SetInt (GameSettings.prefsHeader + key, GetCloudInt (key, 0));
     }
 
     static void RestoreStringFromCloud(string key) 

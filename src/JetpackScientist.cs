@@ -115,7 +115,7 @@ public class JetpackScientist : AIBehaviour
 		{
 			base.Burn(velocity);
 			timer = 0;
-			ChangeAnimation(DEATH_COLLAPSE);
+			ChangeAnimation(burningAnimation);
 			state = AiAction.Burning;
 			fireController.gameObject.SetActive(true);
 		}

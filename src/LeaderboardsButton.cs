@@ -11,7 +11,8 @@ public class LeaderboardsButton : MonoBehaviour {
 		}
 		else
 		{
-			// Unsubscribed in Authenticated so repeated clicks do not leave extra handlers.
+			// Removed first, so repeated clicks leave one handler; Authenticated unsubscribes it.
+			GPGManager.authenticationSucceededEvent -= Authenticated;
 			GPGManager.authenticationSucceededEvent += Authenticated;
 			PlayGameServices.authenticate();
 		}

@@ -61,7 +61,10 @@ public class Scientist : AIBehaviour
 			time 							+= Time.deltaTime ; 
 			yield return new WaitForFixedUpdate () ; 
 		}
-		fireController.StopFire () ; 
+		if ( fireController )
+		{
+			fireController.StopFire () ; 
+		}
 		Kill ( 0, transform.position , DEATH_COLLAPSE , currencyValue) ; 
 	}
 	
@@ -73,7 +76,10 @@ public class Scientist : AIBehaviour
 			// Stops any earlier Burning run so only one countdown kills the unit.
 			StopAllCoroutines () ; 
 			StartCoroutine ( Burning () ) ; 
-			fireController.StartFire () ; 
+			if ( fireController )
+			{
+				fireController.StartFire () ; 
+			}
 		}
 	}  
 }

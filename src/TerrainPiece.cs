@@ -100,12 +100,12 @@ public class TerrainPiece : MonoBehaviour {
 		spline.physics = RageSpline.Physics.Boxed;
 		spline.GetComponent<MeshRenderer>().material = ceilingMaterial;
 
-		// Points are saved before flipping the scale and written back in world space, so the
-		// flipped copy keeps the ground's outline.
+		// Points are saved in world space before flipping the scale and written back in world
+		// space, so the flipped copy keeps the ground's outline.
 		List<Vector3> points = new List<Vector3>();
 		int count = rageSpline.GetPointCount();
 		for (int i = 0; i < count; i++) {
-			points.Add(rageSpline.GetPosition(i));
+			points.Add(rageSpline.GetPositionWorldSpace(i));
 		}
 
 		Vector3 flipped = t.localScale;
@@ -133,6 +133,7 @@ public class TerrainPiece : MonoBehaviour {
 		parallax.transform.parent = parallaxContainer;
 		parallax.associatedTerrainPiece = this;
 		parallax.startingPiece = startingPiece;
+		parallax.examinationRoom = examinationRoom;
 
 		RageSpline spline1 = t1.GetComponent<RageSpline>();
 		RageSpline spline2 = t2.GetComponent<RageSpline>();
@@ -140,8 +141,10 @@ public class TerrainPiece : MonoBehaviour {
 		SetupParallaxSpline(spline2, parallaxBaseColor2, parallaxOutlineColor2);
 		spline1.transform.parent = parallax.transform;
 		spline1.RefreshMesh();
+		spline1.Visible = parallaxVisible;
 		spline2.transform.parent = parallax.transform;
 		spline2.RefreshMesh();
+		spline2.Visible = parallaxVisible;
 
 		parallax.Setup(spline1, spline2);
 		
