@@ -161,6 +161,12 @@ public abstract class InProcess : IDisposable
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
+	/// <summary>How many receivers a dispatcher (e.g. EventDispatcher&lt;int&gt;) holds now.</summary>
+	protected static int Receivers(Type dispatcher)
+	{
+		return ((IList)dispatcher.GetField("receivers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Count;
+	}
+
 	/// <summary>The engine catches exceptions in messages and coroutines; a test fails if any was logged.</summary>
 	protected void AssertNoEngineErrors()
 	{

@@ -1,6 +1,7 @@
 // Jobs through the host's own scene, built in this process. Job 19 (the terrain objects' rules are in
 // RulesWorld): the lab staff stand in the creature's way out and are back in place for the next round.
-// Job 6: a continue is not lost to a hit while it starts.
+// Job 6: a continue is not lost to a hit while it starts. Job 4: an ability's own time is not cut short
+// by the one before. Job 12: a restart returns every staff pool.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,62 @@ public class JobSceneInProcess : InProcess
 			EngineHost.Run(4f);
 			Assert.True(RoundManager.IsPlaying());
 			Assert.Equal(PlayerProfile.health, PlayerControl.health);
+			AssertNoEngineErrors();
+		}
+		finally
+		{
+			EngineHost.Shutdown();
+		}
+	}
+
+	[Fact]
+	public void Job04_AnAbilityGainedSoonAfterAnEarlyEndRunsItsWholeTime()
+	{
+		Scene scene = Scene.Build();
+		try
+		{
+			EngineHost.Step();
+			new Commands(scene).Run("tap");
+			EngineHost.Run(3f);
+			// Ice, over after 5 s, then ice again a second later: the first one's timer does not end it.
+			EventDispatcher<int>.Post(ChangeBlurgAbility.ICE_BLOCK_ABILITY, EventList.ABILITY_STARTED);
+			EngineHost.Run(5f);
+			EventDispatcher<int>.Post(ChangeBlurgAbility.ICE_BLOCK_ABILITY, EventList.ABILITY_ENDED);
+			EngineHost.Run(1f);
+			EventDispatcher<int>.Post(ChangeBlurgAbility.ICE_BLOCK_ABILITY, EventList.ABILITY_STARTED);
+			EngineHost.Run(8f);
+			Assert.Equal(ChangeBlurgAbility.ICE_BLOCK_ABILITY, PlayerControl.currentAbility);
+			EngineHost.Run(3f);
+			Assert.Equal(ChangeBlurgAbility.REGULAR, PlayerControl.currentAbility);
+			AssertNoEngineErrors();
+		}
+		finally
+		{
+			EngineHost.Shutdown();
+		}
+	}
+
+	[Fact]
+	public void Job12_RestartReturnsTheRockHazmatsToTheirPool()
+	{
+		Scene scene = Scene.Build();
+		try
+		{
+			EngineHost.Step();
+			Commands commands = new Commands(scene);
+			EnemyManager enemies = scene.roots.Find(r => r.name == "Managers").transform.Find("EnemyManager").GetComponent<EnemyManager>();
+			commands.Run("tap");
+			EngineHost.Run(3f);
+			Call(enemies, "Spawn", EnemyManager.EnemyType.RockHazmat, new Vector3(scene.blurg.position.x + 150f, -5f, 0f));
+			Assert.True((bool)Call(enemies, "IsDeployed", EnemyManager.EnemyType.RockHazmat));
+
+			commands.Run("click DebugEndRound");
+			EngineHost.Run(3f);
+			commands.Run("click RestartButton");
+			EngineHost.Run(4f);
+			Assert.True(RoundManager.IsLabScene());
+			Assert.False((bool)Call(enemies, "IsDeployed", EnemyManager.EnemyType.RockHazmat));
+			Assert.Equal(5, Get<List<AIBehaviour>>(enemies, "inactiveRockHazmats").Count);
 			AssertNoEngineErrors();
 		}
 		finally

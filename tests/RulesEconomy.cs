@@ -1,4 +1,5 @@
-// Food: upgrades bought with it (BlurgUpgradeData, UpgradeButton, PlayerProfile), the paid continue
+// Food: pickups sent to the counter for a reward (MatterSmash), upgrades bought with it
+// (BlurgUpgradeData, UpgradeButton, PlayerProfile), the paid continue
 // (ContinueButton), the food doubler's hour (FoodDoublerManager) and its double pay for staff
 // (AIBehaviour), and food packs bought in the shop (IAPManager with the Unibill stand-in).
 using System.Collections.Generic;
@@ -10,6 +11,23 @@ using Xunit;
 public class RulesEconomy : InProcess
 {
 	static int Saved(string key) { return PlayerPrefs.GetInt("live_" + key, -99); }
+
+	[Fact]
+	public void ARewardAsLargeAsTheFreePickupsSendsThemAll()
+	{
+		EngineHost.RegisterPrefab("Food/Cupcake", Prefab("Cupcake", g => g.AddComponent<MatterSeek>()));
+		Transform blurg = Obj("Blurg").transform;
+		MatterSmash matter = Woken<MatterSmash>("MatterSmash", m =>
+		{
+			m.foodTypes = new[] { "Food/Cupcake" };
+			m.blurg = blurg;
+		});
+		Frames(1);
+		EventDispatcher<float>.Post(100f, EventList.ENEMY_KILLED);
+		Assert.Empty(Get<List<MatterSeek>>(matter, "inActiveMatter"));
+		Assert.Equal(100, Get<List<MatterSeek>>(matter, "activeMatter").Count);
+		AssertNoEngineErrors();
+	}
 
 	[Fact]
 	public void UpgradeSetsFloatAttributesAndStopsAtTheLastLevel()

@@ -1,7 +1,7 @@
-// Staff and their shots: EnemyManager's weighted placement and spawn spacing, agents' shots hitting
-// the creature (ProjectileManager, Projectile), the heart that shows the damage (HeartHealth), barriers
-// frozen by ice (Crate), laughs at the round's kills (SoundManager), the possession ability's timer
-// (PossessionManager) and the ability pop-up (AbilityDisplay).
+// Staff and their shots: EnemyManager's weighted placement and spawn spacing, the meteorite's landing
+// (RockSmash), agents' shots hitting the creature (ProjectileManager, Projectile), the heart that shows
+// the damage (HeartHealth), barriers frozen by ice (Crate), laughs at the round's kills (SoundManager),
+// the possession ability's timer (PossessionManager) and the ability pop-up (AbilityDisplay).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,6 +112,60 @@ public class RulesEnemies : InProcess
 		AssertNoEngineErrors();
 	}
 
+	[Fact]
+	public void ScientistSpacingRampsOverTheRunDistance()
+	{
+		Transform blurg = Obj("Blurg").transform;
+		EnemyManager manager = Enemies(blurg);
+		// Half the run distance, run from the start: half way from 5..50 ahead to 50..100 ahead.
+		blurg.position = new Vector3(manager.distance / 2f, 0f, 0f);
+		Set(manager, "regularDistance", manager.distance / 2f);
+		float[] gaps = Enumerable.Range(0, 300).Select(_ => (float)Call(manager, "GetNextScientistSpawnPoint") - blurg.position.x).ToArray();
+		Assert.All(gaps, g => Assert.InRange(g, 27.4f, 75.1f));
+		Assert.True(gaps.Min() < 35f, gaps.Min().ToString());
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void MeteoriteLandingSmashesStaffWithinTheImpactRadius()
+	{
+		SoundManager sound = Obj("SoundManager", false).AddComponent<SoundManager>();
+		sound.soundSource = sound.gameObject.AddComponent<AudioSource>();
+		GameObject blurg = Obj("Blurg", false);
+		Rigidbody body = blurg.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ;
+		blurg.AddComponent<BlurgHillCharge>();   // no ground under it: the ray's miss reads as grounded
+		RockSmash rock = blurg.AddComponent<RockSmash>();
+		GameObject smash = Child(blurg.transform, "RockSmashCollider");
+		SphereCollider sphere = smash.AddComponent<SphereCollider>();
+		sphere.radius = 3f;
+		sphere.isTrigger = true;
+		rock.sphereCollider = sphere;
+		rock.rockSmashCollider = smash.AddComponent<RockSmashCollider>();
+		rock.soundManager = sound;
+		rock.smashParticles = Child(blurg.transform, "Particles").AddComponent<ParticleSystem>();
+		blurg.SetActive(true);
+		AIBehaviour[] staff = new AIBehaviour[2];
+		for (int i = 0; i < 2; i++)
+		{
+			staff[i] = Obj("Staff" + i, true, 8f + 12f * i).AddComponent<AIBehaviour>();
+			staff[i].gameObject.AddComponent<SphereCollider>().radius = 1f;
+			staff[i].rigidbody.useGravity = false;
+			staff[i].Deploy(staff[i].transform.position, 0f, null);
+		}
+		Frames(1);
+
+		// Hop, land, and the impact reaches 15 around: staff 8 away are smashed, 20 away are not.
+		EventDispatcher<int>.Post(ChangeBlurgAbility.ROCK_SMASH, EventList.ABILITY_STARTED);
+		Run(0.6f);
+		Assert.False(RockSmash.isSmashing);
+		Assert.False(staff[0].alive);
+		Assert.True(staff[1].alive);
+		Assert.Equal(3f, sphere.radius);   // rolling again
+		AssertNoEngineErrors();
+	}
+
 	GameObject Shot(string name, Projectile.Type type)
 	{
 		return Prefab(name, g =>
@@ -190,7 +244,7 @@ public class RulesEnemies : InProcess
 	}
 
 	[Fact]
-	public void HeartShrinksWithinTheRangeAboveItsDeadScale()
+	public void HeartAndBarShrinkAboveTheirDeadScalesAndRefillOnReset()
 	{
 		PlayerProfile.health = 150;
 		HeartHealth heart = Woken<HeartHealth>("Heart", h =>
@@ -202,10 +256,12 @@ public class RulesEnemies : InProcess
 			h.heartBeatTween = Tween(front);
 			h.shrinkTween = Tween(front);
 			GameObject bar = Child(h.transform, "Bar");
+			bar.transform.localScale = new Vector3(200f, 16f, 1f);
 			bar.AddComponent<UISlicedSprite>();
 			h.healthBarSprite = h.barBackgroundSprite = h.barShadowSprite = h.barSegmentsSprite = h.barFrameSprite = bar.transform;
 			h.barTween = Tween(bar);
 			h.deadScale = new Vector3(8f, 8f, 1f);
+			h.barDeadScale = new Vector3(20f, 16f, 1f);
 			h.beatScale = 1.1f;
 		});
 		heart.UpdateHealth(50);
@@ -215,6 +271,12 @@ public class RulesEnemies : InProcess
 		Assert.Equal(8f + 32f / 3f, scale.x, 3);
 		Assert.Equal(8f + 32f / 3f, scale.y, 3);
 		Assert.Equal(1f, scale.z, 3);
+		// The bar: a third of the way from its dead width (20) up to the full 300 (2 per point).
+		Assert.Equal(20f + 280f / 3f, heart.healthBarSprite.localScale.x, 3);
+
+		// A new round's reset fills the bar to the full width again.
+		heart.Reset(150);
+		Assert.Equal(300f, heart.healthBarSprite.localScale.x, 3);
 		AssertNoEngineErrors();
 	}
 
@@ -316,6 +378,7 @@ public class RulesEnemies : InProcess
 		Rigidbody body = player.GetComponent<Rigidbody>();
 		List<KeyValuePair<int, int>> ints = Listen<int>();
 		List<KeyValuePair<Transform, int>> transforms = Listen<Transform>();
+		int receivers = Receivers(typeof(EventDispatcher<int>));
 
 		body.velocity = new Vector3(10f, -2f, 0f);
 		EventDispatcher<Transform>.Post(host.transform, EventList.ENEMY_POSSESSED);
@@ -342,6 +405,8 @@ public class RulesEnemies : InProcess
 		// Out of the host: 3 above it, moving with both velocities made upward.
 		Assert.Equal(new Vector3(50f, 8f, 0f), player.transform.position);
 		Assert.Equal(new Vector3(14f, 8f, 0f), body.velocity);
+		// The host's possession listener left with it, from inside the vacate's own post.
+		Assert.Equal(receivers, Receivers(typeof(EventDispatcher<int>)));
 
 		Frames(1);
 		Assert.True(player.activeSelf);

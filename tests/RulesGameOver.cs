@@ -1,5 +1,8 @@
 // GameOverInfoLabel: each kind of label ignores posts other than its own round-over post (contexts
-// 51..55); the formats are the round-over job's.
+// 51..55); the formats are the round-over job's. Round-over and restart listeners (GameOverInfoLabel,
+// GameOverGrace, ResetChaseCamera, IdleControls) leave the dispatchers with their objects.
+using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +29,27 @@ public class RulesGameOver : InProcess
 		EventDispatcher<int>.Post(999, EventList.ROUND_OVER_POST_TIMESTAMP);
 		EventDispatcher<string>.Post("209901010000", EventList.ROUND_OVER_POST_TIME);
 		Assert.All(all, l => Assert.Equal("-", l.text));
+		AssertNoEngineErrors();
+	}
+
+	[Fact]
+	public void ListenersLeaveWithTheirObjects()
+	{
+		Type[] dispatchers = { typeof(EventDispatcher<int>), typeof(GUIEventDispatcher<int>), typeof(GUIEventDispatcher<bool>) };
+		int[] before = dispatchers.Select(Receivers).ToArray();
+		GameObject idle = Obj("Blurg");
+		idle.AddComponent<Rigidbody>();
+		idle.AddComponent<IdleControls>();
+		GameObject[] objects =
+		{
+			Woken<GameOverInfoLabel>("Distance", l => l.infoType = GameOverInfoLabel.InfoType.GameOver_Info_Distance).gameObject,
+			Obj("Grace").AddComponent<GameOverGrace>().gameObject, Obj("Camera").AddComponent<ResetChaseCamera>().gameObject, idle
+		};
+		Frames(1);
+		Assert.NotEqual(before, dispatchers.Select(Receivers).ToArray());
+		foreach (GameObject g in objects) UnityEngine.Object.Destroy(g);
+		Frames(1);
+		Assert.Equal(before, dispatchers.Select(Receivers).ToArray());
 		AssertNoEngineErrors();
 	}
 }
