@@ -9,13 +9,26 @@ using Xunit;
 [Collection(InProcess.Collection)]
 public class JobSceneInProcess : InProcess
 {
-	[Fact]
-	public void Job06_HitAsTheContinueStartsDoesNotEndTheRound()
+	/// <summary>Builds the host's scene, steps it once, runs the job on it, then shuts the engine down.</summary>
+	static void InScene(System.Action<Scene> job)
 	{
 		Scene scene = Scene.Build();
 		try
 		{
 			EngineHost.Step();
+			job(scene);
+		}
+		finally
+		{
+			EngineHost.Shutdown();
+		}
+	}
+
+	[Fact]
+	public void Job06_HitAsTheContinueStartsDoesNotEndTheRound()
+	{
+		InScene(scene =>
+		{
 			new Commands(scene).Run("tap");
 			EngineHost.Run(6f);
 			Assert.True(RoundManager.IsPlaying());
@@ -31,20 +44,14 @@ public class JobSceneInProcess : InProcess
 			Assert.True(RoundManager.IsPlaying());
 			Assert.Equal(PlayerProfile.health, PlayerControl.health);
 			AssertNoEngineErrors();
-		}
-		finally
-		{
-			EngineHost.Shutdown();
-		}
+		});
 	}
 
 	[Fact]
 	public void Job04_AnAbilityGainedSoonAfterAnEarlyEndRunsItsWholeTime()
 	{
-		Scene scene = Scene.Build();
-		try
+		InScene(scene =>
 		{
-			EngineHost.Step();
 			new Commands(scene).Run("tap");
 			EngineHost.Run(3f);
 			// Ice, over after 5 s, then ice again a second later: the first one's timer does not end it.
@@ -58,20 +65,14 @@ public class JobSceneInProcess : InProcess
 			EngineHost.Run(3f);
 			Assert.Equal(ChangeBlurgAbility.REGULAR, PlayerControl.currentAbility);
 			AssertNoEngineErrors();
-		}
-		finally
-		{
-			EngineHost.Shutdown();
-		}
+		});
 	}
 
 	[Fact]
 	public void Job12_RestartReturnsTheRockHazmatsToTheirPool()
 	{
-		Scene scene = Scene.Build();
-		try
+		InScene(scene =>
 		{
-			EngineHost.Step();
 			Commands commands = new Commands(scene);
 			EnemyManager enemies = scene.roots.Find(r => r.name == "Managers").transform.Find("EnemyManager").GetComponent<EnemyManager>();
 			commands.Run("tap");
@@ -87,20 +88,14 @@ public class JobSceneInProcess : InProcess
 			Assert.False((bool)Call(enemies, "IsDeployed", EnemyManager.EnemyType.RockHazmat));
 			Assert.Equal(5, Get<List<AIBehaviour>>(enemies, "inactiveRockHazmats").Count);
 			AssertNoEngineErrors();
-		}
-		finally
-		{
-			EngineHost.Shutdown();
-		}
+		});
 	}
 
 	[Fact]
 	public void Job19_LabStaffAreSmashedOnTheWayOutAndStandAgainAfterRestart()
 	{
-		Scene scene = Scene.Build();
-		try
+		InScene(scene =>
 		{
-			EngineHost.Step();
 			Commands commands = new Commands(scene);
 			Transform world = scene.blurg.parent;
 			Scientist[] staff = { world.Find("LabScientist1").GetComponent<Scientist>(), world.Find("LabScientist2").GetComponent<Scientist>() };
@@ -128,10 +123,6 @@ public class JobSceneInProcess : InProcess
 			Assert.True(staff[0].alive && staff[1].alive);
 			Assert.Equal(place, staff[0].transform.position);
 			AssertNoEngineErrors();
-		}
-		finally
-		{
-			EngineHost.Shutdown();
-		}
+		});
 	}
 }
