@@ -16,23 +16,23 @@ public class HillCharge : MonoBehaviour
 		{
 			stackedForce = 0;
 		}
-		int num = 0;
+		int force = 0;
 		int layer = other.gameObject.layer;
 		if (layer == PhysicsObjectManager.noWoolLayer)
 		{
-			num = PhysicsObjectManager.hillNoWoolForce;
+			force = PhysicsObjectManager.hillNoWoolForce;
 		}
 		else if (layer == PhysicsObjectManager.fleeceWoolLayer)
 		{
-			num = PhysicsObjectManager.hillFleeceForce;
+			force = PhysicsObjectManager.hillFleeceForce;
 		}
 		else if (layer == PhysicsObjectManager.steelWoolLayer)
 		{
-			num = PhysicsObjectManager.hillSteelForce;
+			force = PhysicsObjectManager.hillSteelForce;
 		}
 		// Layers not listed add 0 but still renew lastStack. Example: fleece force 3 on three
 		// quick entries gives 9, capped at powerLineMaxForce.
-		stackedForce += num;
+		stackedForce += force;
 		lastStack = Time.time;
 		if (stackedForce > PhysicsObjectManager.powerLineMaxForce)
 		{
@@ -44,13 +44,13 @@ public class HillCharge : MonoBehaviour
 	{
 		// Uses the shared stack, not this hill's own share, so the force applies to every body
 		// inside.
-		other.rigidbody.AddForce(RotateVector(Vector3.right, base.transform.eulerAngles.z).normalized * (float)stackedForce);
+		other.rigidbody.AddForce(RotateVector(Vector3.right, transform.eulerAngles.z).normalized * stackedForce);
 	}
 
 	private void OnDrawGizmosSelected()
 	{
 		Gizmos.color = Color.red;
-		Gizmos.DrawLine(base.transform.position, base.transform.position + RotateVector(Vector3.right, base.transform.eulerAngles.z));
+		Gizmos.DrawLine(transform.position, transform.position + RotateVector(Vector3.right, transform.eulerAngles.z));
 	}
 
 	/// <summary>
@@ -58,14 +58,12 @@ public class HillCharge : MonoBehaviour
 	/// </summary>
 	private Vector3 RotateVector(Vector3 aVector, float angle)
 	{
-		float num = Mathf.Cos(Mathf.Deg2Rad * angle);
-		float num2 = Mathf.Sin(Mathf.Deg2Rad * angle);
+		float cos = Mathf.Cos(Mathf.Deg2Rad * angle);
+		float sin = Mathf.Sin(Mathf.Deg2Rad * angle);
 		float x = aVector.x;
 		float y = aVector.y;
-		float num3 = x * num - y * num2;
-		float num4 = x * num2 + y * num;
-		aVector.x = num3;
-		aVector.y = num4;
+		aVector.x = x * cos - y * sin;
+		aVector.y = x * sin + y * cos;
 		return aVector;
 	}
 }
