@@ -57,27 +57,27 @@ public class BlurgPhysics : MonoBehaviour {
 			// Ability ids map to material and property pairs. -2 gives the starting set, and any
 			// id without a case falls back to the no-wool set.
 			switch (newWoolType) {
-			case -2:
+			case ChangeBlurgAbility.STARTING:
 				newMaterial = startingMaterial;
 				properties = startingProperties;
 				break;
-			case 1:
+			case ChangeBlurgAbility.ROCK_SMASH:
 				newMaterial = steelMaterial;
 				properties = steelProperties;
 				break;
-			case 2:
+			case ChangeBlurgAbility.FLOAT:
 				newMaterial = bubbleMaterial;
 				properties = bubbleProperties;
 				break;
-			case 4:
+			case ChangeBlurgAbility.ELECTRICITY_ABILITY:
 				newMaterial = electricityMaterial;
 				properties = electricityProperties;
 				break;
-			case 5:
+			case ChangeBlurgAbility.POSSESSION_ABILITY:
 				newMaterial = possessionMaterial;
 				properties = possessionProperties;
 				break;
-			case 6:
+			case ChangeBlurgAbility.FIRE_ABILITY:
 				newMaterial = fireMaterial;
 				properties = fireProperties;
 				break;
@@ -92,7 +92,7 @@ public class BlurgPhysics : MonoBehaviour {
 	        rigidbody.mass = properties.mass;
 	        gravity.y = properties.gravity;
 	        gameObject.layer = properties.physicsLayer;
-        } else if (context == 25 || context == 26) {
+        } else if (context == EventList.NO_ABILITY_ACTIVE || context == EventList.CLEAR_ABILITIES) {
 			collider.material = noWoolMaterial;
 	        rigidbody.drag = noWoolProperties.drag;
 	        rigidbody.mass = noWoolProperties.mass;

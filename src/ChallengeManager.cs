@@ -221,9 +221,8 @@ public class ChallengeManager : MonoBehaviour
 			}
 		}
 
-		// KILL_100_STAFF is used here only as the int context value of the event. Receivers of the
-		// challenge list must test for the same number (16).
-		EventDispatcher<ChallengeContainer[]>.Post(challengeList, KILL_100_STAFF);
+		// Receivers of the challenge list test for the same context, EventList.STARTING_AREA.
+		EventDispatcher<ChallengeContainer[]>.Post(challengeList, EventList.STARTING_AREA);
 	}
 
 	private void SetupText()
@@ -403,9 +402,9 @@ public class ChallengeManager : MonoBehaviour
 		{
 			if(challengeList[i].id == id)
 			{
-				// FINISH_300_400 is used only as the event context value (15) that marks "a slot's
-				// challenge was completed". It is posted once for each slot holding this id.
-				EventDispatcher<ChallengeContainer>.Post(challengeList[i], FINISH_300_400);
+				// EventList.UPDATE_CHALLENGE marks "a slot's challenge was completed". It is posted
+				// once for each slot holding this id.
+				EventDispatcher<ChallengeContainer>.Post(challengeList[i], EventList.UPDATE_CHALLENGE);
 			}
 		}
 	}

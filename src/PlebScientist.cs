@@ -114,7 +114,7 @@ public class PlebScientist : AIBehaviour
 
 	public override void PossessedListener(int data, int context)
 	{
-		if(possessed && context == 23 && data == 11)
+		if(possessed && context == EventList.ABILITY_STARTED && data == ChangeBlurgAbility.ACT_CASUAL)
 		{
             StopAllCoroutines();
             StartCoroutine(ActCasual());
