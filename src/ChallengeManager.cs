@@ -638,12 +638,12 @@ public class ChallengeManager : MonoBehaviour
 					if(blurg.position.y < mine.position.y)
 					{
 						float distance = blurg.position.x - mine.position.x;
-						float heightDifference = Vector2.Distance(blurg.position, mine.position);
+						float straightLineDistance = Vector2.Distance(blurg.position, mine.position);
 						
 						// Going under also requires the player below the mine, within the same 5
 						// to 20 unit window, and less than 30 units away in straight-line
 						// distance. The goneUnder flag stops repeat counts.
-						if(distance > 5f && distance < 20f && heightDifference < 30f)
+						if(distance > 5f && distance < 20f && straightLineDistance < 30f)
 						{
 							//hits
 							++StatisticsManager.roundMinesGoneUnder;

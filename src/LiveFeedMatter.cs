@@ -3,7 +3,7 @@ using UnityEngine;
 [RequireComponent(typeof(UILabel))]
 public class LiveFeedMatter : MonoBehaviour {
 
-	private UILabel metresLabel;
+	private UILabel currencyLabel;
 	/// <summary>
 	/// Starts at 0, matching the "0" label text, so no update runs until the currency changes.
 	/// </summary>
@@ -12,8 +12,8 @@ public class LiveFeedMatter : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		metresLabel = GetComponent<UILabel>();
-		metresLabel.text = "0";
+		currencyLabel = GetComponent<UILabel>();
+		currencyLabel.text = "0";
 	}
 	
 	// Update is called once per frame
@@ -22,7 +22,7 @@ public class LiveFeedMatter : MonoBehaviour {
 		// Text is rebuilt only on change, avoiding a string allocation each frame.
 		if(RoundManager.currencyCollected != lastCurrency)
 		{
-			metresLabel.text = RoundManager.currencyCollected.ToString();
+			currencyLabel.text = RoundManager.currencyCollected.ToString();
 			lastCurrency = RoundManager.currencyCollected;
 		}
 	}
