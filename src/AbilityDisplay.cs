@@ -25,7 +25,7 @@ public class AbilityDisplay : MonoBehaviour {
 	/// Context 23 shows an ability pop-up for fire (6), meteorite (1) and ice (7) only.
 	/// </summary>
 	private void IntegerListener(int data, int context) {
-		if (context == 23 && (data == 6 || data == 1 || data == 7)) {
+		if (context == EventList.ABILITY_STARTED && (data == ChangeBlurgAbility.FIRE_ABILITY || data == ChangeBlurgAbility.ROCK_SMASH || data == ChangeBlurgAbility.ICE_BLOCK_ABILITY)) {
 			abilitySprite.spriteName = GetAbilitySprite(data);
 			abilityLabel.text = GetAbilityText(data);
 			for (int i = 0; i < tweens.Length; i++) {
@@ -40,11 +40,11 @@ public class AbilityDisplay : MonoBehaviour {
 	/// </summary>
 	private string GetAbilitySprite(int ability) {
 		switch (ability) {
-			case 6:
+			case ChangeBlurgAbility.FIRE_ABILITY:
 				return fireSprite;
-			case 1:
+			case ChangeBlurgAbility.ROCK_SMASH:
 				return meteoriteSprite;
-			case 7:
+			case ChangeBlurgAbility.ICE_BLOCK_ABILITY:
 				return iceSprite;
 			default:
 				return fireSprite;
@@ -53,11 +53,11 @@ public class AbilityDisplay : MonoBehaviour {
 
 	private string GetAbilityText(int ability) {
 		switch (ability) {
-			case 6:
+			case ChangeBlurgAbility.FIRE_ABILITY:
 				return fireText;
-			case 1:
+			case ChangeBlurgAbility.ROCK_SMASH:
 				return meteoriteText;
-			case 7:
+			case ChangeBlurgAbility.ICE_BLOCK_ABILITY:
 				return iceText;
 			default:
 				return fireText;
@@ -73,7 +73,7 @@ public class AbilityDisplay : MonoBehaviour {
 		while (Time.realtimeSinceStartup < targetTime) {
 			yield return null;
 		}
-		EventDispatcher<float>.Post(bulletTimeLength, 21);
+		EventDispatcher<float>.Post(bulletTimeLength, EventList.BULLET_TIME_START);
 		targetTime = Time.realtimeSinceStartup + delay;
 		while (Time.realtimeSinceStartup < targetTime) {
 			yield return null;

@@ -17,12 +17,12 @@ public class AlarmBell : MonoBehaviour
 
 	public void TransformListener (Transform target, int context)
 	{
-		if (context == 9) {
+		if (context == EventList.BLURG_PICKED_UP) {
 			alarmParticleSystem.Play ();
 			animator.StopPlayback ();
 
 		} 
-		else if (context == 3) {
+		else if (context == EventList.BLURG_RELEASED) {
 			animator.StartPlayback ();
 			alarmParticleSystem.Stop ();
 		}

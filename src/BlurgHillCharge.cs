@@ -75,7 +75,7 @@ public class BlurgHillCharge : MonoBehaviour
 
 	public void IntegerListener(int data, int context)
 	{
-		if(context == 5)
+		if(context == EventList.ROUND_OVER)
 		{
 			playing = false;
 			// These contexts restore the default threshold.
@@ -85,7 +85,7 @@ public class BlurgHillCharge : MonoBehaviour
 		{
 			groundedDistance = criticalMassGroundedDistance;
 		}
-		else if(context == 26 || (context == EventList.ABILITY_ENDED && data == ChangeBlurgAbility.ROCK_SMASH))
+		else if(context == EventList.CLEAR_ABILITIES || (context == EventList.ABILITY_ENDED && data == ChangeBlurgAbility.ROCK_SMASH))
 		{
 			groundedDistance = originalGroundedDistance;
 		}

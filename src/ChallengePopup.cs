@@ -27,7 +27,7 @@ public class ChallengePopup : MonoBehaviour {
 	}
 
 	public void ChallengeCompleted(ChallengeContainer challenge, int context) {
-		if (context == 15 && challenge.complete) {
+		if (context == EventList.UPDATE_CHALLENGE && challenge.complete) {
 			if (!busy) {
 				busy = true;
 				label.text = challenge.text;
@@ -68,7 +68,7 @@ public class ChallengePopup : MonoBehaviour {
 	/// </summary>
 	private void Update() {
 		if (!busy && queue.Count > 0) {
-			ChallengeCompleted(queue[0], 15);
+			ChallengeCompleted(queue[0], EventList.UPDATE_CHALLENGE);
 			queue.RemoveAt(0);
 		}
 	}

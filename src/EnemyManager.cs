@@ -257,7 +257,7 @@ public class EnemyManager : MonoBehaviour
 			
 			list.Add(ai);
 
-			layerOffset += 10;
+			layerOffset += LAYER_INCREMENT;
 		}
 		
 		return list;
@@ -291,7 +291,7 @@ public class EnemyManager : MonoBehaviour
 			
 			list.Add(ai);
 
-			layerOffset += 10;
+			layerOffset += LAYER_INCREMENT;
 			
 			index++;
 			

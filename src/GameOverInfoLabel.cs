@@ -94,7 +94,7 @@ public class GameOverInfoLabel : MonoBehaviour
     {
         // Check if context variable is being send from Round Manager
         // basically a unique identifier of the event. Such context value is usually an enum, in this case an int.
-        if(context == 55)
+        if(context == EventList.ROUND_OVER_POST_CURRENCY)
         {
             // Produces "text data unit", e.g. "Collected 120 coins" with text "Collected" and unit
             // "coins".
@@ -109,7 +109,7 @@ public class GameOverInfoLabel : MonoBehaviour
     {
         // Check if context variable is being send from Round Manager
         // basically a unique identifier of the event. Such context value is usually an enum, in this case an int.
-        if (context == 52)
+        if (context == EventList.ROUND_OVER_POST_DISTANCE)
         {
             // Same "text value unit" layout as the currency label; only events posted with context
             // 52 reach this line.
@@ -125,7 +125,7 @@ public class GameOverInfoLabel : MonoBehaviour
 
         // Check if context variable is being send from Round Manager
         // basically a unique identifier of the event. Such context value is usually an enum, in this case an int.
-        if (context == 53)
+        if (context == EventList.ROUND_OVER_POST_KILLS)
         {
             label.text = text + " " + data.ToString() + " "+ unit;
         }
@@ -139,7 +139,7 @@ public class GameOverInfoLabel : MonoBehaviour
 
         // Check if context variable is being send from Round Manager
         // basically a unique identifier of the event. Such context value is usually an enum, in this case an int.
-        if (context == 51)
+        if (context == EventList.ROUND_OVER_POST_TIME)
         {
             // data is an int, so data / 60 already truncates; for 125 seconds minutes is 2.
             int minutes = Mathf.FloorToInt(data / 60);
@@ -158,7 +158,7 @@ public class GameOverInfoLabel : MonoBehaviour
     {
         // Check if context variable is being send from Round Manager
         // basically a unique identifier of the event. Such context value is usually an enum, in this case an int.
-        if (context == 54)
+        if (context == EventList.ROUND_OVER_POST_TIMESTAMP)
         {
             // The inserts run from the highest index down so earlier positions are not shifted by
             // later ones. With "AAAABBCCDDEE" the result is "AAAA/BB/CC" on one line and "DD:EE"

@@ -61,13 +61,13 @@ public class ReminderManager : MonoBehaviour {
 	private string GetDaysText(int length){
 		// The case labels must match the DAY_ constants above.
 		switch(length){
-		case 24:
+		case DAY_1:
 			return ("The lab has been accident free for 24 hours!");
-		case 72:
+		case DAY_3:
 			return ("72 hours without major incident");
-		case 168:
+		case DAY_7:
 			return ("Blurg has been contained for 168 hours");
-		case 720:
+		case DAY_30:
 			return ("It has 720 hours since Blurg last escaped");
 		default:
 			return ("Nothing to report, all is calm");

@@ -44,11 +44,11 @@ public class SpeedRotation : MonoBehaviour
 				rotate = true;
 			}					
 		}
-		else if(context == EventList.ABILITY_ENDED || context == 26)
+		else if(context == EventList.ABILITY_ENDED || context == EventList.CLEAR_ABILITIES)
 		{
 			rotate = true;
 		}
-		else if(context == 8)
+		else if(context == EventList.CAMERA_RESET)
 		{
 			transform.eulerAngles = Vector3.zero;
 		}
