@@ -247,8 +247,7 @@ public class EnemyManager : MonoBehaviour
 			
 			for (int j = 0; j < sr.Length; ++j)
 			{
-				SpriteRenderer spr = sr[j];
-				spr.sortingOrder += layerOffset;
+				sr[j].sortingOrder += layerOffset;
 			}
 			
 			ai.soundManager = soundManager;
@@ -282,8 +281,7 @@ public class EnemyManager : MonoBehaviour
 			
 			for (int j = 0; j < sr.Length; ++j)
 			{
-				SpriteRenderer spr = sr[j];
-				spr.sortingOrder += layerOffset;
+				sr[j].sortingOrder += layerOffset;
 			}
 			
 			ai.projectileManager = projectileManager;
@@ -591,7 +589,7 @@ public class EnemyManager : MonoBehaviour
 	{
 		// Spacing interpolates from the start range to the end range over the run distance,
 		// capped at frac 1.
-		float frac = (blurg.position.x / ((float)distance));
+		float frac = (blurg.position.x / distance);
 		if (frac > 1) frac = 1;
 		float maxTotal = endMaxScientistSpawn - startMaxScientistSpawn;
 		float minTotal = endMinScientistSpawn - startMinScientistSpawn;

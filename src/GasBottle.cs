@@ -29,7 +29,7 @@ public class GasBottle : TerrainObject, Burnable
 	private void Start()
 	{
 		spriteRenderer = GetComponent<SpriteRenderer>();
-		if ((bool)spriteRenderer)
+		if (spriteRenderer)
 		{
 			originalColor = spriteRenderer.color;
 		}
@@ -58,7 +58,7 @@ public class GasBottle : TerrainObject, Burnable
 		float time = 0f;
 		// Ends when the body is more than buffer to the right or delayTime has passed, whichever
 		// comes first. With the default 0.2 s this waits about 10 fixed steps at 50 Hz.
-		while (xPos < base.transform.position.x + buffer && time < delayTime)
+		while (xPos < transform.position.x + buffer && time < delayTime)
 		{
 			time += Time.deltaTime;
 			xPos = blurg.position.x;
@@ -70,7 +70,7 @@ public class GasBottle : TerrainObject, Burnable
 
 	public override void Reset()
 	{
-		if ((bool)spriteRenderer)
+		if (spriteRenderer)
 		{
 			spriteRenderer.color = originalColor;
 		}
@@ -84,7 +84,7 @@ public class GasBottle : TerrainObject, Burnable
 	/// </summary>
 	private void ExplosionFinished()
 	{
-		if ((bool)spriteRenderer)
+		if (spriteRenderer)
 		{
 			spriteRenderer.color = Color.clear;
 		}

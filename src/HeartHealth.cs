@@ -117,15 +117,15 @@ public class HeartHealth : MonoBehaviour {
 
             // Fraction of maximum health; 3 of 6 gives 0.5, which halves the range above the dead
             // scale.
-            float percentage = (float)health / (float)PlayerProfile.health;
+            float percentage = (float)health / PlayerProfile.health;
 
-            Vector3 newHeart = originalScale - deadScale;
-            newHeartScale = deadScale + newHeart * percentage;
+            Vector3 heartRange = originalScale - deadScale;
+            newHeartScale = deadScale + heartRange * percentage;
 
-            Vector3 newBar = originalBarScale - barDeadScale;
+            Vector3 barRange = originalBarScale - barDeadScale;
             newBarScale = originalBarScale;
             // Only x is scaled so the bar keeps its height and shortens horizontally.
-            newBarScale.x = barDeadScale.x + newBar.x * percentage;
+            newBarScale.x = barDeadScale.x + barRange.x * percentage;
         }
         
         // The beat is stopped so it does not fight the shrink tween over frontHeart's scale.

@@ -28,8 +28,8 @@ public class HitSplashManager : MonoBehaviour {
 		// Cycles through the prefabs in turn. For example, 20 hits and 3 prefabs give 7, 7 and 6
 		// copies.
 		for(int index = 0; index < hitCount; index++){
-			GameObject tempObj = Instantiate(hitPrefabs[prefabIndex]) as GameObject;
-			inActiveHits.Add(tempObj.GetComponent<Hit>());
+			GameObject instance = Instantiate(hitPrefabs[prefabIndex]) as GameObject;
+			inActiveHits.Add(instance.GetComponent<Hit>());
 			prefabIndex++;
 			if(prefabIndex == hitPrefabs.Length){
 				prefabIndex = 0;
@@ -71,10 +71,10 @@ public class HitSplashManager : MonoBehaviour {
 	public void Deploy(Vector3 position){
 		// If the pool is empty, the request is dropped and no effect plays.
 		if(inActiveHits.Count > 0){
-			Hit tempHit = inActiveHits[0];
-			activeHits.Add(tempHit);
+			Hit hit = inActiveHits[0];
+			activeHits.Add(hit);
 			inActiveHits.RemoveAt(0);
-			tempHit.Deploy(position);
+			hit.Deploy(position);
 		}
 	}
 }

@@ -44,9 +44,9 @@ public class Speedo : MonoBehaviour {
 
 		baseSpeedFilledSprite.fillAmount = newFilled;
 		
-		Vector3 temp = needle.localEulerAngles;
-		temp.z = rotZ;
-		needle.localEulerAngles = temp;
+		Vector3 angles = needle.localEulerAngles;
+		angles.z = rotZ;
+		needle.localEulerAngles = angles;
 	}
 	
 }

@@ -157,10 +157,10 @@ public class TerrainPiece : MonoBehaviour {
 	private Transform CreateParallaxTransform(RageSpline rageSpline) {
 		Transform t = Instantiate(rageSpline.transform) as Transform;
 		t.parent = transform;
-		Vector3 position = t.localScale;
-		position.x = 0.5f;
-		t.localScale = position;
-		position = rageSpline.transform.localPosition;
+		Vector3 scale = t.localScale;
+		scale.x = 0.5f;
+		t.localScale = scale;
+		Vector3 position = rageSpline.transform.localPosition;
 		position.y += 10;
 		position.z += 8;
 		t.localPosition = position;
