@@ -114,7 +114,7 @@ public class AIBehaviour : MonoBehaviour, Burnable
     protected virtual void Kill(float speed, Vector3 position, string animation, int matterAdded)
     {
 		// Event 18 carries the currency payout; Freeze posts the same event.
-		EventDispatcher<float>.Post(RoundManager.roundDoubleFood ? currencyValue * 2 : currencyValue, 18);
+		EventDispatcher<float>.Post(RoundManager.roundDoubleFood ? currencyValue * 2 : currencyValue, EventList.ENEMY_KILLED);
 
 		alive = false;
 		readyToRemove = true;
@@ -211,7 +211,7 @@ public class AIBehaviour : MonoBehaviour, Burnable
 		RoundManager.enemiesKilled++;
         state = AiAction.Dead;
 		
-		EventDispatcher<float>.Post(RoundManager.roundDoubleFood ? currencyValue * 2 : currencyValue, 18);
+		EventDispatcher<float>.Post(RoundManager.roundDoubleFood ? currencyValue * 2 : currencyValue, EventList.ENEMY_KILLED);
 		
 		if(enemyType == EnemyManager.EnemyType.JetpackScientist || enemyType == EnemyManager.EnemyType.JetpackRocketDude)
 		{

@@ -69,7 +69,7 @@ public class BreakableBarrier : MonoBehaviour
 			pair = new KeyValuePair<Barrier, Transform>(barrier, other.transform);
 			if (other.rigidbody.velocity.magnitude > velocityThreshold)
 			{
-				delayEvent = 13;
+				delayEvent = EventList.BARRIER_BROKEN;
 				if (barrierParticleSystem != null)
 				{
 					Vector3 position = other.transform.position;
@@ -88,7 +88,7 @@ public class BreakableBarrier : MonoBehaviour
 			}
 			else
 			{
-				delayEvent = 14;
+				delayEvent = EventList.BARRIER_NOT_BROKEN;
 				// Going solid makes the barrier block the slow body physically instead of letting
 				// it pass.
 				base.collider.isTrigger = false;
@@ -120,7 +120,7 @@ public class BreakableBarrier : MonoBehaviour
 
 	public void PlayerPickedUp(Transform data, int context)
 	{
-		if (context == 9)
+		if (context == EventList.BLURG_PICKED_UP)
 		{
 			Reset();
 			if (barrier == Barrier.Starting)
@@ -133,7 +133,7 @@ public class BreakableBarrier : MonoBehaviour
 
 	public void IntegerListener(int data, int context)
 	{
-		if (context == 5)
+		if (context == EventList.ROUND_OVER)
 		{
 			if (glass != null)
 			{

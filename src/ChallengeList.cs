@@ -12,7 +12,7 @@ public class ChallengeList : MonoBehaviour {
 	}
 	
 	public void UpdateChallenges (ChallengeContainer[] challenges, int context) {
-		if (context == 16) {
+		if (context == EventList.STARTING_AREA) {
 			// Challenges map to UI elements by index, so there must be no more challenges than
 			// elements in each array.
 			for (int i = 0; i < challenges.Length; i++) {

@@ -41,7 +41,7 @@ public class CriticalMassFireTrigger : MonoBehaviour {
         if (context == EventList.ABILITY_STARTED && newAbility == ChangeBlurgAbility.FIRE_ABILITY) {
 			isActive = true;
 			StartCoroutine(ShootsFireballs());
-        } else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.FIRE_ABILITY) || context == 26) {
+        } else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.FIRE_ABILITY) || context == EventList.CLEAR_ABILITIES) {
 			isActive = false;
         } 
     }	

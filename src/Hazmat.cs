@@ -67,9 +67,9 @@ public class Hazmat : PlebScientist
     {
 		base.Kill(speed, position, animation, matterAdded);
 		// Only a player with no ability, ability 0, receives this enemy's ability.
-		if(PlayerControl.currentAbility == 0)
+		if(PlayerControl.currentAbility == ChangeBlurgAbility.REGULAR)
 		{
-			EventDispatcher<int>.Post(ability, 23);
+			EventDispatcher<int>.Post(ability, EventList.ABILITY_STARTED);
 		}
 		if(explosionAnimator)
 		{

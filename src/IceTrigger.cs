@@ -37,7 +37,7 @@ public class IceTrigger : MonoBehaviour {
             	isActive = true;
                 iceCollider.enabled = true;
             }
-       	} else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.ICE_BLOCK_ABILITY) || context == 26) {
+       	} else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.ICE_BLOCK_ABILITY) || context == EventList.CLEAR_ABILITIES) {
         	StopAllCoroutines();
 			isActive = false;
         	iceCollider.enabled = false;

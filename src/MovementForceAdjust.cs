@@ -46,7 +46,7 @@ public class MovementForceAdjust : MonoBehaviour
 	    if(transform.Equals(player))
 	    {
 		    // Context 3 starts movement at throwVelocity for this transform only.
-		    if(context == 3)
+		    if(context == EventList.BLURG_RELEASED)
 		    {
 			    isPlayerMoving = true;
 				currentSpeed = throwVelocity;
@@ -64,7 +64,7 @@ public class MovementForceAdjust : MonoBehaviour
 			isPlayerMoving = true;
 			controlled = true;
 		}
-		else if(context == 5)
+		else if(context == EventList.ROUND_OVER)
 		{
 			isPlayerMoving = false;
 		}

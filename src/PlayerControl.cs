@@ -108,7 +108,7 @@ public class PlayerControl : MonoBehaviour {
 			blurgAnimation.PlayIdleFlying();
 			MovementForceAdjust.currentSpeed = PlayerProfile.baseSpeed;
 			invincibleTimer = 0;
-		} else if (context == 5) {
+		} else if (context == EventList.ROUND_OVER) {
             StopAllCoroutines();
 			bounceTrigger.UpdateCollider(false);
 			bounceTrigger.changeSpeed = false;
@@ -130,7 +130,7 @@ public class PlayerControl : MonoBehaviour {
             fireTrigger.Reset();
             fireExplosion.Reset();
 			changeBlurgAbility.Reset();
-		} else if (context == 29 && invincibleTimer >= 2 && currentAbility == ChangeBlurgAbility.REGULAR) {
+		} else if (context == EventList.BLURG_DAMAGED && invincibleTimer >= 2 && currentAbility == ChangeBlurgAbility.REGULAR) {
 			health -= data;
 			invincibleTimer = 0;
 			if (health > PlayerProfile.health) {
@@ -246,8 +246,8 @@ public class PlayerControl : MonoBehaviour {
     private void Launch() {
         PlayerProfile.UpdateAttributes();
         
-        EventDispatcher<Transform>.Post(transform, 9);
-		EventDispatcher<Transform>.Post(transform, 3);
+        EventDispatcher<Transform>.Post(transform, EventList.BLURG_PICKED_UP);
+		EventDispatcher<Transform>.Post(transform, EventList.BLURG_RELEASED);
 		
 		MovementForceAdjust.currentSpeed = PlayerProfile.baseSpeed;
 		
@@ -272,7 +272,7 @@ public class PlayerControl : MonoBehaviour {
     }
 
     private void BoolListener(bool data, int context) {
-        if (context == 28 && !cameraResetting) {
+        if (context == EventList.BLURG_TOUCH && !cameraResetting) {
         }
     }
     
@@ -559,8 +559,8 @@ public class PlayerControl : MonoBehaviour {
 	}
 	
     public void Continue() {
-        EventDispatcher<Transform>.Post(transform, 9);
-		EventDispatcher<Transform>.Post(transform, 3);
+        EventDispatcher<Transform>.Post(transform, EventList.BLURG_PICKED_UP);
+		EventDispatcher<Transform>.Post(transform, EventList.BLURG_RELEASED);
 		
 		GUIEventDispatcher<bool>.Post(false, GUIEvent.ContinueSuccess);
 		

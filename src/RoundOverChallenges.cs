@@ -86,7 +86,7 @@ public class RoundOverChallenges : MonoBehaviour
 	{
 		// Context 5 starts the round-over sequence; the panel opens only if a challenge is
 		// complete.
-		if(context == 5)
+		if(context == EventList.ROUND_OVER)
 		{
 			// End Game
 			challengesState = ChallengesState.ShowPanel;
@@ -184,7 +184,7 @@ public class RoundOverChallenges : MonoBehaviour
 				}
 				
 				// The total is posted with context 6 even when it is zero.
-				EventDispatcher<int>.Post(rewardAmount, 6);
+				EventDispatcher<int>.Post(rewardAmount, EventList.CURRENCY_COLLECTED);
 				
 				rewardLabel.text = rewardString;
 				

@@ -104,7 +104,7 @@ public class ScreenshotManager : MonoBehaviour {
 	private void FloatListener(float data, int context){
 		// Context 18 is treated as a kill. Kills are ignored during the cooldown after the last
 		// snapshot.
-		if(context == 18 && screenshotTimer >= SCREENSHOT_DELAY && playing){
+		if(context == EventList.ENEMY_KILLED && screenshotTimer >= SCREENSHOT_DELAY && playing){
 			if(kills == 0){
 				killTimer = 0f;
 			}
