@@ -41,12 +41,11 @@ public class BreakableBarrier : MonoBehaviour
 	{
 		usedCracks = new List<SpriteRenderer>();
 		unusedCracks = new List<SpriteRenderer>();
-		SpriteRenderer[] componentsInChildren = GetComponentsInChildren<SpriteRenderer>();
-		foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+		foreach (SpriteRenderer spriteRenderer in GetComponentsInChildren<SpriteRenderer>())
 		{
 			// GetComponentsInChildren includes this object's own renderer; skipping it leaves only
 			// the crack sprites in the pool.
-			if (!spriteRenderer.transform.Equals(base.transform))
+			if (!spriteRenderer.transform.Equals(transform))
 			{
 				unusedCracks.Add(spriteRenderer);
 			}
@@ -61,7 +60,7 @@ public class BreakableBarrier : MonoBehaviour
 	{
 		// Only a trigger collider accepts hits; a slow hit turns it solid, so further contact is
 		// ignored until Reset.
-		if (base.collider.isTrigger && other.rigidbody != null && barrierEnabled)
+		if (collider.isTrigger && other.rigidbody != null && barrierEnabled)
 		{
 			delayTrigger = true;
 			// The event is stored and posted in the next Update rather than from inside the
@@ -75,7 +74,7 @@ public class BreakableBarrier : MonoBehaviour
 					Vector3 position = other.transform.position;
 					// Places the shatter effect 2 units left of the hitter, at the particle
 					// system's own depth.
-					position.x -= 2f;
+					position.x -= SMASH_BUFFER;
 					position.z = barrierParticleSystem.transform.position.z;
 					barrierParticleSystem.transform.position = position;
 					barrierParticleSystem.Play();
@@ -91,7 +90,7 @@ public class BreakableBarrier : MonoBehaviour
 				delayEvent = EventList.BARRIER_NOT_BROKEN;
 				// Going solid makes the barrier block the slow body physically instead of letting
 				// it pass.
-				base.collider.isTrigger = false;
+				collider.isTrigger = false;
 				ShowCrack(other.transform.position);
 			}
 		}
@@ -109,7 +108,7 @@ public class BreakableBarrier : MonoBehaviour
 
 	public void Reset()
 	{
-		base.collider.isTrigger = true;
+		collider.isTrigger = true;
 		barrierEnabled = true;
 		velocityThreshold = originalVelocityThreshold;
 		if (barrierParticleSystem != null)
@@ -150,17 +149,17 @@ public class BreakableBarrier : MonoBehaviour
 			// Random.Range with int bounds excludes the max, so the index stays in the list; once
 			// the pool is empty, further cracks are skipped.
 			int index = Random.Range(0, unusedCracks.Count);
-			SpriteRenderer spriteRenderer = unusedCracks[index];
+			SpriteRenderer crack = unusedCracks[index];
 			unusedCracks.RemoveAt(index);
-			spriteRenderer.color = Color.white;
-			Vector3 position2 = spriteRenderer.transform.position;
-			position2.y = position.y;
-			spriteRenderer.transform.position = position2;
-			position2 = spriteRenderer.transform.localPosition;
+			crack.color = Color.white;
+			Vector3 crackPosition = crack.transform.position;
+			crackPosition.y = position.y;
+			crack.transform.position = crackPosition;
+			crackPosition = crack.transform.localPosition;
 			// Float Random.Range, so local x falls anywhere from -6 to -5 inclusive.
-			position2.x = Random.Range(-6f, -5f);
-			spriteRenderer.transform.localPosition = position2;
-			usedCracks.Add(spriteRenderer);
+			crackPosition.x = Random.Range(MIN_CRACK_X, MAX_CRACK_X);
+			crack.transform.localPosition = crackPosition;
+			usedCracks.Add(crack);
 		}
 	}
 
