@@ -358,16 +358,16 @@ public class PlayerControl : MonoBehaviour {
 					// Landing after a slam uses 65 instead of BOUNCE_SPEED, giving a higher
 					// bounce.
 					if (slamUp) {
-						Jump(65);
+						Jump(SLAM_UP_SPEED);
 						slamUp = false;
 					}
 					else {
         				Jump(BOUNCE_SPEED);
 					}
 	            }
-			} else if (transform.position.y > 30) {
+			} else if (transform.position.y > ERROR_CHECK_CEILING) {
 				Vector3 pos = transform.position;
-				pos.y = 30;
+				pos.y = ERROR_CHECK_CEILING;
 				transform.position = pos;
 				
 				Vector3 velo = blurgRigid.velocity;
@@ -403,9 +403,9 @@ public class PlayerControl : MonoBehaviour {
 
             // Pushes up at 100 below y = 10, stops rising above it, and otherwise pulls down at
             // 80, so height hovers near 10.
-            if (transform.position.y < 10) {
+            if (transform.position.y < FIRE_HEIGHT) {
                 blurgRigid.AddForce(new Vector3(0, 100, 0) * rigidbody.mass);
-            } else if (transform.position.y > 10 && velocity.y > 0) {
+            } else if (transform.position.y > FIRE_HEIGHT && velocity.y > 0) {
 			    velocity.y = 0;
                 blurgRigid.velocity = velocity;
             } else {
@@ -473,9 +473,9 @@ public class PlayerControl : MonoBehaviour {
 	private void RockSmashControls () {
 		if (!RockSmash.isSmashing) {
 			// Vertical speed is 4 times the gap to y = 22: 40 upward at y = 12, and zero at 22.
-			float targetHeight = 22 - transform.position.y;
+			float heightGap = ROCK_HEIGHT - transform.position.y;
 			Vector3 velo = blurgRigid.velocity;
-			velo.y = (targetHeight * 4);
+			velo.y = (heightGap * ROCK_HEIGHT_MULTIPLIER);
 			blurgRigid.velocity = velo;
 		}
 	}
@@ -515,7 +515,7 @@ public class PlayerControl : MonoBehaviour {
 		slamUp = newSlamUp;
 		soundManager.PlaySlam();
 		groundSlamActive = true;
-		Jump(-100);
+		Jump(SLAM_DOWN_SPEED);
 		blurgAnimation.PlaySlam();
 	}
 	
@@ -535,7 +535,7 @@ public class PlayerControl : MonoBehaviour {
     private IEnumerator LaunchGroundSlam() {
         soundManager.PlaySlam();
         groundSlamActive = true;
-        Jump(-100);
+        Jump(SLAM_DOWN_SPEED);
         blurgAnimation.PlaySlam();
         
         while (!hillCharge.isGrounded) {
@@ -544,7 +544,7 @@ public class PlayerControl : MonoBehaviour {
         
         blurgAnimation.PlayImpact();
         soundManager.PlayBounce();
-        Jump(65);
+        Jump(SLAM_UP_SPEED);
         
 		MovementForceAdjust.currentSpeed = PlayerProfile.baseSpeed;
 		groundSlamActive = false;
