@@ -38,18 +38,17 @@ public class ScreenshotManager : MonoBehaviour {
 	}
 
 	private void SetupRenderTexture(){
-		float width = 1.28f;
+		float widthRatio = 1.28f;
 		// The height is capped at 800 pixels and the width is 1.28 times the height. For example,
 		// a 1080-pixel screen gives 1024 by 800.
-		float height = (int)Screen.height;
+		float height = Screen.height;
 
-		float tempHeight = height;
-		if(tempHeight > 800){
-			tempHeight = 800;
+		if(height > 800){
+			height = 800;
 		}
-		float tempWidth = tempHeight * width;
+		float width = height * widthRatio;
 		//Snaps size for widescreen
-		renderTexture = new RenderTexture(Mathf.FloorToInt(tempWidth), Mathf.FloorToInt(tempHeight), 24);
+		renderTexture = new RenderTexture(Mathf.FloorToInt(width), Mathf.FloorToInt(height), 24);
 	}
 
 	private void Start () {
@@ -127,10 +126,10 @@ public class ScreenshotManager : MonoBehaviour {
 
 		captureCamera.targetTexture = renderTexture;
 		captureCamera.gameObject.SetActive(true);
-		Vector3 temp = captureCamera.transform.position;
-		temp.x = blurg.position.x;
-		temp.y = 8.2f;
-		captureCamera.transform.position = temp;
+		Vector3 cameraPosition = captureCamera.transform.position;
+		cameraPosition.x = blurg.position.x;
+		cameraPosition.y = Y_SNAP;
+		captureCamera.transform.position = cameraPosition;
 
 		// The camera renders into the texture for one frame, then it is turned off, so later
 		// frames do not overwrite the image.

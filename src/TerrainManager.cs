@@ -111,10 +111,10 @@ public class TerrainManager : MonoBehaviour {
 	}
 	
 	private void AddNewPiece(Vector3 lastPieceRight, TerrainPiece terrain) {
-		Vector3 firstPieceLeft = terrain.GetLeft();
+		Vector3 newPieceLeft = terrain.GetLeft();
 		// Moves the piece so its leftmost spline point lands on the previous piece's rightmost
 		// point; e.g. right at x=100, left at x=-20 gives an x shift of 120.
-		Vector3 offset = lastPieceRight - firstPieceLeft;
+		Vector3 offset = lastPieceRight - newPieceLeft;
 		terrain.transform.position += offset;
 		terrain.Placed();
 		inUseTerrain.Add(terrain);
