@@ -19,7 +19,7 @@ public class ChallengeComplete : MonoBehaviour {
 	/// delay once.
 	/// </summary>
 	private void OnChallengeComplete(ChallengeContainer container, int context) {
-		if (context == 15) {
+		if (context == EventList.UPDATE_CHALLENGE) {
 			label.text = container.text;
 			sprite.spriteName = container.icon;
 			played = false;

@@ -66,10 +66,10 @@ public class ChangeBlurgAbility : MonoBehaviour
 		{
 			ChangeColor(normalColor);
 		}
-		else if(context == 5)
+		else if(context == EventList.ROUND_OVER)
 		{
 			// This re-posts REGULAR under context 25 in response to context 5.
-			EventDispatcher<int>.Post(REGULAR, 25);
+			EventDispatcher<int>.Post(REGULAR, EventList.NO_ABILITY_ACTIVE);
 		}
 	}
 	

@@ -79,7 +79,7 @@ public class Crate : MonoBehaviour
 			}
 			// Ability 0 is the unprotected state; any other ability breaks the crate without
 			// damage.
-			if (PlayerControl.currentAbility == 0)
+			if (PlayerControl.currentAbility == ChangeBlurgAbility.REGULAR)
 			{
 				if (enemyType == EnemyManager.EnemyType.Barrier)
 				{
@@ -95,7 +95,7 @@ public class Crate : MonoBehaviour
 						component.PlayLightningDamage();
 					}
 				}
-				EventDispatcher<int>.Post(damage, 29);
+				EventDispatcher<int>.Post(damage, EventList.BLURG_DAMAGED);
 			}
 			UpdateStats();
 		}

@@ -56,8 +56,8 @@ public class FireTrigger : MonoBehaviour {
 				// If fire is the first ability after the starting one, this posts the same launch
 				// events and base speed as PlayerControl.Launch.
 				if (!launched) {
-					EventDispatcher<Transform>.Post(transform.parent, 9);
-					EventDispatcher<Transform>.Post(transform.parent, 3);
+					EventDispatcher<Transform>.Post(transform.parent, EventList.BLURG_PICKED_UP);
+					EventDispatcher<Transform>.Post(transform.parent, EventList.BLURG_RELEASED);
 					MovementForceAdjust.currentSpeed = PlayerProfile.baseSpeed;
 					
 					launched = true;
@@ -68,12 +68,12 @@ public class FireTrigger : MonoBehaviour {
             } else if (newAbility != ChangeBlurgAbility.STARTING) {
             	launched = true;
 			}
-       	} else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.FIRE_ABILITY) || context == 26) {
+       	} else if ((context == EventList.ABILITY_ENDED && newAbility == ChangeBlurgAbility.FIRE_ABILITY) || context == EventList.CLEAR_ABILITIES) {
 			fireController.StopFire();
             fireCollider.enabled = false;
 			fireCollider.radius = fireColliderRadius;
 			isActive = false;
-        } else if (context == 5) {
+        } else if (context == EventList.ROUND_OVER) {
         	launched = false;
         }
     }

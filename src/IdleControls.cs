@@ -23,7 +23,7 @@ public class IdleControls : MonoBehaviour
 	
 	private void RoundOverSetup(int data, int context)
 	{
-		if(context == 5)
+		if(context == EventList.ROUND_OVER)
 		{
 			rigidbody.constraints = frozenRigidBody;
 		}

@@ -102,7 +102,7 @@ public class JetpackScientist : AIBehaviour
 	public override void PossessedListener(int data, int context)
 	{
 		// Context 23 with data 11 switches a possessed scientist to the calm run for a while.
-		if(possessed && context == 23 && data == 11)
+		if(possessed && context == EventList.ABILITY_STARTED && data == ChangeBlurgAbility.ACT_CASUAL)
 		{
 			StopAllCoroutines();
             StartCoroutine(ActCasual());

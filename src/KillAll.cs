@@ -28,9 +28,9 @@ public class KillAll : MonoBehaviour
             if (player != null)
             {
 				// Boss damage only lands when the player has no ability, ability 0.
-				if(PlayerControl.currentAbility == 0)
+				if(PlayerControl.currentAbility == ChangeBlurgAbility.REGULAR)
 				{
-					EventDispatcher<int>.Post(PlayerProfile.bossDamage, 29);
+					EventDispatcher<int>.Post(PlayerProfile.bossDamage, EventList.BLURG_DAMAGED);
 				}
 			}
         }

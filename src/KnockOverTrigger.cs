@@ -26,7 +26,7 @@ public class KnockOverTrigger : MonoBehaviour {
 		if (context == EventList.ABILITY_STARTED) {
             collider.enabled = false;
 			isActive = false;
-        } else if (context == 25) {
+        } else if (context == EventList.NO_ABILITY_ACTIVE) {
 			collider.enabled = true;
 			isActive = true;
 		}

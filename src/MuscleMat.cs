@@ -172,7 +172,7 @@ public class MuscleMat : AIBehaviour
 			Run(0);
 		}
 		// Ability 6 cuts the recovery from 1.5 seconds to 0.3.
-		if(timer >= 1.5f || (timer > .3f && PlayerControl.currentAbility == 6))
+		if(timer >= 1.5f || (timer > .3f && PlayerControl.currentAbility == ChangeBlurgAbility.FIRE_ABILITY))
 		{
 			StartChasing();
 		}

@@ -65,7 +65,7 @@ public class Projectile : MonoBehaviour
 				if (PlayerControl.currentAbility == ChangeBlurgAbility.REGULAR)
 				{
 					StatisticsManager.lastDamage = shooter;
-					EventDispatcher<int>.Post(type == Type.FBIShot ? PlayerProfile.fbiDamage : PlayerProfile.bulletDamage, 29);
+					EventDispatcher<int>.Post(type == Type.FBIShot ? PlayerProfile.fbiDamage : PlayerProfile.bulletDamage, EventList.BLURG_DAMAGED);
 				}
 				Remove();
 			}

@@ -87,7 +87,7 @@ public class RockSmash : MonoBehaviour
 				launched = true;
 			}
 		}
-		else if(context == 5)
+		else if(context == EventList.ROUND_OVER)
 		{
 			smashParticles.Stop();
 			sphereCollider.enabled = false;
@@ -105,7 +105,7 @@ public class RockSmash : MonoBehaviour
 		{
 			sphereCollider.enabled = false;
 		}
-		else if(context == 26)
+		else if(context == EventList.CLEAR_ABILITIES)
 		{
 			if(isActive)
 			{

@@ -254,7 +254,7 @@ public class RoundManager : MonoBehaviour {
 
 	public void BarrierBroken(KeyValuePair<Barrier,Transform> data, int context){
 		// 13 is the event context for a broken barrier.
-		if(context == 13){
+		if(context == EventList.BARRIER_BROKEN){
 			if(data.Key == Barrier.Starting){
 				ScreenshotManager.activeInstance.StartGame();
 				roundTimer = 0f;
@@ -262,7 +262,7 @@ public class RoundManager : MonoBehaviour {
 				// The doubler state is read once here, when the round starts, so it applies to the
 				// whole round.
 				roundDoubleFood = FoodDoublerManager.doublerActive;
-				EventDispatcher<Transform>.Post(data.Value, 10);
+				EventDispatcher<Transform>.Post(data.Value, EventList.ROUND_START);
 				
 				GUIEventDispatcher<bool>.Post(false, GUIEvent.Blurg_Breakout);
 				
@@ -299,8 +299,8 @@ public class RoundManager : MonoBehaviour {
 		GUIEventDispatcher<int>.Post(0, GUIEvent.Blurg_Caught);
 		GUIEventDispatcher<bool>.Post(false, GUIEvent.Blurg_Caught);
 
-		EventDispatcher<int>.Post(0, 26);
-		EventDispatcher<int>.Post(1, 5);
+		EventDispatcher<int>.Post(0, EventList.CLEAR_ABILITIES);
+		EventDispatcher<int>.Post(1, EventList.ROUND_OVER);
 
 	}
 
@@ -331,12 +331,12 @@ public class RoundManager : MonoBehaviour {
 	}
 
 	private void PostRoundDetails(){
-		EventDispatcher<int>.Post(Mathf.CeilToInt(metres*metresScale), 52);
-		EventDispatcher<int>.Post(Mathf.CeilToInt(roundTimer), 51);
-		EventDispatcher<int>.Post(enemiesKilled, 53);
-		EventDispatcher<int>.Post(currencyCollected, 55);
+		EventDispatcher<int>.Post(Mathf.CeilToInt(metres*metresScale), EventList.ROUND_OVER_POST_DISTANCE);
+		EventDispatcher<int>.Post(Mathf.CeilToInt(roundTimer), EventList.ROUND_OVER_POST_TIME);
+		EventDispatcher<int>.Post(enemiesKilled, EventList.ROUND_OVER_POST_KILLS);
+		EventDispatcher<int>.Post(currencyCollected, EventList.ROUND_OVER_POST_CURRENCY);
 		// Local time, formatted as year, month, day, hour and minute.
-		EventDispatcher<string>.Post(System.DateTime.Now.ToString("yyyyMMddHHmm"), 54);
+		EventDispatcher<string>.Post(System.DateTime.Now.ToString("yyyyMMddHHmm"), EventList.ROUND_OVER_POST_TIMESTAMP);
 	}
 
 	public static void PauseGame(){
@@ -384,9 +384,9 @@ public class RoundManager : MonoBehaviour {
 	
 	//Listeners
 	public void TransformListener(Transform player, int context) {
-		if(context == 9){
+		if(context == EventList.BLURG_PICKED_UP){
 			this.player = player.gameObject;
-		}else if(context == 19 || context == 20){
+		}else if(context == EventList.ENEMY_POSSESSED || context == EventList.ENEMY_VACATED){
 			this.player = player.gameObject;
 		}
 	}

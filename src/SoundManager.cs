@@ -96,7 +96,7 @@ public class SoundManager : MonoBehaviour
         switch (context)
         {
             // Context 10 switches from lab music to in-round music and plays the breakout effect.
-            case 10:
+            case EventList.ROUND_START:
                 playingSource.Play();
                 labSource.Stop();
                 soundSource.PlayOneShot(breakout);
@@ -112,30 +112,30 @@ public class SoundManager : MonoBehaviour
         switch (context)
         {   
             // Context 8 switches back from in-round music to lab music.
-            case 8:
+            case EventList.CAMERA_RESET:
                 playingSource.Stop();
                 labSource.Play();
                 break;
-            case 23:
+            case EventList.ABILITY_STARTED:
                 // Data values without a matching case play nothing.
                 switch (data)
                 {
-                    case 6:
+                    case ChangeBlurgAbility.FIRE_ABILITY:
                         soundSource.PlayOneShot(fireActivate);
                         break;
-                    case 1:
+                    case ChangeBlurgAbility.ROCK_SMASH:
                         soundSource.PlayOneShot(meteoriteActivate);
                         break;
-                    case 7:
+                    case ChangeBlurgAbility.ICE_BLOCK_ABILITY:
                         soundSource.PlayOneShot(iceActivate);
                         break;
 
                 }
                 break;
-            case 24:
+            case EventList.ABILITY_ENDED:
                 switch (data)
                 {
-                    case 6:
+                    case ChangeBlurgAbility.FIRE_ABILITY:
                         soundSource.PlayOneShot(fireDeactivate);
                         break;
                 }

@@ -284,13 +284,13 @@ public class StatisticsManager : MonoBehaviour
 		// Context 5 ends a round: save first, then clear round stats, then update metrics.
 		// CheckBestFood reads RoundManager.currencyCollected, not the cleared fields, so its
 		// position does not depend on the clear.
-		if (context == 5)
+		if (context == EventList.ROUND_OVER)
 		{
 			SaveStats();
 			ClearRoundStats();
 			UpdateRoundOverMetrics();
 		}
-		else if (context == 29)
+		else if (context == EventList.BLURG_DAMAGED)
 		{
 			// Context 29 is the damage event Crate posts; both the round and career tallies count
 			// it.
@@ -394,7 +394,7 @@ public class StatisticsManager : MonoBehaviour
 	private void TransformListener(Transform data, int context)
 	{
 		// Context 10 marks a breakout: one more play, and it restarts the play timer.
-		if (context == 10)
+		if (context == EventList.ROUND_START)
 		{
 			careerBreakouts++;
 			challengeBreakouts++;
