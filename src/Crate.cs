@@ -32,7 +32,7 @@ public class Crate : MonoBehaviour
 
 	private void Awake()
 	{
-		transformRef = base.transform;
+		transformRef = transform;
 	}
 
 	private void MoveOffscreen()
@@ -72,8 +72,7 @@ public class Crate : MonoBehaviour
 			{
 				explosion.SetTrigger("Detonate");
 			}
-			SpriteRenderer[] array = sprites;
-			foreach (SpriteRenderer spriteRenderer in array)
+			foreach (SpriteRenderer spriteRenderer in sprites)
 			{
 				spriteRenderer.color = Color.clear;
 			}
@@ -83,16 +82,16 @@ public class Crate : MonoBehaviour
 			{
 				if (enemyType == EnemyManager.EnemyType.Barrier)
 				{
-					PlayerControl component = other.GetComponent<PlayerControl>();
-					if (component == null)
+					PlayerControl player = other.GetComponent<PlayerControl>();
+					if (player == null)
 					{
 						// The collider may sit on a child of the player object, so the parent is
 						// checked too.
-						component = other.transform.parent.GetComponent<PlayerControl>();
+						player = other.transform.parent.GetComponent<PlayerControl>();
 					}
-					if (component != null)
+					if (player != null)
 					{
-						component.PlayLightningDamage();
+						player.PlayLightningDamage();
 					}
 				}
 				EventDispatcher<int>.Post(damage, EventList.BLURG_DAMAGED);
@@ -116,8 +115,7 @@ public class Crate : MonoBehaviour
 			{
 				explosion.Play("Anim-BarrierFlash");
 			}
-			SpriteRenderer[] array = sprites;
-			foreach (SpriteRenderer spriteRenderer in array)
+			foreach (SpriteRenderer spriteRenderer in sprites)
 			{
 				spriteRenderer.color = Color.clear;
 			}
@@ -191,8 +189,7 @@ public class Crate : MonoBehaviour
 		broken = true;
 		if (enemyType == EnemyManager.EnemyType.Barrier)
 		{
-			SpriteRenderer[] array = sprites;
-			foreach (SpriteRenderer spriteRenderer in array)
+			foreach (SpriteRenderer spriteRenderer in sprites)
 			{
 				spriteRenderer.color = Color.clear;
 			}

@@ -13,8 +13,7 @@ public class ElectricityCoil : MonoBehaviour
 		{
 			return;
 		}
-		ElectricityActivatedObject[] array = electricityObjects;
-		foreach (ElectricityActivatedObject electricityActivatedObject in array)
+		foreach (ElectricityActivatedObject electricityActivatedObject in electricityObjects)
 		{
 			electricityActivatedObject.Run(other.transform);
 		}
