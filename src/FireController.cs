@@ -19,7 +19,7 @@ public class FireController : MonoBehaviour
     private Vector3[] zeros;
     private Vector3[] target;
 
-    private float i = 0;
+    private float progress = 0;
     private float rate = 0;
 
     private bool isActive = false;
@@ -93,11 +93,11 @@ public class FireController : MonoBehaviour
             	// target in about one second, once t is 1 or more.
             	if (animators[0].transform.localScale != target[0])
             	{
-                	i += Time.deltaTime * rate;
+                	progress += Time.deltaTime * rate;
                 	for (int j = 0; j < animators.Length; j++)
                 	{
-                    	Vector3 a = animators[j].transform.localScale;
-                    	animators[j].transform.localScale = Vector3.Lerp(a, target[j], i);
+                    	Vector3 scale = animators[j].transform.localScale;
+                    	animators[j].transform.localScale = Vector3.Lerp(scale, target[j], progress);
                 	}
             	}
             	else
@@ -115,7 +115,7 @@ public class FireController : MonoBehaviour
     private void ScaleFires(Vector3[] target, float spreadTime, FireCallback fireCallback)
     {
         this.isActive = true;
-        this.i = 0;
+        this.progress = 0;
         // A spreadTime of zero gives an infinite rate, so the target is reached on the first
         // frame.
         this.rate = 1 / spreadTime;

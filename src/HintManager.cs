@@ -50,9 +50,9 @@ public class HintManager : MonoBehaviour {
 			if(data.upgradeKey == PlayerProfile.UpgradeKey.RecoveryRate)
 				continue;
 
-			int value = data.GetCurrentUpgradeNowCost();
+			int cost = data.GetCurrentUpgradeNowCost();
 				// A cost of zero counts as not purchasable, so it never shows a hint.
-				if (value != 0 && value <= mainCurrency)
+				if (cost != 0 && cost <= mainCurrency)
 				{
 					if (data.abilitiesTab)
 						showAbilityHint = true;

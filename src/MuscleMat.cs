@@ -55,8 +55,7 @@ public class MuscleMat : AIBehaviour
 	private void StartChasing()
 	{
 		killAll.enabled = false;
-		Vector3 scale = new Vector3(1f, 1f, 1f);
-		transform.localScale = scale;
+		transform.localScale = new Vector3(1f, 1f, 1f);
 		state = AiAction.Chase;
 		ChangeAnimation("CH-MuscleMat-Idle");
 	}
@@ -140,8 +139,7 @@ public class MuscleMat : AIBehaviour
 			// Turns and winds up when within 30 units, then slams once within 10.
 			if (distance < 30 && !prepped)
 			{
-				Vector3 scale = new Vector3(-1f, 1f, 1f);
-				transform.localScale = scale; //flip me around!
+				transform.localScale = new Vector3(-1f, 1f, 1f); //flip me around!
 				charAnimator.ResetTrigger("CH-MuscleMat-Idle");
 				ChangeAnimation("CH-MuscleMat-Prep");
 				prepped = true;

@@ -200,10 +200,10 @@ public class RoundManager : MonoBehaviour {
 			timer+= Time.deltaTime;
 			yield return null;
 		}
-		Vector3 temp = blurg.position;
-		temp.x -= 4f;
-		temp.y -= 0.5f;
-		dogPileContainer.position = temp;
+		Vector3 pilePosition = blurg.position;
+		pilePosition.x -= 4f;
+		pilePosition.y -= 0.5f;
+		dogPileContainer.position = pilePosition;
 		dogPileContainer.gameObject.SetActive(true);
 		dogPile.SetTrigger("PileOn");
 
@@ -324,9 +324,9 @@ public class RoundManager : MonoBehaviour {
 		int bestDistance = GamePrefs.GetInt("BestDistance");
 		// 0 means no best distance has been recorded, so the marker stays where it is.
 		if(bestDistance != 0){
-			Vector3 tempPos = this.bestDistance.position;
-			tempPos.x = bestDistance;
-			this.bestDistance.position = tempPos;
+			Vector3 markerPosition = this.bestDistance.position;
+			markerPosition.x = bestDistance;
+			this.bestDistance.position = markerPosition;
 		}
 	}
 

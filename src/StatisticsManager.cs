@@ -425,9 +425,9 @@ public class StatisticsManager : MonoBehaviour
 			// Stores the breakout count at this upgrade, so plays since the last upgrade are
 			// careerBreakouts minus this value.
 			GamePrefs.SetInt("LastUpgradePlays", careerBreakouts);
-			int num = GamePrefs.GetInt("Upgrade Count");
-			num++;
-			GamePrefs.SetInt("Upgrade Count", num);
+			int upgradeCount = GamePrefs.GetInt("Upgrade Count");
+			upgradeCount++;
+			GamePrefs.SetInt("Upgrade Count", upgradeCount);
 		}
 	}
 
