@@ -26,8 +26,8 @@ public class ChallengePauseMenu : MonoBehaviour {
 		for (int c = 0; c < challenges.Length; c++) {
 			// An id of -1 hides the row's icon and label, but their text and sprite are still
 			// updated.
-			challengeSprites[c].alpha = challenges[c].id == -1 ? 0 : 1;
-			challengeLabels[c].alpha = challenges[c].id == -1 ? 0 : 1;
+			challengeSprites[c].alpha = challenges[c].id == ChallengeManager.CHALLENGE_CONTAINER_FAILED ? 0 : 1;
+			challengeLabels[c].alpha = challenges[c].id == ChallengeManager.CHALLENGE_CONTAINER_FAILED ? 0 : 1;
 		
 			challengeSprites[c].spriteName = challenges[c].icon;
 			challengeRewards[c].text = challenges[c].reward.ToString();
@@ -39,11 +39,11 @@ public class ChallengePauseMenu : MonoBehaviour {
 				challengeLabels[c].text = challenges[c].text;
 				crosses[c].SetActive(false);
 				ticks[c].SetActive(false);
-			} else if (challenges[c].remaining == -1) {
+			} else if (challenges[c].remaining == ChallengeManager.CHALLENGE_CONTAINER_FAILED) {
 				challengeLabels[c].text = challenges[c].text;
 				crosses[c].SetActive(true);
 				ticks[c].SetActive(false);
-			} else if (challenges[c].remaining == -2) {
+			} else if (challenges[c].remaining == ChallengeManager.CHALLENGE_CONTAINER_SUCCESS) {
 				challengeLabels[c].text = challenges[c].text;
 				ticks[c].SetActive(true);
 				crosses[c].SetActive(false);

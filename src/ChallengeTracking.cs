@@ -14,7 +14,7 @@ public class ChallengeTracking : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Sized for three challenges; more active challenges than three would overrun it.
-		previousRemaining = new float[3];
+		previousRemaining = new float[ChallengeManager.ACTIVE_CHALLENGE_COUNT];
 	}
 
 	public void SetActive(ChallengeContainer[] activeChallenges) {
@@ -42,10 +42,10 @@ public class ChallengeTracking : MonoBehaviour {
 					previousRemaining[i] = activeChallenges[i].remaining;
 					// Remaining -1 marks failure with a cross, -2 success with a tick, and 0 shows
 					// an empty label.
-					if (previousRemaining[i] == -1f) {
+					if (previousRemaining[i] == ChallengeManager.CHALLENGE_CONTAINER_FAILED) {
 						crosses[i].SetActive(true);
 						challengeLabels[i].text = string.Empty;
-					} else if (previousRemaining[i] == -2f) {
+					} else if (previousRemaining[i] == ChallengeManager.CHALLENGE_CONTAINER_SUCCESS) {
 						ticks[i].SetActive(true);
 						challengeLabels[i].text = string.Empty;
 					} else if (previousRemaining[i] == 0) {
