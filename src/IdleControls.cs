@@ -7,7 +7,7 @@ using UnityEngine;
 public class IdleControls : MonoBehaviour
 {
 	private RigidbodyConstraints defaultConstraints;
-	private RigidbodyConstraints frozenRigidBody = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+	private RigidbodyConstraints frozenConstraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
 	private RigidbodyConstraints thrownConstraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
 	
 	// Use this for initialization
@@ -25,7 +25,7 @@ public class IdleControls : MonoBehaviour
 	{
 		if(context == EventList.ROUND_OVER)
 		{
-			rigidbody.constraints = frozenRigidBody;
+			rigidbody.constraints = frozenConstraints;
 		}
 	}
 	
