@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class MatterSeek : MonoBehaviour
 {
-	private float seekSpeed;
-	private float scaleSpeed;
+	private float seekTime;
+	private float scaleTime;
 	public bool isCupcake;
 	private Vector3 originalScale;
 	private int amount;
@@ -31,25 +31,25 @@ public class MatterSeek : MonoBehaviour
 		transform.localEulerAngles = Vector3.forward * Random.Range(0,360);
 	}
 	
-	public void Deploy(float x, float y, float seekSpeed, float scaleSpeed, int amount, Transform target, Camera uiCamera)
+	public void Deploy(float x, float y, float seekTime, float scaleTime, int amount, Transform target, Camera uiCamera)
 	{
 		var position = new Vector3(x, y, transform.localPosition.z);
 		gameObject.SetActive(true);
 		
 		transform.localPosition = position; 
-		this.seekSpeed = seekSpeed;
-		this.scaleSpeed = scaleSpeed;
+		this.seekTime = seekTime;
+		this.scaleTime = scaleTime;
 		this.amount = amount;
 		isActive = true;
 		this.target = target;
 		this.uiCamera = uiCamera;
 		
 		scaleI = 0;
-		// Rates are reciprocals of durations. For example, scaleSpeed 0.5 gives a rate of 2, so
+		// Rates are reciprocals of durations. For example, scaleTime 0.5 gives a rate of 2, so
 		// scaling takes about 0.5 s.
-		scaleRate = 1/scaleSpeed;
+		scaleRate = 1/scaleTime;
 		seekI = 0;
-		seekRate = 1/seekSpeed;
+		seekRate = 1/seekTime;
 	}
 	
 	void Update()
