@@ -147,7 +147,7 @@ public class PlayerProfile : MonoBehaviour
     {
         switch(context)
         {
-            case 5:
+            case EventList.ROUND_OVER:
                 // Context 5 credits the currency collected during the round; the event's own data
                 // is ignored.
                 AddMainCurrency(RoundManager.currencyCollected);
@@ -162,7 +162,7 @@ public class PlayerProfile : MonoBehaviour
     {
         switch(context)
         {
-            case 10:
+            case EventList.ROUND_START:
                 // Context 10 reloads the stats, so upgrades bought earlier take effect for that
                 // round.
                 UpdateAttributes();
